@@ -1,0 +1,4 @@
+namespace GetSocialSdk.Core
+{
+    public delegate bool NotificationActionListener(NotificationAction action);
+}

@@ -1,0 +1,8 @@
+namespace Spine {
+	/// <summary>
+	/// Members are lowercase, so case-sensitive Enum.Parse needs lowercase input.
+	/// </summary>
+	public enum BlendMode {
+	    normal, additive, multiply, screen
+	}
+}

@@ -1,0 +1,8 @@
+namespace Spine.Unity {
+	/// <summary>
+	/// Lets code reach AnimationState without knowing the concrete component type.
+	/// </summary>
+	public interface IAnimationStateComponent {
+		AnimationState AnimationState { get; }
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// None is 0, so an unset field reads as None.
+/// </summary>
+public enum TypeLayout
+{
+	None,
+	SingleMission,
+	FinishNumbers,
+	ItemsCheck
+}
