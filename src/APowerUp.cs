@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using TinyCore;
 
 /// <summary>
 /// The base for the board power-up buttons; speed, acceleration and max drive the slide between the

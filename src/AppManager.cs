@@ -5,8 +5,6 @@ using UnityEngine.UI;
 using System;
 using UnityEngine.SceneManagement;
 using System.IO;
-using UnityEngine.Networking;
-using UnityEngine.Advertisements;
 
 public class AppManager : MonoSingleton<AppManager>
 {

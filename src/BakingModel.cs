@@ -1,4 +1,3 @@
-using TinyCore;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 using System;

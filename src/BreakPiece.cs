@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms.GameCenter;
 using System.Collections;
-using TinyCore;
 
 /// <summary>
 /// The cat paw power-up, and the base that ClearRow and DestroySphere extend.

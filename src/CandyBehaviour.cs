@@ -142,7 +142,7 @@ public class CandyBehaviour : BoardObject, IHitable, ICrossable, IDownable, ISwa
 		{
 			iceCube.GetHit();
 		}
-		else if (GameModel.Instance.currentMode == BoardMode.UNLIMITED)
+		else if (GameModel.Instance.currentMode == (int)MODE.BAKING)
 		{
 			bakingModeHit();
 			return;
@@ -1001,7 +1001,7 @@ public class CandyBehaviour : BoardObject, IHitable, ICrossable, IDownable, ISwa
 		}
 
 		Vector3 vector = curvePath.CalculateBezierPoint(timecount);
-		if (GameModel.Instance.currentMode != BoardMode.UNLIMITED)
+		if (GameModel.Instance.currentMode != (int)MODE.BAKING)
 		{
 			Vector3 vector2 = vector - base.transform.position;
 			// 57.29578 converts radians to degrees; the minus 90 turns the sprite so its top faces
@@ -1056,7 +1056,7 @@ public class CandyBehaviour : BoardObject, IHitable, ICrossable, IDownable, ISwa
 	/// </summary>
 	private void UpdateSpecialItemMission(int mID, int mPow)
 	{
-		if (GameModel.Instance.currentMode == BoardMode.UNLIMITED)
+		if (GameModel.Instance.currentMode == (int)MODE.BAKING)
 		{
 			return;
 		}

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TinyCore;
-using TickedPriorityQueue;
 
 /// <summary>
 /// A holder for a candy's id, column, row and pow value.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyCore;
 
 /// <summary>
 /// The gallop power-up. It reuses BreakPiece's flow but draws on the powerupclear stock, shop page

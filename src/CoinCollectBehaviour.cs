@@ -42,7 +42,7 @@ public class CoinCollectBehaviour : MonoBehaviour {
 
         animator.Play("disappear", -1, 0);
         SimulationInstanceBehaviour.Instance.bonusCoin(1);
-        Singleton<SoundController>.Instance.playSound(SoundCustomUIType.Coin);
+        Singleton<SoundController>.Instance.playSound((int)SoundCustomUIType.Coin);
     }
 
     public void OnFinishDisappear()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyCore;
 
 /// <summary>
 /// The angel power-up, which draws on the powerupdestroy stock.

@@ -356,7 +356,7 @@ public class DialogDDNAOffer : Dialog
                     MonoSingleton<IAPController>.Instance.AddSpecialOfferItems(_itemStrings, this);
                     // This runs after the deduction, so the coin and diamond values passed are the
                     // balances after purchase.
-                    Singleton<AnalyticManager>.Instance.SetBuyOfferEvents(PlayerData.Current.level, PlayerData.Current.diamond,
+                    Singleton<AnalyticManager>.Instance.SetBuyOfferEvents(PlayerData.Current.Level, PlayerData.Current.diamond,
                                                                             PlayerData.Current.coin, _offerName, PlayerData.Current.coin, PlayerData.Current.diamond);
                 }
                 else
@@ -382,7 +382,7 @@ public class DialogDDNAOffer : Dialog
                                         {
                                             OnTouchCloseButton();
                                         },
-                                        overLayCanvasName: "overlay");
+                                        SortName: "overlay");
                 }
 
                 break;
@@ -408,7 +408,7 @@ public class DialogDDNAOffer : Dialog
                     }
 
                     MonoSingleton<IAPController>.Instance.AddSpecialOfferItems(_itemStrings, this);
-                    Singleton<AnalyticManager>.Instance.SetBuyOfferEvents(PlayerData.Current.level, PlayerData.Current.diamond,
+                    Singleton<AnalyticManager>.Instance.SetBuyOfferEvents(PlayerData.Current.Level, PlayerData.Current.diamond,
                                                                             PlayerData.Current.coin, _offerName, PlayerData.Current.coin, PlayerData.Current.diamond);
                 }
                 else
@@ -431,7 +431,7 @@ public class DialogDDNAOffer : Dialog
                                         {
                                             OnTouchCloseButton();
                                         },
-                                        overLayCanvasName: "overlay");
+                                        SortName: "overlay");
                 }
 
                 break;
@@ -468,8 +468,8 @@ public class DialogDDNAOffer : Dialog
                                         MonoSingleton<GameInstanceBehaviour>.Instance.switchReadyState();
                                     },
                                     "",
-                                    canvasSortOrder: -9999,
-                                    overLayCanvasName: "overlay");
+                                    sortingLayer: -9999,
+                                    SortName: "overlay");
 
             }
             else
@@ -485,8 +485,8 @@ public class DialogDDNAOffer : Dialog
                                         MonoSingleton<SimulationInstanceBehaviour>.Instance.showUI(true);
                                     },
                                     "",
-                                    canvasSortOrder: -9999,
-                                    overLayCanvasName: "overlay");
+                                    sortingLayer: -9999,
+                                    SortName: "overlay");
 
                 // This is cleared straight away, not in the alert callbacks, so the offer button
                 // is released while the alert is still showing.

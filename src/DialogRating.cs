@@ -124,13 +124,13 @@ public class DialogRating : Dialog
     public void OnTouchNotNow()
     {
         OnTouchCloseButton();
-        Singleton<AnalyticManager>.Instance.SetUserRatingEvent(PlayerData.Current.level, RecordContext, "NOT_NOW");
+        Singleton<AnalyticManager>.Instance.SetUserRatingEvent(PlayerData.Current.Level, RecordContext, "NOT_NOW");
     }
 
     public void OnTouchNever()
     {
         OnTouchCloseButton();
-        Singleton<AnalyticManager>.Instance.SetUserRatingEvent(PlayerData.Current.level, RecordContext, "NEVER");
+        Singleton<AnalyticManager>.Instance.SetUserRatingEvent(PlayerData.Current.Level, RecordContext, "NEVER");
         PlayerPrefs.SetInt(RECORD_USER_REFUSE_TO_SEE_RATE, 1);
         PlayerPrefs.Save();
     }
@@ -138,7 +138,7 @@ public class DialogRating : Dialog
     public void OnTouchRate()
     {
         OnTouchCloseButton();
-        Singleton<AnalyticManager>.Instance.SetUserRatingEvent(PlayerData.Current.level, RecordContext, "RATING");
+        Singleton<AnalyticManager>.Instance.SetUserRatingEvent(PlayerData.Current.Level, RecordContext, "RATING");
         PlayerPrefs.SetInt(RECORD_HAVE_RATED_GAME, 1);
         PlayerPrefs.Save();
         Application.OpenURL("market://details?id=com.tornelin.fancycats.mi");

@@ -1,4 +1,3 @@
-using TDTK;
 using UnityEngine;
 using System;
 using DG.Tweening;

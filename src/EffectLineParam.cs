@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyCore;
 
 /// <summary>
 /// Ties a board column and row to a world position.

@@ -1,4 +1,3 @@
-using TinyCore;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Frankfort.Threading;
 using System.Collections.Generic;
 using System;
 

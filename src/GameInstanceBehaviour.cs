@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using FitPaws;
-using FitPaws.FBInstant;
-using Matcha.BackEnd.Tables;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -1567,7 +1564,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
     {  
         for (var i = 0; i < arrtext.Length; i++)
         {
-            arrtext[i] = FitPaws.Singleton<GameText>.Instance.ConvertText(arrtext[i], 25, 7);
+            arrtext[i] = Singleton<GameText>.Instance.ConvertText(arrtext[i], 25, 7);
         }
         int index = 0;
         txtTutorial.text = arrtext[index];

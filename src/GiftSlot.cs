@@ -86,15 +86,15 @@ public class GiftSlot : MonoBehaviour
         {
             case GiftType.Common:
                 // The box is identified to the shop by the numeric BoxType value as a string.
-                ShopManager.Instance.InitDetail(ShopDetails.TypeItems.Gift, ((int)BoxType.COMMON).ToString(), Cost,
+                ShopManager.Instance.InitDetail(ShopDetails.TypeItems.Gift, ((int)RewardType.COMMON).ToString(), Cost,
                     currency == EnumCurrency.Gold ? ShopDetails.Currency.Coins : ShopDetails.Currency.Gems, GitfIcon.sprite, Singleton<GameText>.Instance.TEXT_COMMON_BOX);
                 break;
             case GiftType.Legend:
-                ShopManager.Instance.InitDetail(ShopDetails.TypeItems.Gift, ((int)BoxType.LEGENDARY).ToString(), Cost,
+                ShopManager.Instance.InitDetail(ShopDetails.TypeItems.Gift, ((int)RewardType.LEGENDARY).ToString(), Cost,
                     currency == EnumCurrency.Gold ? ShopDetails.Currency.Coins : ShopDetails.Currency.Gems, GitfIcon.sprite, Singleton<GameText>.Instance.TEXT_LENGEDARY_BOX);
                 break;
             case GiftType.Rare:
-                ShopManager.Instance.InitDetail(ShopDetails.TypeItems.Gift, ((int)BoxType.RARE).ToString(), Cost,
+                ShopManager.Instance.InitDetail(ShopDetails.TypeItems.Gift, ((int)RewardType.RARE).ToString(), Cost,
                     currency == EnumCurrency.Gold ? ShopDetails.Currency.Coins : ShopDetails.Currency.Gems, GitfIcon.sprite, Singleton<GameText>.Instance.TEXT_RARE_BOX);
                 break;
         }

@@ -1,5 +1,4 @@
 using SmartLocalization;
-using TickedPriorityQueue;
 using UnityEngine;
 
 public class InitInstanceBehaviour : MonoBehaviour

@@ -725,7 +725,7 @@ public class MisionControl : MonoBehaviour
         for (int i = 0; i < MissionValue.currentMisionActive.Count; i++)
         {
             if (MissionValue.currentMisionActive[i].misionType == MissionsType.CollectPiece &&
-                MissionValue.currentMisionActive[i].collectPieceType == (GamePieceType)mID)
+                MissionValue.currentMisionActive[i].collectPieceType == (MissionValue.CollectPieceType)mID)
             {
                 // Progress is clamped to the range 0 to the target, so extra events past the
                 // target never push the saved count above it.
@@ -760,7 +760,7 @@ public class MisionControl : MonoBehaviour
         for (int i = 0; i < MissionValue.currentMisionActive.Count; i++)
         {
             if (MissionValue.currentMisionActive[i].misionType == MissionsType.CreatePiece &&
-                MissionValue.currentMisionActive[i].createPieceType == (CreatePieceType)mPow)
+                MissionValue.currentMisionActive[i].createPieceType == (MissionValue.CreatePieceType)mPow)
             {
                 PlayerData.Current.currentItemProcess["CREATE_PIECE"] = Mathf.Clamp(PlayerData.Current.currentItemProcess["CREATE_PIECE"] + 1, 0, totalValue.CreatePiece);
                 if (PlayerData.Current.currentItemProcess["CREATE_PIECE"] >= totalValue.CreatePiece)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using RotaryHeart.Lib.SerializableDictionary;
 using DG.Tweening;
 
 public class MoreCoins : MonoBehaviour

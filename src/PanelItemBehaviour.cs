@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using GameLogics;
 using System.Collections.Generic;
 
 /// <summary>

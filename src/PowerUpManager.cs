@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TinyCore;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

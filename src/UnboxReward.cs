@@ -8,7 +8,6 @@ using System.Linq;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
-using DG.Tweening.Plugins.Core.PathCore;
 using System;
 
 #region UnboxReward

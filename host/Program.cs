@@ -1,0 +1,62 @@
+// The start: does what Unity does when the game launches, and no more. It sets the save folder,
+// builds build-index 0 (the init scene), steps frames and passes typed lines to the engine as the
+// player's input:
+//   send <object path> <message> [argument]   a tap on a button wired to that message
+//   key <KeyCode>                             a key press (Escape is the back key)
+//   wait <seconds>                            let the game run
+//   quit                                      quit the game
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string data = args.Length > 1 && args[0] == "--data" ? args[1]
+			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameSave");
+		EngineHost.Reset(data);
+		SceneManager.LoadScene(0);
+		EngineHost.Wait(3f);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				continue;
+			switch (words[0])
+			{
+				case "send":
+					if (words.Length < 3)
+						Console.WriteLine("usage: send <object path> <message> [argument]");
+					else
+						EngineHost.Send(words[1], words[2], words.Length > 3 ? words[3] : null);
+					EngineHost.Wait(0.5f);
+					break;
+				case "key":
+					KeyCode key;
+					if (words.Length > 1 && Enum.TryParse(words[1], true, out key))
+						EngineHost.PressKey(key);
+					else
+						Console.WriteLine("usage: key <KeyCode>");
+					EngineHost.Wait(0.5f);
+					break;
+				case "wait":
+					float seconds;
+					EngineHost.Wait(words.Length > 1 && float.TryParse(words[1], System.Globalization.NumberStyles.Float,
+						System.Globalization.CultureInfo.InvariantCulture, out seconds) ? seconds : 1f);
+					break;
+				case "quit":
+					EngineHost.Quit();
+					return 0;
+				default:
+					Console.WriteLine("commands: send <object path> <message> [argument] | key <KeyCode> | wait <seconds> | quit");
+					break;
+			}
+			Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+		}
+		EngineHost.Quit();
+		return 0;
+	}
+}

@@ -1,0 +1,92 @@
+// Stand-in for the DeltaDNA SDK: DDNA starts with no server, keeps every event it is given and answers every engagement, a frame later, with no parameters.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DeltaDNA
+{
+	public class DDNA : MonoBehaviour
+	{
+		private const string USER_ID_KEY = "DDSDK_USER_ID";
+		private static DDNA _instance;
+
+		/// <summary>The events recorded since the SDK started, oldest first.</summary>
+		public readonly List<GameEvent> RecordedEvents = new List<GameEvent>();
+		/// <summary>The engagements requested since the SDK started, oldest first.</summary>
+		public readonly List<Engagement> RequestedEngagements = new List<Engagement>();
+
+		public static DDNA Instance
+		{
+			get
+			{
+				if (_instance == null)
+				{
+					GameObject go = new GameObject("DeltaDNA");
+					DontDestroyOnLoad(go);
+					_instance = go.AddComponent<DDNA>();
+				}
+				return _instance;
+			}
+		}
+
+		public string ClientVersion { get; set; }
+		public string EnvironmentKey { get; private set; }
+		public string CollectURL { get; private set; }
+		public string EngageURL { get; private set; }
+		public string UserID { get; private set; }
+		public bool HasStarted { get; private set; }
+
+		/// <summary>
+		/// The user id is made once and kept in PlayerPrefs, so later runs report the same user.
+		/// </summary>
+		public void StartSDK(string envKey, string collectURL, string engageURL)
+		{
+			EnvironmentKey = envKey;
+			CollectURL = collectURL;
+			EngageURL = engageURL;
+			UserID = PlayerPrefs.GetString(USER_ID_KEY, string.Empty);
+			if (string.IsNullOrEmpty(UserID))
+			{
+				UserID = Guid.NewGuid().ToString();
+				PlayerPrefs.SetString(USER_ID_KEY, UserID);
+				PlayerPrefs.Save();
+			}
+			HasStarted = true;
+		}
+
+		public void RecordEvent(GameEvent gameEvent)
+		{
+			if (!HasStarted)
+			{
+				Debug.LogWarning("DeltaDNA: the SDK must be started before recording " + gameEvent.Name);
+				return;
+			}
+			RecordedEvents.Add(gameEvent);
+		}
+
+		/// <summary>
+		/// There is no Engage server: the callback gets an empty response on the next frame.
+		/// </summary>
+		public void RequestEngagement(Engagement engagement, Action<Dictionary<string, object>> callback)
+		{
+			if (!HasStarted)
+			{
+				Debug.LogWarning("DeltaDNA: the SDK must be started before requesting " + engagement.DecisionPoint);
+				return;
+			}
+			RequestedEngagements.Add(engagement);
+			StartCoroutine(Answer(engagement, callback));
+		}
+
+		private IEnumerator Answer(Engagement engagement, Action<Dictionary<string, object>> callback)
+		{
+			yield return null;
+			engagement.JSON = new Dictionary<string, object>();
+			if (callback != null)
+			{
+				callback(engagement.JSON);
+			}
+		}
+	}
+}

@@ -1,0 +1,145 @@
+// Stand-in for UnityEngine (engine stand-in): AudioSource, Animator and ParticleSystem: state only, they play nothing, and blank art ends on the next frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioSource : Behaviour
+	{
+		private float sourceVolume = 1f;
+		private bool playing;
+		private bool paused;
+		private int playFrame;
+		private float playTime;
+
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
+		public bool playOnAwake { get; set; } = true;
+
+		public float volume
+		{
+			get { return sourceVolume; }
+			set { sourceVolume = Mathf.Clamp01(value); }
+		}
+
+		// A looping clip plays until stopped; any other ends once its length has passed, no sooner
+		// than the next frame.
+		public bool isPlaying
+		{
+			get
+			{
+				if (!playing || paused) return false;
+				if (loop) return true;
+				float length = clip != null ? clip.length : 0f;
+				if (Time.frameCount > playFrame && Time.time - playTime >= length)
+				{
+					playing = false;
+				}
+				return playing;
+			}
+		}
+
+		public void Play()
+		{
+			if (clip == null) return;
+			playing = true;
+			paused = false;
+			playFrame = Time.frameCount;
+			playTime = Time.time;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+			paused = false;
+		}
+
+		public void Pause()
+		{
+			if (playing) paused = true;
+		}
+
+		public void UnPause()
+		{
+			paused = false;
+		}
+
+		// A one-shot leaves the source's own clip and state alone, and a blank clip makes no sound.
+		public void PlayOneShot(AudioClip clip)
+		{
+			PlayOneShot(clip, 1f);
+		}
+
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			if (clip == null) Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+		}
+	}
+
+	// A blank controller: it keeps the state it is told to play and its parameters, and animates nothing.
+	public class Animator : Behaviour
+	{
+		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		private string stateName;
+		private float stateTime;
+
+		public void Play(string stateName)
+		{
+			Play(stateName, -1, 0f);
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			this.stateName = stateName;
+			stateTime = normalizedTime;
+		}
+
+		public void SetBool(string name, bool value)
+		{
+			bools[name] = value;
+		}
+	}
+
+	public class ParticleSystem : Component
+	{
+		private bool playing;
+		private MinMaxGradient startColor = new MinMaxGradient(Color.white);
+
+		public MainModule main { get { return new MainModule(this); } }
+
+		// Blank art emits nothing.
+		public int particleCount { get { return 0; } }
+
+		public void Play()
+		{
+			playing = true;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+		}
+
+		// A view on the system's settings: setting through a copy changes the system, as in Unity.
+		public struct MainModule
+		{
+			private readonly ParticleSystem system;
+
+			internal MainModule(ParticleSystem system) { this.system = system; }
+
+			public MinMaxGradient startColor
+			{
+				get { return system.startColor; }
+				set { system.startColor = value; }
+			}
+		}
+
+		public struct MinMaxGradient
+		{
+			private Color m_Color;
+
+			public MinMaxGradient(Color color) { m_Color = color; }
+
+			public Color color { get { return m_Color; } }
+		}
+	}
+}

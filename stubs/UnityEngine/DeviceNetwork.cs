@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine (engine stand-in): WWW and WWWForm. There is no network here: every request is done at once with an error and no data.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(new KeyValuePair<string, string>(fieldName, value));
+		}
+	}
+
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		public WWW(string url)
+		{
+			this.url = url;
+		}
+
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+		}
+
+		public string url { get; private set; }
+		public bool isDone { get { return true; } }
+		public string error { get { return "Cannot connect to destination host: no network"; } }
+		public string text { get { return ""; } }
+		public byte[] bytes { get { return new byte[0]; } }
+
+		// Nothing was downloaded, so the texture is blank.
+		public Texture2D texture { get { return new Texture2D(); } }
+
+		public override bool keepWaiting { get { return !isDone; } }
+
+		public void Dispose()
+		{
+		}
+	}
+}
