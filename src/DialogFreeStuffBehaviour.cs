@@ -237,7 +237,7 @@ public class DialogFreeStuffBehaviour : Dialog
 			{
 				action.Invoke(fullpath);
 			});
-		});
+		}, 1f);
 	}
 
 	/// <summary>

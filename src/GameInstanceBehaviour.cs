@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
+using SmartLocalization;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -840,7 +841,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
         if (gameTurn > 0)
         {
             switchToRemainTurnState();
-            boardInstance.proceedRemainTurn(gameTurn);
+            boardInstance.proceedRemainTurn(gameTurn, gameTurn);
         }
         else
         {

@@ -49,6 +49,9 @@ public class GameModel
     public int NUM_OF_FISH_SPAWN;
     public float FISH_SPAWN_PERCENT;
     public List<int> GIFT_COL;
+    public List<int> GIFT_LIST;                                 // gift type (1..3) per GIFT_COL entry
+    public List<object> LOCKET_LIST;                            // {Type, Col, Row, HP} per locked box
+    public BakingModel bakingModel;
     public CookieCollect cookie;
     public List<Vector2> ExpList;
     public bool IsPlayedMatch3;
@@ -412,7 +415,10 @@ public class GameModel
         NUM_OF_FISH_SPAWN = map.TryGetValue("NumOfFish", out value) ? Convert.ToInt32(value) : 0;
         FISH_SPAWN_PERCENT = map.TryGetValue("FishSpawnPercent", out value) ? Convert.ToSingle(value) : 0f;
         GIFT_COL = map.TryGetValue("GiftCol", out value) ? (value as List<object>).Select(col => Convert.ToInt32(col)).ToList() : null;
-        cookie = mode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID ? new BakingModel(map).Cookie : null;
+        GIFT_LIST = map.TryGetValue("GiftList", out value) ? (value as List<object>).Select(type => Convert.ToInt32(type)).ToList() : null;
+        LOCKET_LIST = map.TryGetValue("LocketList", out value) ? value as List<object> : null;
+        bakingModel = mode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID ? new BakingModel(map) : null;
+        cookie = bakingModel != null ? bakingModel.Cookie : null;
 
         PlayerData.Current.timesLoadMatchThreeGame++;
     }

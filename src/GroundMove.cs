@@ -39,7 +39,7 @@ public class GroundMove : MonoBehaviour
         if(Math.Abs(currPos.x) <0.2f) {
 			return;
         }
-		if(DressingRoomBehaviour.Instance.state != DressingRoomBehaviour.State.CLOSED)
+		if(DressingRoomBehaviour.Instance.state != DressingRoomBehaviour.DressingRoomState.Disappear)
 			DressingRoomBehaviour.Instance.HidePanel();
         SimulationInstanceBehaviour.Instance.move(currPos);
     }

@@ -104,7 +104,7 @@ public class NewLoadingScreenBehaviour : Singleton<NewLoadingScreenBehaviour>
 		progress = value;
 		if (progressText != null)
 		{
-			progressText.text = Mathf.RoundToInt(value * 100f) + "%";
+			progressText.text = Mathf.FloorToInt(value * 100f) + "%";
 		}
 	}
 

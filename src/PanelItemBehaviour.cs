@@ -477,7 +477,7 @@ public class PanelItemBehaviour : Panel {
 			() => { MonoSingleton<SimulationInstanceBehaviour>.Instance.showUI(!ShopManager.Instance.IsShopOpening); },
 			Singleton<GameText>.Instance.TEXT_DIALOG_YES,
 			Singleton<GameText>.Instance.TEXT_DIALOG_NOT_NOW, 
-			layerName: layerName
+			sortingName: layerName
 		); 
 	}
 
@@ -500,7 +500,7 @@ public class PanelItemBehaviour : Panel {
 			() => { MonoSingleton<SimulationInstanceBehaviour>.Instance.showUI(!ShopManager.Instance.IsShopOpening); },
 			Singleton<GameText>.Instance.TEXT_DIALOG_YES, 
 			Singleton<GameText>.Instance.TEXT_DIALOG_NOT_NOW, 
-			layerName: layerName
+			sortingName: layerName
 		); 
 	}
 	#endregion

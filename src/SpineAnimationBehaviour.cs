@@ -107,7 +107,7 @@ public class SpineAnimationBehaviour : MonoBehaviour
         return skeletonAnimation.AnimationName;
     }
 
-    public void setAnim(string animname, bool isLoop, float timeUpdate = 0)
+    public void setAnim(string animname, bool isLoop = false, float timeUpdate = 0)
     {
         // Setting the same animation again would restart it, so a repeated call keeps the running
         // one and only advances time.

@@ -5,22 +5,18 @@ namespace UnityEngine.EventSystems
 {
 	public class EventSystem : UIBehaviour
 	{
-		// Enabled systems in the order they were enabled; the first one is current.
+		// Enabled systems in the order they were enabled; the first one still alive is current.
 		private static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
 
 		private GameObject m_CurrentSelected;
+		private bool m_SelectionGuard;
 
 		public static EventSystem current
 		{
-			get { return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
-			set
+			get
 			{
-				int index = m_EventSystems.IndexOf(value);
-				if (index >= 0)
-				{
-					m_EventSystems.RemoveAt(index);
-					m_EventSystems.Insert(0, value);
-				}
+				m_EventSystems.RemoveAll(e => e == null);
+				return m_EventSystems.Count > 0 ? m_EventSystems[0] : null;
 			}
 		}
 
@@ -28,8 +24,6 @@ namespace UnityEngine.EventSystems
 		{
 			get { return m_CurrentSelected; }
 		}
-
-		private bool m_SelectionGuard;
 
 		// The old selection gets OnDeselect and the new one OnSelect, as Unity does; a pointer press
 		// elsewhere (selected = null) thus ends an InputField's edit.

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		[SerializeField] private RectTransform m_Content;
 		[SerializeField] private bool m_Horizontal = true;
@@ -43,16 +43,10 @@ namespace UnityEngine.UI
 			return eventData.button == PointerEventData.InputButton.Left && IsActive() && m_Content != null && viewRect != null;
 		}
 
-		public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-		{
-			m_Dragging = false;
-		}
-
 		public virtual void OnBeginDrag(PointerEventData eventData)
 		{
 			if (!CanDrag(eventData))
 				return;
-			m_PointerStartLocalCursor = Vector2.zero;
 			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, EventCamera(eventData), out m_PointerStartLocalCursor);
 			m_ContentStartPosition = m_Content.anchoredPosition;
 			m_Dragging = true;

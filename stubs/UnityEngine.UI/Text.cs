@@ -5,7 +5,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private string m_Text = string.Empty;
 		[SerializeField] private Font m_Font;
-		[SerializeField] private int m_FontSize = 14;
 		[SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
 		[SerializeField] private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
 
@@ -16,7 +15,6 @@ namespace UnityEngine.UI
 		}
 
 		public Font font { get { return m_Font; } set { m_Font = value; } }
-		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
 		public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
 	}

@@ -143,3 +143,11 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine
+{
+	// The legacy animation's per-clip state; the game only declares a field of it.
+	public sealed class AnimationState
+	{
+	}
+}

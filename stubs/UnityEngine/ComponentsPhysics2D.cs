@@ -11,10 +11,6 @@ namespace UnityEngine
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-		public abstract Bounds bounds { get; }
-
-		public abstract bool OverlapPoint(Vector2 point);
-
 		// The ray's parameter t (in units of dir) where it first meets the shape; 0 when it starts inside.
 		internal abstract bool RayHit(Vector2 origin, Vector2 dir, out float t);
 
@@ -57,23 +53,6 @@ namespace UnityEngine
 	{
 		public Vector2 size { get; set; } = Vector2.one;
 
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector2[] corners = WorldCorners();
-				Vector2 min = corners[0], max = corners[0];
-				foreach (Vector2 c in corners)
-				{
-					min = new Vector2(Math.Min(min.x, c.x), Math.Min(min.y, c.y));
-					max = new Vector2(Math.Max(max.x, c.x), Math.Max(max.y, c.y));
-				}
-				Vector3 center = (min + max) / 2f;
-				center.z = transform.position.z;
-				return new Bounds(center, max - min);
-			}
-		}
-
 		internal Vector2[] WorldCorners()
 		{
 			Vector2 h = size / 2f;
@@ -90,12 +69,6 @@ namespace UnityEngine
 		{
 			Vector3 p = transform.InverseTransformPoint(new Vector3(world.x, world.y, transform.position.z));
 			return new Vector2(p.x, p.y) - offset;
-		}
-
-		public override bool OverlapPoint(Vector2 point)
-		{
-			Vector2 p = LocalPoint(point);
-			return Math.Abs(p.x) <= size.x / 2f && Math.Abs(p.y) <= size.y / 2f;
 		}
 
 		// Worked in the box's own space, where the ray keeps its parameter.
@@ -147,23 +120,6 @@ namespace UnityEngine
 				Vector3 s = transform.lossyScale;
 				return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
 			}
-		}
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 c = WorldCenter;
-				c.z = transform.position.z;
-				float r = WorldRadius;
-				return new Bounds(c, new Vector3(r * 2f, r * 2f, 0f));
-			}
-		}
-
-		public override bool OverlapPoint(Vector2 point)
-		{
-			float r = WorldRadius;
-			return (point - WorldCenter).sqrMagnitude <= r * r;
 		}
 
 		internal override bool RayHit(Vector2 origin, Vector2 dir, out float t)

@@ -497,6 +497,7 @@ namespace UnityEngine
 						Message(mb, "Start");
 					}
 				}
+				Physics2D.Simulate(Time.deltaTime);
 				RunAll("Update");
 				RunInvokes();
 				RunCoroutines(false);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (engine stand-in): Object, ScriptableObject, GameObject, Component, Behaviour, MonoBehaviour, SendMessageOptions.
+// Stand-in for UnityEngine (engine stand-in): UnityException, Object, ScriptableObject, GameObject, Component, Behaviour, MonoBehaviour, SendMessageOptions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,6 +6,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+	// What the engine throws for a misuse of its objects (a child index out of bounds, ...).
+	public class UnityException : SystemException
+	{
+		public UnityException() { }
+		public UnityException(string message) : base(message) { }
+	}
 
 	public class Object
 	{

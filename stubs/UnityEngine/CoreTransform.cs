@@ -20,7 +20,7 @@ namespace UnityEngine
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index)
 		{
-			if (index < 0 || index >= m_Children.Count) throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
+			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }

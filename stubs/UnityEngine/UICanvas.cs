@@ -12,18 +12,14 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		[SerializeField] private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
-		[SerializeField] private Camera m_Camera;
-		[SerializeField] private float m_PlaneDistance = 100f;
-		[SerializeField] private float m_ScaleFactor = 1f;
-		[SerializeField] private bool m_OverrideSorting;
+		// Not a serialized field, so a built prefab or scene gets no blank camera for it (Instantiate
+		// still copies it); set it with worldCamera.
+		private Camera m_Camera;
 		[SerializeField] private string m_SortingLayerName = "Default";
 		[SerializeField] private int m_SortingOrder;
 
 		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
 		public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
-		public float planeDistance { get { return m_PlaneDistance; } set { m_PlaneDistance = value; } }
-		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
-		public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 

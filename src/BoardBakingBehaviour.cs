@@ -1,0 +1,279 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+/// <summary>
+/// The board of the baking mode: the level asks for up to three kinds of pieces (BakingModel's
+/// CollectPieces: candy colours, cream 13, cupcakes 14, jam jars 15, cookies 17). A piece of a kind
+/// still wanted flies to its counter when it is cleared; the level is won, and its reward box
+/// earned, when every counter reaches zero. Jam jars come in waves: the next wave drops in from
+/// the top once no jar is left on the board.
+/// </summary>
+public class BoardBakingBehaviour : BoardBehaviours {
+
+	private const string JAMJAR_SKIN = "jamjar";
+
+	// sprites of bakingSpriteList, in this order: candy colours 0 to 5, then these collect ids
+	private static readonly int[] SPECIAL_COLLECT_IDS = new int[] {
+		GameConsts.DEFAULT_CANDY_FISH_ID,
+		GameConsts.DEFAULT_CANDY_CUPCAKE_ID,
+		GameConsts.DEFAULT_CANDY_JAMJAR_ID,
+		GameConsts.DEFAULT_CHOCOLATE_CAT_ID,
+		GameConsts.DEFAULT_COOKIE_ID
+	};
+
+	private BakingModel bakingModel;
+
+	// collected count of each of bakingModel.CollectPieces
+	private int[] collectedPieces;
+
+	// jam jars on the board or falling into it
+	private int numOfJamjar;
+
+	// index of the next jam jar wave
+	private int jamjarWaveIndex;
+
+	// columns where a jar of the current wave still has to drop in
+	private List<int> jamjarToDrop = new List<int> ();
+
+	/// <summary>
+	/// Cream is the fish candy of this mode, so its spawn count and rate drive the fish spawn.
+	/// </summary>
+	public override void setUp() {
+		base.setUp ();
+
+		bakingModel = gameModel.bakingModel;
+		collectedPieces = new int[bakingModel.CollectPieces.Count];
+
+		if (bakingModel.Cream != null) {
+			gameModel.NUM_OF_FISH_SPAWN = bakingModel.Cream.SpawnNum;
+			gameModel.FISH_SPAWN_PERCENT = bakingModel.Cream.SpawnRate;
+		}
+	}
+
+	//=========LOAD============//
+
+	protected override void loadCandies(ref GameObject[][] candies, int[][] tiles, int[][] iceCubes) {
+		base.loadCandies (ref candies, tiles, iceCubes);
+
+		jamjarToDrop.Clear ();
+		jamjarWaveIndex = 0;
+		numOfJamjar = (bakingModel.Jamjar != null) ? bakingModel.Jamjar.InBoardJamCount : 0;
+		checkNextJamjarWave ();
+	}
+
+	// a new wave starts only when no jar is left on the board and none is waiting to drop
+	private void checkNextJamjarWave() {
+		if (bakingModel.Jamjar == null || numOfJamjar > 0 || jamjarToDrop.Count > 0) {
+			return;
+		}
+
+		if (jamjarWaveIndex < bakingModel.Jamjar.Waves.Count) {
+			jamjarToDrop.AddRange (bakingModel.Jamjar.Waves[jamjarWaveIndex]);
+			jamjarWaveIndex++;
+		}
+	}
+
+	// the top cell of a column where a jar waits gets the jar instead of a candy
+	public override void generateCandyNewGen(int col, int row, float sy) {
+		if (!jamjarToDrop.Contains (col)) {
+			base.generateCandyNewGen (col, row, sy);
+			return;
+		}
+
+		jamjarToDrop.Remove (col);
+		numOfJamjar++;
+
+		GameObject obj = Instantiate (Resources.Load ("prefabs/puzzle/jamjar")) as GameObject;
+		obj.transform.SetParent (transform);
+		obj.transform.localScale = Vector3.one;
+		setObjectPosition (obj.transform, col, row, sy);
+
+		JamjarBehaviour jamjar = obj.GetComponent<JamjarBehaviour> ();
+		jamjar.InitGen (GameConsts.DEFAULT_CANDY_JAMJAR_ID, col, row, JAMJAR_SKIN, getBoardPositionWithColRow (col, row));
+
+		listCandies[col][row] = obj;
+	}
+
+	//=========COLLECT============//
+
+	// index in CollectPieces of a kind that is still wanted, or -1
+	private int getWantedPieceIndex(int id) {
+		for (int i = 0; i < bakingModel.CollectPieces.Count; i++) {
+			if (bakingModel.CollectPieces[i].CollectID == id && collectedPieces[i] < bakingModel.CollectPieces[i].CollectNum) {
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	private Transform[] getRewardTransforms() {
+		return new Transform[] {
+			GameInstanceBehaviour.Instance.gift1Transform,
+			GameInstanceBehaviour.Instance.gift2Transform,
+			GameInstanceBehaviour.Instance.gift3Transform
+		};
+	}
+
+	// the counter of the kind while it is still wanted; null sends the piece off the board
+	public override Transform GetDestinatonCollectTransform(int id) {
+		int index = getWantedPieceIndex (id);
+		if (index < 0) {
+			return null;
+		}
+		return getRewardTransforms ()[index];
+	}
+
+	public override void collectReward(int id) {
+		if (id == GameConsts.DEFAULT_CANDY_JAMJAR_ID) {
+			numOfJamjar--;
+			checkNextJamjarWave ();
+		}
+
+		int index = getWantedPieceIndex (id);
+		if (index >= 0) {
+			collectedPieces[index]++;
+			GameInstanceBehaviour.Instance.addReward (1);
+		}
+	}
+
+	public Sprite GetCollectSprite(int id) {
+		List<Sprite> sprites = GameInstanceBehaviour.Instance.bakingSpriteList;
+		int special = System.Array.IndexOf (SPECIAL_COLLECT_IDS, id);
+		return sprites[special >= 0 ? GameConsts.DEFAULT_CANDY_6_ID + 1 + special : id];
+	}
+
+	// the kinds still wanted and how many of each are left
+	public List<CollectPiece> getCakeLeft() {
+		List<CollectPiece> left = new List<CollectPiece> ();
+		for (int i = 0; i < bakingModel.CollectPieces.Count; i++) {
+			int remain = bakingModel.CollectPieces[i].CollectNum - collectedPieces[i];
+			if (remain > 0) {
+				left.Add (new CollectPiece (bakingModel.CollectPieces[i].CollectID, remain));
+			}
+		}
+		return left;
+	}
+
+	//=========REWARD============//
+
+	// one counter per kind, showing its piece
+	public override void setUpReward() {
+		GameInstanceBehaviour.Instance.fishTransform.gameObject.SetActive (false);
+
+		Transform[] rewards = getRewardTransforms ();
+		for (int i = 0; i < rewards.Length; i++) {
+			bool used = i < bakingModel.CollectPieces.Count;
+			rewards[i].gameObject.SetActive (used);
+			if (used) {
+				rewards[i].GetComponent<Image> ().sprite = GetCollectSprite (bakingModel.CollectPieces[i].CollectID);
+			}
+		}
+	}
+
+	public override void updateRewardText() {
+		Transform[] rewards = getRewardTransforms ();
+		for (int i = 0; i < bakingModel.CollectPieces.Count; i++) {
+			rewards[i].GetChild (0).GetComponent<Text> ().text = (bakingModel.CollectPieces[i].CollectNum - collectedPieces[i]) + "";
+		}
+	}
+
+	public override int getMaxReward() {
+		int max = 0;
+		for (int i = 0; i < bakingModel.CollectPieces.Count; i++) {
+			max += bakingModel.CollectPieces[i].CollectNum;
+		}
+		return max;
+	}
+
+	public override List<int> getRemainListReward() {
+		List<int> ids = new List<int> ();
+		List<CollectPiece> left = getCakeLeft ();
+		for (int i = 0; i < left.Count; i++) {
+			ids.Add (left[i].CollectID);
+		}
+		return ids;
+	}
+
+	// the reward box is earned only by collecting everything
+	public override bool isHaveReward() {
+		return isGetAllReward ();
+	}
+
+	public override bool isGetAllReward() {
+		return getCakeLeft ().Count == 0;
+	}
+
+	public override bool isEndGame() {
+		return isGetAllReward ();
+	}
+
+	// the reward box named by the level: common, rare or legendary
+	private int getRewardBoxId() {
+		switch (bakingModel.Reward.ToLower ()) {
+		case "rare":
+			return (int) RewardType.RARE;
+		case "legendary":
+			return (int) RewardType.LEGENDARY;
+		default:
+			return (int) RewardType.COMMON;
+		}
+	}
+
+	//=========DIALOGS============//
+
+	// the goal board shows each kind with its count
+	public override void showGoalBoard() {
+		isFinishShowGoal = false;
+
+		GameObject board = (GameObject) Instantiate (Resources.Load ("prefabs/puzzle/DialogGoalBoardBaking"));
+		board.transform.localScale *= gameModel.GlobalScale;
+		board.transform.position = Vector3.zero;
+
+		Text titletext = AppManager.SafeGetChildComponent <Text> (board.transform, 0, 1, 0);
+		titletext.font = Singleton<FontManager>.Instance.GetFont(FontType.ChaleOne);
+		titletext.text = Singleton<GameText>.Instance.TEXT_GOAL_TITLE;
+
+		Transform holder = board.transform.GetChild (0).GetChild (2);
+		for (int i = 0; i < holder.childCount; i++) {
+			bool used = i < bakingModel.CollectPieces.Count;
+			holder.GetChild (i).gameObject.SetActive (used);
+			if (used) {
+				holder.GetChild (i).GetComponent<SpriteRenderer> ().sprite = GetCollectSprite (bakingModel.CollectPieces[i].CollectID);
+				holder.GetChild (i).GetChild (0).GetComponent<TextMesh> ().text = bakingModel.CollectPieces[i].CollectNum.ToString ();
+			}
+		}
+
+		StartCoroutine (showGoalBoardProcess (board, 3f));
+	}
+
+	// the dialog lists the pieces still wanted
+	public override void showMoreTurnBoard() {
+		isFinishShowMoreTurn = false;
+		isPurchaseMoreTurnSuccess = false;
+
+		GameInstanceBehaviour.Instance.resourceHUD.SetActive (true);
+		IsBoardTouchable = false;
+
+		DialogMoreTurnBehaviour diag = AppManager.ShowDialog<DialogMoreTurnBehaviour> (GameConsts.DEFAULT_PREFAB_DIALOG_MORE_TURN);
+		diag.loadMoreTurnCollectReward (getCakeLeft (), this);
+	}
+
+	// the level's reward box goes to the garden, where it is unboxed
+	public override void showReward() {
+		isFinishShowReward = false;
+
+		Singleton<SoundController>.Instance.playBackgroundMusic (37, true);
+
+		if (isGetAllReward ()) {
+			if (PlayerData.Current.rewardAcquired == null) {
+				PlayerData.Current.rewardAcquired = new List<int> ();
+			}
+			PlayerData.Current.rewardAcquired.Add (getRewardBoxId ());
+		}
+
+		StartCoroutine (WaitAndExecute (2f, () => {
+			isFinishShowReward = true;
+		}));
+	}
+}
