@@ -43,8 +43,9 @@ public class MeowStandState : State<MeowBehaviour>
 			machine.ChangeState<MeowActState>().Act(MeowState.Starving, "Starving", 4f);
 			return;
 		}
+		// A ball close by is chased every other time.
 		GameObject ball = owner.FindBall();
-		if (ball != null)
+		if (ball != null && Random.Range(0, 2) == 0)
 		{
 			owner.ChaseBall(ball.transform, 3);
 			return;

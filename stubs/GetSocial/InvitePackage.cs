@@ -7,14 +7,7 @@ namespace GetSocialSdk.Core
 	{
 		public string Subject { get; set; }
 		public string Text { get; set; }
-		public string UserName { get; set; }
 		public Texture2D Image { get; set; }
-		public string ImageUrl { get; set; }
 		public string ReferralDataUrl { get; set; }
-
-		public override string ToString()
-		{
-			return string.Format("[InvitePackage: Subject={0}, Text={1}, UserName={2}, ReferralDataUrl={3}]", Subject, Text, UserName, ReferralDataUrl);
-		}
 	}
 }

@@ -8,7 +8,7 @@ namespace JSON
 	{
 		readonly List<JSONValue> values = new List<JSONValue>();
 
-		public void Add(JSONValue value)
+		internal void Add(JSONValue value)
 		{
 			values.Add(value);
 		}

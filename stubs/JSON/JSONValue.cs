@@ -1,4 +1,4 @@
-// Stand-in for the JSON object parser (namespace JSON): JSONValue, one value of the kinds in src/JSON/JSONEnums.cs JSONValueType.
+// Stand-in for the JSON object parser (namespace JSON): JSONValue, one parsed value (string, number, bool, object, array or null).
 using System.Globalization;
 using System.Text;
 
@@ -6,46 +6,30 @@ namespace JSON
 {
 	public class JSONValue
 	{
-		public JSONValueType Type { get; private set; }
-		public string Str { get; private set; }
-		public double Number { get; private set; }
-		public JSONObject Obj { get; private set; }
-		public JSONArray Array { get; private set; }
-		public bool Boolean { get; private set; }
+		// A string, double, bool, JSONObject, JSONArray or null (JSON null).
+		readonly object value;
 
-		public JSONValue(JSONValueType type)
+		internal JSONValue(object value)
 		{
-			Type = type;
+			this.value = value;
 		}
 
-		public JSONValue(string str)
+		/// <summary>The object this value holds, or null when it holds something else.</summary>
+		public JSONObject Obj
 		{
-			Type = JSONValueType.String;
-			Str = str;
+			get { return value as JSONObject; }
 		}
 
-		public JSONValue(double number)
+		/// <summary>The array this value holds, or null when it holds something else.</summary>
+		public JSONArray Array
 		{
-			Type = JSONValueType.Number;
-			Number = number;
+			get { return value as JSONArray; }
 		}
 
-		public JSONValue(JSONObject obj)
+		/// <summary>A string's own text; null for JSON null; for any other value its JSON text.</summary>
+		internal string Text
 		{
-			Type = obj == null ? JSONValueType.Null : JSONValueType.Object;
-			Obj = obj;
-		}
-
-		public JSONValue(JSONArray array)
-		{
-			Type = array == null ? JSONValueType.Null : JSONValueType.Array;
-			Array = array;
-		}
-
-		public JSONValue(bool boolean)
-		{
-			Type = JSONValueType.Boolean;
-			Boolean = boolean;
+			get { return value == null ? null : value as string ?? ToString(); }
 		}
 
 		public override string ToString()
@@ -57,26 +41,29 @@ namespace JSON
 
 		internal void Write(StringBuilder builder)
 		{
-			switch (Type)
+			if (value == null)
 			{
-				case JSONValueType.Object:
-					builder.Append(Obj.ToString());
-					break;
-				case JSONValueType.Array:
-					Array.Write(builder);
-					break;
-				case JSONValueType.String:
-					WriteString(Str, builder);
-					break;
-				case JSONValueType.Number:
-					builder.Append(Number.ToString("R", CultureInfo.InvariantCulture));
-					break;
-				case JSONValueType.Boolean:
-					builder.Append(Boolean ? "true" : "false");
-					break;
-				default:
-					builder.Append("null");
-					break;
+				builder.Append("null");
+			}
+			else if (value is string)
+			{
+				WriteString((string)value, builder);
+			}
+			else if (value is double)
+			{
+				builder.Append(((double)value).ToString("R", CultureInfo.InvariantCulture));
+			}
+			else if (value is bool)
+			{
+				builder.Append((bool)value ? "true" : "false");
+			}
+			else if (value is JSONArray)
+			{
+				((JSONArray)value).Write(builder);
+			}
+			else
+			{
+				builder.Append(value.ToString());
 			}
 		}
 

@@ -20,12 +20,6 @@ namespace UnityEngine
 		Overflow = 1
 	}
 
-	public enum VerticalWrapMode
-	{
-		Truncate = 0,
-		Overflow = 1
-	}
-
 	public sealed class Font : Object
 	{
 		public Font()
