@@ -16,6 +16,8 @@ public static class Program
 	{
 		string data = args.Length > 1 && args[0] == "--data" ? args[1]
 			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameSave");
+		// Unity loads the game's script assembly before the first scene.
+		System.Reflection.Assembly.Load("Game");
 		EngineHost.Reset(data);
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(3f);

@@ -4559,6 +4559,7 @@ public class BoardBehaviours : MonoBehaviour {
 	// collect reward
 	public virtual void collectReward(int id) {
 		collectedFishNumber++;
+		GameInstanceBehaviour.Instance.addReward(1);
 		
 		PlayerData.Current.numOfFishCollected++;
 	}

@@ -48,6 +48,7 @@ public class DropBehaviour : BoardObject,ICrossable,IDownable,ISwapable,ICheckEn
     /// </summary>
     public void checkEndRow()
     {
+        if (BoardInstance.getObjectWithColRow(mCol, mRow) != gameObject) return;
         tempRow = getRowCandyCanMoveDown();
         if (tempRow == -2)
         {

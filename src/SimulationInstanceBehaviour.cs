@@ -102,6 +102,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	public bool IsResetFirstTimesTutorialDragCat;
 
 	private List<Transform> stops = new List<Transform>();
+	private string firstGardenName;
 	private int currentStop;
 	private DialogUnblockGardenBehaviour unblockDialog;
 	private int userCoin, oldUserCoin;
@@ -131,6 +132,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		refreshBus();
 		if (MisionControl.control != null && !MissionValue.IsFirstTimePlayGame) MisionControl.control.Init();
 
+		firstGardenName = GardenName.text;
 		GardenName.enabled = false;
 		GardenName.onEndEdit.AddListener(SaveGardenName);
 
@@ -417,7 +419,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		{
 			return titles[garden.mIndex - 1];
 		}
-		return GardenName.text;
+		return firstGardenName;
 	}
 
 	/// <summary>
@@ -752,7 +754,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 			Debug.LogWarning(TAG + "no daily reward data");
 			return;
 		}
-		hideUI(false, true);
+		hideUI(true, true);
 		DialogDailyReward dialog = AppManager.ShowDialog<DialogDailyReward>(GameConsts.DEFAULT_PREFAB_DIALOG_DAILY_REWARD);
 		if (dialog == null)
 		{
@@ -1014,7 +1016,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		switch (GameModel.Instance.FirstTimesTutorialPhaseNumber)
 		{
 			case TUTORIAL_PHASE_DAILY_REWARD:
-				hideUI(false, false);
+				hideUI(true, false);
 				black.turnOn();
 				if (!PlayerData.Current.HaveSelectLanguage)
 				{
