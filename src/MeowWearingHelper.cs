@@ -43,15 +43,6 @@ public class MeowWearingHelper : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// What the cat wears in the slot, or null.
-	/// </summary>
-	public string GetRegion(MeowSlot slot)
-	{
-		string region;
-		return worn.TryGetValue(slot, out region) ? region : null;
-	}
-
 	static MeowSlot[] WingSlotsOf(string id)
 	{
 		ShopItemProperty item = GameModel.Instance.getShopItemWithId(id, "Wings");
