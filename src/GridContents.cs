@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// One cell of the level editor's grid, at row x and column y. Pressing it paints the cell with
+/// One cell of the level editor's grid, at row x and column y. Touching it paints the cell with
 /// the editor's current brush; UpdateSprite shows the value already in the editor's array.
 /// </summary>
 public class GridContents : MonoBehaviour, IPointerDownHandler
@@ -29,6 +29,11 @@ public class GridContents : MonoBehaviour, IPointerDownHandler
     }
 
     public void OnPointerDown(PointerEventData eventData)
+    {
+        OnTouch();
+    }
+
+    public void OnTouch()
     {
         image.sprite = maps.GetSprite(x, y);
     }

@@ -131,6 +131,8 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		LoadFishBowls();
 		refreshBus();
 		if (MisionControl.control != null && !MissionValue.IsFirstTimePlayGame) MisionControl.control.Init();
+		// The special event's part of the garden wakes reading the actions Init loaded.
+		if (MissionData.Instance != null && MissionData.Instance.IsLoadSpecialMission) Instantiate(Resources.Load<GameObject>("prefabs/simulation/XmasMission"));
 
 		firstGardenName = GardenName.text;
 		GardenName.enabled = false;

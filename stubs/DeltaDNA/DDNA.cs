@@ -63,6 +63,7 @@ namespace DeltaDNA
 				return;
 			}
 			RecordedEvents.Add(gameEvent);
+			Debug.Log("DeltaDNA: event " + gameEvent.Name);
 		}
 
 		/// <summary>

@@ -47,5 +47,6 @@ public class NativeShare
 	public void Share()
 	{
 		Shared.Add(this);
+		UnityEngine.Debug.Log("Share: " + Text + " [" + string.Join(", ", Files) + "]");
 	}
 }

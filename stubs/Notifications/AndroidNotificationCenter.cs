@@ -69,10 +69,12 @@ namespace Unity.Notifications.Android
 				throw new InvalidOperationException("Notification channel " + channelId + " is not registered");
 			}
 			Scheduled[id] = notification;
+			UnityEngine.Debug.Log("Notification " + id + " scheduled for " + notification.FireTime.ToString("u") + ": " + notification.Title);
 		}
 
 		public static void CancelAllScheduledNotifications()
 		{
+			UnityEngine.Debug.Log("Notifications: " + Scheduled.Count + " scheduled cancelled");
 			Cancelled.AddRange(Scheduled.Values);
 			Scheduled.Clear();
 		}

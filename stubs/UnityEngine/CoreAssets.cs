@@ -17,7 +17,8 @@
 // - value: a number, true/false, an enum name, "a string" (\" \\ \n escapes), null, (x,y[,z[,w]]) for
 //   vectors/colours/rects, [a, b, c] for arrays and lists,
 //   @path for another asset (Resources.Load(path, field type); a prefab for GameObject/Component fields),
-//   #Root/Child/Grandchild for an object of this same file (path of names from a top-level line);
+//   #Root/Child/Grandchild for an object of this same file (path of names from a top-level line),
+//   {field=value field=value} for a plain serializable class or struct (e.g. a list element);
 //   the field type picks the GameObject, its transform or its component of that type.
 // - Lines starting with // are comments.
 // After building, every serialized UnityEngine.Object field that the file does not set gets a blank
@@ -331,6 +332,17 @@ namespace UnityEngine
 				}
 				return list;
 			}
+			if (value.StartsWith("{"))
+			{
+				object o = Cloner.New(t);
+				foreach (string pair in Tokenize(value.Substring(1, value.Length - 2)))
+				{
+					int eq = pair.IndexOf('=');
+					if (eq < 0 || !SetMember(st, o, pair.Substring(0, eq), pair.Substring(eq + 1)))
+						throw new FormatException("no field '" + pair + "' on " + t.Name);
+				}
+				return o;
+			}
 			if (t.IsValueType)
 			{
 				List<string> nums = Split(value.Trim('(', ')'));
@@ -383,8 +395,8 @@ namespace UnityEngine
 				char c = s[i];
 				if (quoted) { if (c == '\\' && i + 1 < s.Length) { cur.Append(c).Append(s[++i]); continue; } if (c == '"') quoted = false; }
 				else if (c == '"') quoted = true;
-				else if (c == '[' || c == '(') nest++;
-				else if (c == ']' || c == ')') nest--;
+				else if (c == '[' || c == '(' || c == '{') nest++;
+				else if (c == ']' || c == ')' || c == '}') nest--;
 				else if (nest == 0 && (c == sep || (sep == ' ' && c == '\t')))
 				{
 					if (cur.ToString().Trim().Length > 0) r.Add(cur.ToString().Trim());

@@ -1,4 +1,5 @@
-// Test helper: a fresh engine per test, with its own save folder, and the game's own start.
+// Test helper: a fresh engine per test over an emptied save folder, and the game's own start.
+// The save folder is one per test run: the game keeps the phone's files folder once it has asked for it.
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,10 +10,12 @@ using Xunit;
 
 public abstract class TestScene : IDisposable
 {
-	protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	protected static readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
 	protected TestScene()
 	{
+		if (Directory.Exists(SaveDir))
+			Directory.Delete(SaveDir, true);
 		EngineHost.Reset(SaveDir);
 	}
 
@@ -26,6 +29,5 @@ public abstract class TestScene : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset(SaveDir);
-		try { Directory.Delete(SaveDir, true); } catch (IOException) { }
 	}
 }

@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 16-20: the garden scene, its cats, feeding, items and toys, the item panel.
+public class GardenTests : TestScene
+{
+	static SimulationInstanceBehaviour Sim { get { return SimulationInstanceBehaviour.Instance; } }
+	static PlayerData Data { get { return PlayerData.Current; } }
+	static ScrollRectBehaviour Panel { get { return PanelItemBehaviour.Instance.scrollRect; } }
+
+	// A player past the first-time tutorial, with two cats in the item panel and one in the first garden,
+	// starts the game again.
+	void BootPlayer(int coin = 100000, int diamond = 500, Action<PlayerData> edit = null)
+	{
+		Boot();
+		Data.HaveShowFirstTimesSimulationTutorial = true;
+		Data.HaveSelectLanguage = true;
+		Data.coin = coin;
+		Data.diamond = diamond;
+		Data.cats.Add(new MeowProperties(MeowSkin.Bengal, MeowRate.COMMON, false, 0));
+		Data.cats.Add(new MeowProperties(MeowSkin.Munchkin, MeowRate.COMMON, false, 0));
+		MeowProperties cat = new MeowProperties(MeowSkin.AmericanBobtail, MeowRate.COMMON, false, 0);
+		Data.gardens[0].catList[cat.id] = cat;
+		if (edit != null) edit(Data);
+		PlayerData.Save();
+		EngineHost.Reset(SaveDir);
+		Boot();
+	}
+
+	static void Finger(Vector3 world, bool down)
+	{
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world), down);
+	}
+
+	static PointerEventData Pointer()
+	{
+		return new PointerEventData(EventSystem.current);
+	}
+
+	// The player presses an item of the open panel, drags it out of the list to a world point and lets go.
+	static void DragFromPanel(Item item, Vector3 world)
+	{
+		Finger(item.transform.position, true);
+		((IPointerDownHandler)item).OnPointerDown(Pointer());
+		Panel.OnBeginDrag(Pointer());
+		EngineHost.Step(2);
+		Finger(world, true);
+		EngineHost.Step(2);
+		Finger(world, false);
+		EngineHost.Step(2);
+	}
+
+	static T PanelItem<T>(string id = null) where T : Item
+	{
+		return Panel.itemList.OfType<T>().First(i => id == null || i.mID == id);
+	}
+
+	static T Dialog<T>() where T : Component
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	static void Tap(string path, string message)
+	{
+		Assert.True(EngineHost.Send(path, message));
+		EngineHost.Wait(1f);
+	}
+
+	// ---- Job 16: the garden scene ----
+
+	[Fact]
+	public void Job16_SwipeToALockedGardenUnlockItAndRenameIt()
+	{
+		BootPlayer();
+		Assert.Equal("GardenSummer", Sim.currentGarden.mInfo.mID);
+		Assert.Single(Sim.currentGarden.meowList);
+		Assert.Equal("100000", Sim.txtCoin.text);
+
+		// A swipe to the left on the ground brings the next garden; a locked one offers itself for sale.
+		GroundMove ground = EngineHost.Find("MainCamera/Ground").GetComponent<GroundMove>();
+		Finger(new Vector3(3, 0, 0), true);
+		ground.OnMouseDown();
+		Finger(new Vector3(-6, 0, 0), true);
+		ground.OnMouseDrag();
+		ground.OnMouseUp();
+		EngineHost.Wait(1f);
+		Assert.Equal("GardenFall", Sim.currentGarden.mInfo.mID);
+		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
+		Assert.Equal(100000 - 2000, Data.coin);
+		Assert.Contains(Sim.currentGarden, Sim.gardenList);
+
+		// Rename: a tap on the name opens it for typing; the name typed is kept per garden.
+		EngineHost.Send("MainCamera/GardenNameTap", "OnMouseUp");
+		Sim.GardenName.text = "Cat Town";
+		Sim.GardenName.DeactivateInputField();
+		Assert.Equal("Cat Town", PlayerPrefs.GetString("[GardenName]GardenFall"));
+
+		EngineHost.Reset(SaveDir);
+		Boot();
+		Assert.True(Data.gardens[1].isUnblock);
+		Assert.Equal(98000, Data.coin);
+		Sim.MoveToGarden(1);
+		EngineHost.Wait(1f);
+		Assert.Equal("Cat Town", Sim.GardenName.text);
+	}
+
+	[Fact]
+	public void Job16_ExtendPopulationAndBuyTheSkyWorld()
+	{
+		BootPlayer(edit: p => { p.gardens[4].isUnblock = true; p.gardens[0].mCapacity = 1; });
+		// The first garden is full: a cat dropped on it goes back and the extension is offered.
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		DragFromPanel(PanelItem<CatItemBehaviour>(), Sim.currentGarden.transform.position);
+		Assert.Equal(2, Data.cats.Count);
+		Tap("DialogExtendPopulation(Clone)/Dialog", "OnBuyButtonClick");
+		Assert.Equal(2, Data.gardens[0].mCapacity);
+		Assert.Equal(500 - 80, Data.diamond);
+
+		// The world gate opens the worlds; the sky world is bought with coins and shown.
+		Sim.MoveToGarden(4);
+		Sim.move(new Vector3(-20, 0, 0));
+		Sim.release();
+		EngineHost.Wait(1f);
+		Tap("Gardens/WorldGate/Sign", "DoChange");
+		EngineHost.Click(EngineHost.Find("DialogGarden(Clone)/Dialog/Sky/Action"));
+		EngineHost.Wait(3f);
+		Assert.Equal("State_Simulation_Sky", SceneManager.GetActiveScene().name);
+		Assert.Equal(100000 - 50000, Data.coin);
+		Assert.Equal(1, Data.GardenTypeId);
+		Assert.Contains((int)WorldType.Sky, Data.GardernUnlock);
+		Assert.Equal("GardenHeaven", Sim.currentGarden.mInfo.mID);
+	}
+
+	[Fact]
+	public void PricesAreTakenOnlyWhenThePlayerHasEnough()
+	{
+		BootPlayer(coin: 1000, diamond: 30, edit: p => p.gardens[4].isUnblock = true);
+		Sim.MoveToGarden(1);
+		EngineHost.Wait(1f);
+		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
+		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchDiamondButton");
+		Assert.False(Data.gardens[1].isUnblock);
+		Assert.DoesNotContain(Sim.currentGarden, Sim.gardenList);
+
+		// Extension (80 diamonds) and five more places (20) with too few diamonds after the first.
+		AppManager.ShowDialog<DialogExtendPopulation>(GameConsts.DEFAULT_PREFAB_DIALOG_EXTEND_POPULATION);
+		Tap("DialogExtendPopulation(Clone)/Dialog", "OnBuyButtonClick");
+		Assert.Equal(5, Data.gardens[1].mCapacity);
+		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
+		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
+		Assert.Equal(35, Data.capacity);
+		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
+		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
+		Assert.Equal(35, Data.capacity);
+		Assert.Equal(10, Data.diamond);
+
+		// A world the player cannot pay for stays locked and the scene stays.
+		Sim.MoveToGarden(4);
+		Sim.move(new Vector3(-20, 0, 0));
+		Sim.release();
+		EngineHost.Wait(1f);
+		Tap("Gardens/WorldGate/Sign", "DoChange");
+		Assert.False(EngineHost.Find("DialogGarden(Clone)/Dialog/Sky/Action").GetComponent<Button>().interactable);
+		Assert.Equal(1000, Data.coin);
+		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+		Assert.Empty(Data.GardernUnlock);
+	}
+
+	// ---- Job 17: cats ----
+
+	[Fact]
+	public void Job17_PlaceACatItLivesAndADirtyCatGetsItsBath()
+	{
+		BootPlayer();
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
+		int id = item.meowProp.id;
+		DragFromPanel(item, Sim.currentGarden.transform.position + new Vector3(1, -1, 0));
+		Assert.True(Data.gardens[0].catList.ContainsKey(id));
+		Assert.DoesNotContain(Data.cats, c => c.id == id);
+		Assert.Equal(1, Panel.itemList.OfType<CatItemBehaviour>().Count());
+		MeowBehaviour cat = Sim.currentGarden.meowList.Single(m => m.meowProperties.id == id);
+
+		// The cat goes through its states on its own.
+		HashSet<MeowState> seen = new HashSet<MeowState>();
+		for (int i = 0; i < 120; i++) { EngineHost.Wait(0.5f); seen.Add(cat.meowState); }
+		Assert.True(seen.Count >= 3, string.Join(",", seen));
+
+		// Talk text over a cat, then back to its pool.
+		cat.ShowTalkText("Meow!", false);
+		TalkTextBehaviour bubble = Dialog<TalkTextBehaviour>();
+		Assert.Equal("Meow!", bubble.text.GetComponent<TextMesh>().text);
+		EngineHost.Wait(3f);
+		Assert.False(bubble.gameObject.activeSelf);
+
+		// A cat last groomed two days ago is dirty: it wears the dirt, and a tap gives it its bath.
+		PlayerPrefs.SetString(MeowBehaviour.GROOM_KEY + id, DateTime.Now.AddDays(-2).ToBinary().ToString());
+		EngineHost.Reset(SaveDir);
+		Boot();
+		cat = Sim.currentGarden.meowList.Single(m => m.meowProperties.id == id);
+		Assert.True(cat.IsDirtyTime);
+		Assert.NotNull(cat.GetComponentInChildren<DirtyCat>());
+		EngineHost.Click(cat.gameObject);
+		EngineHost.Wait(1f);
+		Assert.False(cat.IsDirtyTime);
+		Assert.Equal(MeowState.Shower, cat.meowState);
+		EngineHost.Wait(1f);
+		Assert.Null(cat.GetComponentInChildren<DirtyCat>());
+	}
+
+	// ---- Job 18: feeding ----
+
+	[Fact]
+	public void Job18_FoodPutDownIsEatenAndKept()
+	{
+		BootPlayer(edit: p => { p.fish = 45; foreach (MeowProperties c in p.gardens[0].catList.Values) c.stomach = 0; });
+		FoodBowlBehaviour bowl = Sim.foodBowl;
+		Assert.Equal("45", bowl.txtNum.text);
+		// The player takes a portion of 30 from the bowl and drops it on the lawn.
+		Finger(bowl.transform.position, true);
+		Tap("MainCamera/FoodBowl", "OnMouseDown");
+		Finger(new Vector3(2, 0, 0), true);
+		EngineHost.Step(2);
+		Finger(new Vector3(2, 0, 0), false);
+		EngineHost.Step(2);
+		FishBowlBehavior food = Dialog<FishBowlBehavior>();
+		Assert.Equal(30, food.prop.NumOfFood);
+		Assert.Equal(15, Data.fish);
+		Assert.Equal("15", bowl.txtNum.text);
+
+		// The hungry cat walks to it and eats; what is left is saved with the garden.
+		MeowBehaviour cat = Sim.currentGarden.meowList[0];
+		EngineHost.Wait(20f);
+		Assert.True(cat.meowProperties.stomach > 0);
+		Assert.Equal(30 - cat.meowProperties.stomach, food.prop.NumOfFood);
+		Sim.saveFishBowl();
+		Assert.Equal(food.prop.NumOfFood, Data.fishBowls.Single().NumOfFood);
+
+		// A drop back on the bowl returns the portion; an empty bowl offers more food.
+		Tap("MainCamera/FoodBowl", "OnMouseDown");
+		Assert.Equal(15, bowl.foods);
+		bowl.UpdateFoodNumber(0);
+		Tap("MainCamera/FoodBowl", "OnMouseDown");
+		Assert.NotNull(Dialog<DialogMoreFoodBehaviour>());
+	}
+
+	// ---- Job 19: items on cats and toys ----
+
+	[Fact]
+	public void Job19_ItemsDroppedOnACatAndToysOnTheLawn()
+	{
+		BootPlayer(edit: p =>
+		{
+			foreach (string id in new[] { "Chili", "CakeRoll", "BeachBall", "Firework" }) { p.effects[id] = 2; p.effectsList.Add(id); }
+		});
+		MeowBehaviour cat = Sim.currentGarden.meowList[0];
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		PanelItemBehaviour.Instance.OpenTabToy();
+
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), cat.transform.position + new Vector3(0, 0.5f, 0));
+		Assert.Equal(MeowState.ChiliRun, cat.meowState);
+		Assert.Equal(1, Data.effects["Chili"]);
+
+		// A cake makes the cat give a gift: the reward joins the rewards to unbox and the unbox opens.
+		EngineHost.Wait(8f);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("CakeRoll"), cat.transform.position + new Vector3(0, 0.5f, 0));
+		Assert.Equal(MeowState.GiveGift, cat.meowState);
+		EngineHost.Wait(3f);
+		Assert.Single(Data.rewardAcquired);
+		Assert.NotNull(UnboxReward.Instance);
+		UnityEngine.Object.Destroy(UnboxReward.Instance.transform.root.gameObject);
+		EngineHost.Wait(1f);
+
+		// Missing the cat, the item goes back unused.
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), cat.transform.position + new Vector3(4, 4, 0));
+		Assert.Equal(1, Data.effects["Chili"]);
+
+		// A beach ball lands where it is dropped; fireworks shoot under a night sky.
+		DragFromPanel(PanelItem<EffectItemBehaviour>("BeachBall"), new Vector3(2, 1, 0));
+		GameObject ball = GameObject.FindGameObjectsWithTag("ball").Single();
+		Assert.Equal(new Vector3(2, 1, 0), ball.transform.position);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Firework"), new Vector3(-2, 1, 0));
+		EngineHost.Wait(2f);
+		FireworkShooter shooter = Dialog<FireworkShooter>();
+		Assert.Equal(new Vector3(-2, 1, 0), shooter.transform.position);
+		Assert.True(Sim.fadeNight.gameObject.activeSelf);
+		Assert.Contains(new[] { "Firework_A(Clone)", "Firework_B(Clone)", "Firework_C(Clone)" },
+			n => EngineHost.Find(n).transform.position == new Vector3(-2, 3, 0));
+		Assert.Equal(1, Data.effects["BeachBall"]);
+		Assert.Equal(1, Data.effects["Firework"]);
+	}
+
+	// ---- Job 20: inventory ----
+
+	[Fact]
+	public void Job20_FullPanelDonateAnOldItemOrBuyMorePlaces()
+	{
+		BootPlayer(edit: p => p.capacity = 2);
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		Assert.Equal("2/2", PanelItemBehaviour.Instance.status.text);
+		Assert.True(PanelItemBehaviour.Instance.IsInventoryFull());
+
+		// No space: giving an old item away opens the donate box over the panel; a cat given pays 3 diamonds.
+		AppManager.ShowDialog<DialogNoSpaceBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_NO_SPACE).Show(false);
+		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchRemoveOld");
+		DonateBehaviour box = Sim.DonateBox;
+		Assert.NotNull(box);
+		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
+		int id = item.meowProp.id;
+		Finger(item.transform.position, true);
+		item.OnPointerDown(Pointer());
+		Panel.OnBeginDrag(Pointer());
+		EngineHost.Step(2);
+		box.OnPointerEnter(Pointer());
+		box.OnDrop(Pointer());
+		Finger(item.transform.position, false);
+		EngineHost.Wait(2f);
+		Assert.Equal(503, Data.diamond);
+		Assert.DoesNotContain(Data.cats, c => c.id == id);
+		Assert.Equal("1/2", PanelItemBehaviour.Instance.status.text);
+		Assert.Equal("503", Sim.txtDiamond.text);
+
+		// Back closes the box; more storage: five places for 20 diamonds, the next five for 30.
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(2f);
+		Assert.Null(Sim.DonateBox);
+		AppManager.ShowDialog<DialogNoSpaceBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_NO_SPACE).Show(false);
+		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
+		Assert.Equal("20", Dialog<DialogStorageOffer>().price.text);
+		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
+		Assert.Equal(7, Data.capacity);
+		Assert.Equal(483, Data.diamond);
+		Assert.Equal("1/7", PanelItemBehaviour.Instance.status.text);
+		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
+		Assert.Equal("30", Dialog<DialogStorageOffer>().price.text);
+
+		EngineHost.Reset(SaveDir);
+		Boot();
+		Assert.Equal(7, Data.capacity);
+		Assert.Equal(483, Data.diamond);
+		Assert.Single(Data.cats);
+	}
+}
