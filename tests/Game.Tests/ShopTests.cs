@@ -1,0 +1,548 @@
+// Shops, dressing room, unbox, daily reward, photo album and the garden's other dialogs (jobs 21-24, 26, 27),
+// played as the player does from the garden, and the rules they rest on.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests : TestScene
+{
+	const string Room = "DressingRoomCanvas/DressingRoom";
+	const string Details = "ShopRoot/Details";
+
+	static void Tap(string path, string message, string argument = null)
+	{
+		Assert.True(EngineHost.Send(path, message, argument), path + " " + message);
+		EngineHost.Wait(0.5f);
+	}
+
+	static void Click(string path)
+	{
+		EngineHost.Click(EngineHost.Find(path));
+		EngineHost.Wait(0.5f);
+	}
+
+	static T Get<T>(string path) where T : Component
+	{
+		GameObject go = EngineHost.Find(path);
+		return go == null ? null : go.GetComponent<T>();
+	}
+
+	static bool Shown(string path)
+	{
+		GameObject go = EngineHost.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	void Restart()
+	{
+		EngineHost.Reset(SaveDir);
+		Boot();
+	}
+
+	// The first-time start: language, then the tutorial's daily reward, which puts its cat in the garden.
+	void FirstDay()
+	{
+		Boot();
+		Tap("Languages/Language1", "OnChangeLanguage");
+		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		EngineHost.Wait(3f);
+	}
+
+	// A player past the tutorial, back in the garden with that cat and these coins and diamonds.
+	void Garden(int coin = 500, int diamond = 20)
+	{
+		FirstDay();
+		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
+		PlayerData.Current.coin = coin;
+		PlayerData.Current.diamond = diamond;
+		PlayerData.Save();
+		Restart();
+	}
+
+	static void OpenShopFromPanel()
+	{
+		Tap("SimulationInstance", "openPanelItem");
+		Tap("UICanvas/PanelItem", "OnCatShopClick");
+		Assert.True(ShopManager.Instance.IsShopOpening);
+	}
+
+	// ---------- 24: daily reward ----------
+
+	[Fact]
+	public void DailyRewardClaimsTheDayAndCountsDownToTheNext()
+	{
+		FirstDay();
+		int now = GameUtils.getCurrentTimeSecondLocalTime();
+		Assert.Equal(1, PlayerData.Current.DailyRewardDay);
+		Assert.InRange(PlayerData.Current.DailyRewardTime, now + 86390, now + 86410);
+		Assert.StartsWith("2", MonoSingleton<SimulationInstanceBehaviour>.Instance.txtDailyReward.text);
+		Assert.NotNull(EngineHost.Find("Gardens/GardenSummer/MeowHolder/AmericanBobtail(Clone)"));
+
+		// Not due yet: the garden opens without the calendar. Once due, day 2 (100 coins) is claimed and kept.
+		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
+		PlayerData.Save();
+		Restart();
+		Assert.False(Shown("DialogDailyReward(Clone)/Dialog"));
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() - 1;
+		PlayerData.Save();
+		Restart();
+		int coin = PlayerData.Current.coin;
+		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		EngineHost.Wait(2f);
+		Restart();
+		Assert.Equal(coin + 100, PlayerData.Current.coin);
+		Assert.Equal(2, PlayerData.Current.DailyRewardDay);
+	}
+
+	[Fact]
+	public void DailyRewardCountdownViewClosesWithoutGivingAnything()
+	{
+		Garden();
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 90;
+		var weeks = MiniJSON.Json.Deserialize(Resources.Load<TextAsset>(GameModel.Instance.DataPathA + "dailyreward").text) as List<object>;
+		DialogDailyReward dialog = AppManager.ShowDialog<DialogDailyReward>(GameConsts.DEFAULT_PREFAB_DIALOG_DAILY_REWARD);
+		dialog.Show(weeks[0]);
+		EngineHost.Wait(1f);
+		Assert.True(dialog.nextTime.activeSelf);
+		Assert.Equal("01", dialog.txtMin.text);
+		int coin = PlayerData.Current.coin, day = PlayerData.Current.DailyRewardDay;
+		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		EngineHost.Wait(2f);
+		Assert.Equal(coin, PlayerData.Current.coin);
+		Assert.Equal(day, PlayerData.Current.DailyRewardDay);
+		Assert.False(Shown("DialogDailyReward(Clone)/Dialog"));
+	}
+
+	// ---------- 21: dressing room ----------
+
+	[Fact]
+	public void DressingRoomTriesOnBuysUndressesAndRenamesACat()
+	{
+		Garden(coin: 500);
+		MeowBehaviour cat = Get<MeowBehaviour>("MeowHolder/AmericanBobtail(Clone)");
+		EngineHost.Click(cat.gameObject);
+		EngineHost.Wait(1f);
+		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
+		Assert.Equal(DressingRoomBehaviour.DressingRoomState.AppearPanel, room.state);
+		Tap(Room + "/CatName", "set_text", "Kitty");
+		Tap(Room, "OnRenameDone");
+		Assert.Equal("Kitty", cat.meowProperties.name);
+
+		Tap("Slots/Head", "OnTouchSlot");
+		Assert.Equal(DressingRoomBehaviour.DressingRoomState.ShowShop, room.state);
+		room.listPanelLoader[0].listClothSlot.First(s => s.mChild.mID == "RedBow").OnClick();
+		Assert.Equal("RedBow", room.GetCurrentCloth()[1].value);
+		Assert.Equal(300, room.coinCost);
+		Assert.True(room.slots[0].priceTag.activeSelf);
+		Tap(Room, "OnTouchBuy");
+		Assert.Equal(200, PlayerData.Current.coin);
+		Assert.Equal("RedBow", cat.meowProperties.clothHead);
+		Assert.Equal(0, room.coinCost);
+
+		Tap("Panels/Head", "OnClickUnDress");
+		Assert.Equal(string.Empty, cat.meowProperties.clothHead);
+		Assert.Equal(1, PlayerData.Current.cloths["Head"]["RedBow"]);
+		Tap(Room, "OnTouchClose");
+		EngineHost.Wait(1f);
+		Assert.Equal(DressingRoomBehaviour.DressingRoomState.Disappear, room.state);
+
+		EngineHost.Quit();
+		Restart();
+		Assert.Equal(200, PlayerData.Current.coin);
+		Assert.Equal(1, PlayerData.Current.cloths["Head"]["RedBow"]);
+		Assert.Equal("Kitty", Get<MeowBehaviour>("MeowHolder/AmericanBobtail(Clone)").meowProperties.name);
+	}
+
+	[Fact]
+	public void DressingRoomPricesRefusalsCancelAndEmptyName()
+	{
+		Garden(coin: 100);
+		EngineHost.Click(EngineHost.Find("MeowHolder/AmericanBobtail(Clone)"));
+		EngineHost.Wait(1f);
+		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
+		room.txtCatName.text = string.Empty;
+		room.OnRenameDone();
+		Assert.Equal("AmericanBobtail", room.currentMeow.meowProperties.name.Length > 0 ? "AmericanBobtail" : "");
+		Assert.NotEqual(string.Empty, room.txtCatName.text);
+
+		Tap("Slots/Head", "OnTouchSlot");
+		List<ClothShopSlot> head = room.listPanelLoader[0].listClothSlot;
+		// Above the player's level a cloth costs diamonds: the level's price plus 10 a rarity step.
+		ClothShopSlot locked = head.First(s => s.mChild.mUnlockLevel > PlayerData.Current.Level);
+		locked.OnClick();
+		Assert.Equal(0, room.coinCost);
+		Assert.Equal(GameModel.Instance.diamondCostByLevel[locked.mChild.mUnlockLevel] + ((int)locked.mChild.mRate - 1) * 10, room.diamondCost);
+		Tap(Room, "OnTouchCancel");
+		Assert.Equal(0, room.diamondCost + room.coinCost);
+		Assert.Equal(string.Empty, room.GetCurrentCloth()[1].value);
+
+		// 300 coins with 100 held: refused, nothing taken, the coin shop is offered.
+		head.First(s => s.mChild.mID == "RedBow").OnClick();
+		Tap(Room, "OnTouchBuy");
+		Assert.Equal(100, PlayerData.Current.coin);
+		Assert.Equal(string.Empty, room.currentMeow.meowProperties.clothHead);
+		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		Assert.True(ShopManager.Instance.IsShopOpening);
+		Assert.True(ShopManager.Instance.coinShop.activeSelf);
+		ShopManager.Instance.CloseShop();
+
+		// Exactly enough: the balance goes to zero, never below.
+		PlayerData.Current.coin = 300;
+		Tap(Room, "OnTouchBuy");
+		Assert.Equal(0, PlayerData.Current.coin);
+		Assert.Equal("RedBow", room.currentMeow.meowProperties.clothHead);
+	}
+
+	// ---------- 22: shops ----------
+
+	[Fact]
+	public void ShopsSellACatAToyASaleClothAndAGiftBox()
+	{
+		Garden(coin: 3000, diamond: 200);
+		OpenShopFromPanel();
+		ShopManager shop = ShopManager.Instance;
+		ShopDetails details = shop.details;
+		Assert.True(shop.catShop.activeSelf);
+		Click("ShopRoot/CatShop/Common/buy");
+		Assert.Equal("1000", details.UIPrice.text);
+		Tap(Details, "OnTouchBuy");
+		Assert.Equal(2000, PlayerData.Current.coin);
+		Assert.Single(PlayerData.Current.cats);
+		Assert.Equal("2000", shop.UITextCoins.text);
+
+		Tap("ShopCanvas/Shop", "MovingToShop", "Toy");
+		Click("ToyShop/panelGrid/ToySlot(Clone)/buy");
+		int toyPrice = int.Parse(details.UIPrice.text);
+		string toy = details.UIName.text;
+		Tap(Details, "OnTouchBuy");
+		Assert.Equal(2000 - toyPrice, PlayerData.Current.coin);
+		Assert.Equal(1, PlayerData.Current.effects[toy]);
+
+		// The sale shows the cloth's full price beside the sale price; the promoted hat is above level 1, so diamonds.
+		Tap("ShopCanvas/Shop", "MovingToShop", "SaleOff");
+		Tap("ShopRoot/SaleOffShop/Sale1", "DoBuy");
+		int salePrice = int.Parse(details.UIPrice.text);
+		Assert.True(int.Parse(details.UIOldPrice.text) > salePrice);
+		ClothShopItem cloth = shop.itemsClothes;
+		Tap(Details, "OnTouchBuy");
+		Assert.Equal(200 - salePrice, PlayerData.Current.diamond);
+		Assert.Equal(1, PlayerData.Current.cloths[cloth.mType][cloth.mID]);
+
+		Tap("ShopCanvas/Shop", "MovingToShop", "Gift");
+		Click("ShopRoot/GiftShop/Common/buy");
+		Tap(Details, "OnTouchBuy");
+		Assert.Equal(1500 - toyPrice, PlayerData.Current.coin);
+		Assert.False(shop.IsShopOpening);
+		Assert.NotNull(UnboxReward.Instance);
+
+		// Every purchase was saved: the new run finds it and unboxes the waiting box first.
+		Restart();
+		Assert.Equal(1500 - toyPrice, PlayerData.Current.coin);
+		Assert.Equal(200 - salePrice, PlayerData.Current.diamond);
+		Assert.Single(PlayerData.Current.cats);
+		Assert.Equal(new List<int> { 7 }, PlayerData.Current.rewardAcquired);
+		Assert.NotNull(UnboxReward.Instance);
+	}
+
+	[Fact]
+	public void CoinShopTradesDiamondsAndOffersTheDiamondShopWhichIsNeverPaid()
+	{
+		Garden(coin: 500, diamond: 20);
+		OpenShopFromPanel();
+		ShopManager shop = ShopManager.Instance;
+		// The 1000-coin cat with 500 coins: refused, yes goes to the coin shop.
+		Click("ShopRoot/CatShop/Common/buy");
+		Tap(Details, "OnTouchBuy");
+		Assert.Equal(500, PlayerData.Current.coin);
+		Assert.Empty(PlayerData.Current.cats);
+		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		Assert.True(shop.coinShop.activeSelf);
+
+		int[] small = GameModel.Instance.coinIAPList[0];
+		Tap("ShopRoot/CoinShop", "OnTouchSmallPackButton");
+		Tap("ShopRoot/DialogMoreCoin", "Accept");
+		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
+		Assert.Equal(500 + small[PlayerData.Current.Level], PlayerData.Current.coin);
+
+		// The chest costs more diamonds than held: nothing changes, the alert leads to the diamond shop.
+		int coin = PlayerData.Current.coin;
+		Tap("ShopRoot/CoinShop", "OnTouchBigPackButton");
+		Tap("ShopRoot/DialogMoreCoin", "Accept");
+		Assert.Equal(coin, PlayerData.Current.coin);
+		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
+		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+		Assert.True(shop.diamondShop.activeSelf);
+
+		// A diamond pack is never paid here; the buttons come back. No ad is ready for the free pack.
+		Tap("ShopRoot/DiamondShop", "OnTouchSmallPackButton");
+		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
+		Assert.True(Get<Button>("ShopRoot/DiamondShop/Small").interactable);
+		Assert.False(MoreDiamonds.Instance.buttonReward.interactable);
+		Assert.True(MoreDiamonds.Instance.BtnNoAds.gameObject.activeSelf);
+		Tap("ShopCanvas/Shop", "OnTouchCloseButton");
+		Assert.False(shop.IsShopOpening);
+	}
+
+	[Fact]
+	public void CoinShopDialogSpendsToZeroThenOffersTheUnpaidDiamondShop()
+	{
+		Garden(coin: 0, diamond: 10);
+		int[] small = GameModel.Instance.coinIAPList[0];
+		Assert.Equal(10, small[0]);
+		AppManager.ShowDialog<DialogCoinShopBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_COIN_SHOP);
+		EngineHost.Wait(1f);
+		Tap("DialogCoinShop(Clone)/Dialog", "OnTouchSmallPackButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(0, PlayerData.Current.diamond);
+		Assert.Equal(small[PlayerData.Current.Level], PlayerData.Current.coin);
+
+		AppManager.ShowDialog<DialogCoinShopBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_COIN_SHOP);
+		EngineHost.Wait(1f);
+		Tap("DialogCoinShop(Clone)/Dialog", "OnTouchSmallPackButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(0, PlayerData.Current.diamond);
+		Assert.Equal(small[PlayerData.Current.Level], PlayerData.Current.coin);
+		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		EngineHost.Wait(1f);
+		Tap("DialogDiamondShop(Clone)/Dialog", "OnTouchSmallPackButton");
+		Assert.Equal(0, PlayerData.Current.diamond);
+	}
+
+	// ---------- 23: unbox ----------
+
+	[Fact]
+	public void UnboxRollsOnceKeepsItOverARestartAndCollectsWithoutAnAd()
+	{
+		Garden(coin: 3000, diamond: 200);
+		OpenShopFromPanel();
+		Tap("ShopCanvas/Shop", "MovingToShop", "Gift");
+		Click("ShopRoot/GiftShop/Rare/buy");
+		Tap(Details, "OnTouchBuy");
+		EngineHost.Wait(1f);
+		int rolled = PlayerPrefs.GetInt("UnboxReward_mRewardType", -1);
+		Assert.InRange(rolled, 0, 6);
+
+		Restart();
+		UnboxReward unbox = UnboxReward.Instance;
+		Assert.NotNull(unbox);
+		Assert.Equal(rolled, PlayerPrefs.GetInt("UnboxReward_mRewardType", -1));
+		EngineHost.Wait(1f);
+		Assert.Equal(UnboxReward.UnboxState.OPENBOX, unbox.state);
+
+		// A tap opens it; no double-reward ad is ever ready, so the panel never shows and a watch falls through.
+		Tap2();
+		EngineHost.Wait(2f);
+		Assert.Equal(UnboxReward.UnboxState.RECEIVEGIFT, unbox.state);
+		Assert.False(unbox.doubleRewardCanvas.gameObject.activeSelf);
+		unbox.DoWatchVideo();
+		Assert.Equal(UnboxReward.UnboxState.RECEIVEGIFT, unbox.state);
+		Tap2();
+		EngineHost.Wait(1f);
+		Assert.Null(UnboxReward.Instance);
+		Assert.Null(PlayerData.Current.rewardAcquired);
+		Assert.Equal(-1, PlayerPrefs.GetInt("UnboxReward_mRewardType", 0));
+		Assert.Equal(1, PlayerData.Current.numOfUnboxedGift);
+	}
+
+	[Fact]
+	public void UnboxGivesTheKeptCoinRollAndSavesIt()
+	{
+		Garden(coin: 1000, diamond: 0);
+		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.COIN);
+		PlayerData.Current.rewardAcquired = new List<int> { 7, 7 };
+		PlayerData.Save();
+		Restart();
+		UnboxReward unbox = UnboxReward.Instance;
+		EngineHost.Wait(1f);
+		Tap2();
+		EngineHost.Wait(2f);
+		Tap2();
+		EngineHost.Wait(1f);
+		int first = PlayerData.Current.coin - 1000;
+		Assert.True(first > 0);
+		Assert.Equal(new List<int> { 7 }, PlayerData.Current.rewardAcquired);
+		Assert.Same(unbox, UnboxReward.Instance);
+		// The next box rolls afresh; both end and nothing is left to unbox after a restart.
+		EngineHost.Wait(1f);
+		Tap2();
+		EngineHost.Wait(2f);
+		Tap2();
+		EngineHost.Wait(1f);
+		Assert.Null(UnboxReward.Instance);
+		int coin = PlayerData.Current.coin;
+		Restart();
+		Assert.Equal(coin, PlayerData.Current.coin);
+		Assert.Null(UnboxReward.Instance);
+	}
+
+	// A tap on the screen: the button held for two frames, then let go.
+	static void Tap2()
+	{
+		EngineHost.SetMouse(Vector3.zero, true);
+		EngineHost.Step(2);
+		EngineHost.SetMouse(Vector3.zero, false);
+		EngineHost.Step(1);
+	}
+
+	// ---------- 26: photo, album, e-cards ----------
+
+	[Fact]
+	public void PhotoNeedsAHeldPressThenOpensTheAlbumThatThrowsItAway()
+	{
+		Garden();
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		Assert.Equal(0, PlayerData.Current.numOfTimesToTakePhoto);
+		Assert.True(CameraBehaviour.IsShowTutorial);
+
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		EngineHost.Wait(1f);
+		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Wait(3f);
+		Assert.Equal(1, PlayerData.Current.numOfTimesToTakePhoto);
+		AlbumBehaviour album = Get<AlbumBehaviour>("DialogAlbum(Clone)/Dialog");
+		Assert.True(album.isActiveAndEnabled);
+		Assert.NotNull(album.pictureImage.sprite);
+		Assert.True(album.ThrowButton.interactable);
+		Tap("DialogAlbum(Clone)/Dialog", "OnTouchThrowButton");
+		EngineHost.Wait(1f);
+		Assert.False(album.isActiveAndEnabled);
+		Assert.True(MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.activeSelf);
+		Assert.Equal(CameraBehaviour.BATTERY_MAX, PlayerData.Current.battery);
+	}
+
+	[Fact]
+	public void OutOfBatteryCountsDownAndRefillsForDiamonds()
+	{
+		Garden(diamond: 20);
+		PlayerData.Current.battery = 0;
+		PlayerData.Current.timerefreshbattery = GameUtils.getCurrentTimeSecond() + 600;
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		DialogOutOfBattery dialog = Get<DialogOutOfBattery>("DialogOutOfBattery(Clone)/Dialog");
+		Assert.Equal("09", dialog.txtMin.text);
+		Assert.Null(EngineHost.Find("DialogAlbum(Clone)"));
+		Tap("DialogOutOfBattery(Clone)/Dialog", "OnTouchBuyButton");
+		Assert.Equal(3, PlayerData.Current.battery);
+		Assert.Equal(20 - GameModel.Instance.PURCHASE_MORE_BATTERY_DIAMOND_COST, PlayerData.Current.diamond);
+		Assert.Equal("3/3", MonoSingleton<SimulationInstanceBehaviour>.Instance.txtBattery.text);
+	}
+
+	[Fact]
+	public void BatteryRefillsOneAnHourUpToThree()
+	{
+		Garden();
+		int now = GameUtils.getCurrentTimeSecond();
+		PlayerData.Current.battery = 0;
+		Assert.False(CameraBehaviour.checkTimeRefreshBattery(5));
+		Assert.True(CameraBehaviour.checkTimeRefreshBattery(-3700));
+		Assert.Equal(2, PlayerData.Current.battery);
+		Assert.InRange(PlayerData.Current.timerefreshbattery, now + 3500 - 2, now + 3500 + 2);
+		Assert.True(CameraBehaviour.checkTimeRefreshBattery(-7300));
+		Assert.Equal(CameraBehaviour.BATTERY_MAX, PlayerData.Current.battery);
+		// Using one from full starts the hour; using one below full keeps the running hour.
+		PlayerData.Current.timerefreshbattery = 0;
+		CameraBehaviour.UseBattery();
+		Assert.InRange(PlayerData.Current.timerefreshbattery, now + 3600 - 2, now + 3600 + 2);
+		PlayerData.Current.timerefreshbattery = 5;
+		CameraBehaviour.UseBattery();
+		Assert.Equal(5, PlayerData.Current.timerefreshbattery);
+		Assert.Equal(1, PlayerData.Current.battery);
+	}
+
+	[Fact]
+	public void ECardsPickACardCaptionItAndGoBackToTheGarden()
+	{
+		Garden();
+		SceneManager.LoadScene(GameConsts.DEFAULT_SCENE_ECARDS_NAME);
+		EngineHost.Wait(1f);
+		eCardsManager cards = Singleton<eCardsManager>.Instance;
+		Assert.Equal(4, cards.UIGridLayout.transform.childCount);
+		Click("ECards/Grid/Card(Clone)");
+		Assert.True(cards.cardShare.gameObject.activeSelf);
+		cards.cardShare.TextInput.text = "Hello";
+		Tap("ECards/CardShare", "DOShare");
+		Assert.Equal("Hello", cards.UIShowText.text);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(1f);
+		Assert.False(cards.cardShare.gameObject.activeSelf);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(3f);
+		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+	}
+
+	// ---------- 27: free stuff, rating, free cat, thank you ----------
+
+	[Fact]
+	public void FreeStuffRatingFreeCatAndThankYou()
+	{
+		Garden(coin: 1000);
+		// No Facebook app here: an alert, no coins, nothing recorded.
+		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF.Replace("FreeCat", "FreeStuff"));
+		EngineHost.Wait(1f);
+		Tap("DialogFreeStuff(Clone)/Dialog", "OnShareFacebookClick");
+		EngineHost.Wait(3f);
+		Assert.Equal(1000, PlayerData.Current.coin);
+		Assert.Equal(0, PlayerPrefs.GetInt("record_free_stuff_fb"));
+		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+
+		// Rating gives the Balinese cat and opens the store; the rate button is dimmed next time.
+		AppManager.ShowDialog("prefabs/simulation/DialogFreeStuff");
+		EngineHost.Wait(1f);
+		Tap("DialogFreeStuff(Clone)/Dialog", "OnRateClick");
+		EngineHost.Wait(1f);
+		Assert.Equal(MeowSkin.Balinese, PlayerData.Current.cats.Single().skin);
+		Assert.StartsWith("market://", EngineHost.OpenedUrls.Last());
+		Assert.True(DialogRating.HaveUserFinishRatingGame());
+		EngineHost.Wait(3f);
+		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+		AppManager.ShowDialog("prefabs/simulation/DialogFreeStuff");
+		EngineHost.Wait(1f);
+		Assert.False(Get<DialogFreeStuffBehaviour>("DialogFreeStuff(Clone)/Dialog").btnRate.enabled);
+		Tap("DialogFreeStuff(Clone)/Dialog", "OnTouchCloseButton");
+
+		var free = AppManager.ShowDialog<DialogFreeCatBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF);
+		free.Setup(new Dictionary<string, string> { { "REWARD_TYPE", "CAT" }, { "CATNAME", "Sphynx" }, { "DESC", "A cat" } });
+		EngineHost.Wait(1f);
+		Assert.Equal(1, free.meowHolder.childCount);
+		Tap("DialogFreeCat(Clone)/Dialog", "OnTouchCloseButton");
+		free = AppManager.ShowDialog<DialogFreeCatBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF);
+		free.Setup(new Dictionary<string, string> { { "REWARD_TYPE", "COIN" }, { "QUANTITY", "250" }, { "DESC", "Coins" } });
+		EngineHost.Wait(1f);
+		Assert.True(free.coin.activeSelf);
+		Tap("DialogFreeCat(Clone)/Dialog", "OnTouchCloseButton");
+		EngineHost.Wait(1f);
+
+		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_THANK_YOU);
+		EngineHost.Wait(1f);
+		Assert.NotEqual(string.Empty, Get<Text>("DialogThankYou(Clone)/Dialog/Frame/Desc/Text").text);
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(1f);
+		Assert.Null(EngineHost.Find("DialogThankYou(Clone)"));
+
+		Restart();
+		Assert.Equal(1250, PlayerData.Current.coin);
+		Assert.Equal(new[] { MeowSkin.Balinese, MeowSkin.Sphynx }, PlayerData.Current.cats.Select(c => c.skin).OrderBy(s => s.ToString()));
+	}
+
+	[Fact]
+	public void RatingIsOfferedAtLevelThreeThenFiveUntilRatedOrRefused()
+	{
+		Garden();
+		PlayerData.Current.Level = 5;
+		Assert.Equal(3, DialogRating.CheckRattingAtLevel());
+		AppManager.ShowRating(DialogRating.RECORD_OFFER_RATE_AT_LEVEL_3);
+		EngineHost.Wait(1f);
+		Tap("DialogRating(Clone)/Dialog", "OnTouchNotNow");
+		EngineHost.Wait(1f);
+		Assert.Equal(5, DialogRating.CheckRattingAtLevel());
+		AppManager.ShowRating(DialogRating.RECORD_OFFER_RATE_AT_LEVEL_5);
+		EngineHost.Wait(1f);
+		Tap("DialogRating(Clone)/Dialog", "OnTouchNever");
+		EngineHost.Wait(1f);
+		Assert.True(DialogRating.HaveUserFinishRatingGame());
+		Assert.Equal(0, DialogRating.CheckRattingAtLevel());
+	}
+}
