@@ -36,8 +36,10 @@ public class BusBehaviour : MonoBehaviour
 			return;
 		}
 
-		Dictionary<string, object> map = GameModel.Instance.userPack[bus.mode][0] as Dictionary<string, object>;
-		GameModel.Instance.setUpMode(bus.mode, map);
+		// A new player's first match is the tutorial map, whose gift is unboxed in the garden.
+		bool tutorial = !PlayerData.Current.HaveShowFirstTimesSimulationTutorial;
+		Dictionary<string, object> map = tutorial ? GameModel.Instance.TutorialMap : GameModel.Instance.userPack[bus.mode][0] as Dictionary<string, object>;
+		GameModel.Instance.setUpMode(tutorial ? GameConsts.DEFAULT_MODE_GIFT_TYPE_ID : bus.mode, map);
 		GameModel.Instance.InsertMapPlay(map["ID"].ToString());
 		PlayerData.Current.buspro[index] = null;
 		Refresh();

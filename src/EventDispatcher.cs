@@ -78,7 +78,8 @@ public class EventDispatcher : MonoBehaviour
 		}
 		if (specialListeners.TryGetValue(eventID, out list))
 		{
-			calls.AddRange(list);
+			// A callback kept for both a daily and a special mission of one kind runs once a post.
+			calls.AddRange(list.FindAll(listener => !calls.Contains(listener)));
 		}
 		for (int i = 0; i < calls.Count; i++)
 		{

@@ -10,9 +10,10 @@ using GetSocialSdk.Core;
 public class FirebaseManager : Singleton<FirebaseManager>
 {
 	/// <summary>
-	/// The friend whose gardens the friend-zone scene shows; null when none was loaded.
+	/// The friend whose gardens the friend-zone scene shows. A serialized field, so never null, as
+	/// Unity's serializer leaves it: empty (no gardens, no id) when no friend was loaded.
 	/// </summary>
-	public FriendData FriendData;
+	public FriendData FriendData = new FriendData();
 
 	/// <summary>
 	/// Saves what friends see of the player. Needs a GetSocial user id; without one nothing is sent.

@@ -398,6 +398,14 @@ public class GameModel
     }
 
     /// <summary>
+    /// The map of a new player's first match (the "tutorial" entry of datasA/map), played in gift mode.
+    /// </summary>
+    public Dictionary<string, object> TutorialMap
+    {
+        get { return maps["tutorial"] as Dictionary<string, object>; }
+    }
+
+    /// <summary>
     /// Makes the given level map (the form of datasA/map and the editor) the one the game scene
     /// plays, in the given mode.
     /// </summary>

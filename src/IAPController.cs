@@ -13,8 +13,9 @@ public class IAPController : MonoSingleton<IAPController>, IStoreListener
 	// Small, medium and big pack, in the order of GameModel.diamondIAPList.
 	public static readonly string[] DIAMOND_PACK_IDS = { "diamond_pack_small", "diamond_pack_medium", "diamond_pack_big" };
 	// The cash products an offer string may name as its price. The first one follows the packs,
-	// so its price is localizedPrice[3], the price the pack offer dialog shows.
-	public static readonly string[] OFFER_IDS = { "special_pack", "special_offer_1", "special_offer_2", "special_offer_3" };
+	// so its price is localizedPrice[3], the price the pack offer dialog shows. An offer string
+	// ends its price field at the first '_', so these ids have none.
+	public static readonly string[] OFFER_IDS = { "specialpack", "specialoffer1", "specialoffer2", "specialoffer3" };
 
 	private static string mIAPSource = "NONE";
 	private static string mPowerUpName = "NONE";

@@ -1251,10 +1251,6 @@ public class MisionControl : MonoBehaviour
                 if (PlayerData.Current.currentItemProcess["TOY"] >= totalValue.Toy)
                 {
                     RemoveListener(MissionsType.Toy);
-                    if (MissionData.Instance.IsLoadSpecialMission)
-                    {
-                        RemoveListener(MissionsType.UnlockGarden);
-                    }
                     MissionValue.waitingForClaim.Add(MissionValue.currentMisionActive[i]);
                     PlayerData.Current.waitingForClaimMission.Add(MissionValue.currentMisionActive[i].id);
                     PlayerData.Current.CurrentMissionActive.Remove(MissionValue.currentMisionActive[i].id);

@@ -104,6 +104,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	private List<Transform> stops = new List<Transform>();
 	private string firstGardenName;
 	private int currentStop;
+	private float swipe;
 	private DialogUnblockGardenBehaviour unblockDialog;
 	private int userCoin, oldUserCoin;
 	private int userDiamond, oldUserDiamond;
@@ -306,41 +307,29 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	#region CAMERA AND GARDENS
 
 	/// <summary>
-	/// Follows a drag on the ground: offset is the finger's world travel since the press, measured
-	/// with the camera as it is now, so the camera keeps the pressed point under the finger.
+	/// Follows a drag on the ground: offset is the finger's world travel since the press; its side
+	/// picks the stop the release swipes to. The camera stays until then, so GroundMove still tells
+	/// a drag from a tap by the finger's travel.
 	/// </summary>
 	public void move(Vector3 offset)
 	{
-		if (!isStartMoving)
-		{
-			isStartMoving = true;
-			MainCamera.transform.DOKill();
-			LeaveStop();
-		}
-		Vector3 pos = MainCamera.transform.position;
-		pos.x = Mathf.Clamp(pos.x - offset.x, stops[0].position.x, stops[stops.Count - 1].position.x);
-		MainCamera.transform.position = pos;
+		isStartMoving = true;
+		swipe = offset.x;
 	}
 
 	/// <summary>
-	/// Ends a drag: the camera settles on the stop nearest to it.
+	/// Ends a drag: the camera swipes to the next stop on the side away from the finger's travel.
 	/// </summary>
 	public void release()
 	{
-		if (!isStartMoving)
+		if (!isStartMoving || swipe == 0)
 		{
 			return;
 		}
-		float x = MainCamera.transform.position.x;
-		int nearest = 0;
-		for (int i = 1; i < stops.Count; i++)
-		{
-			if (Mathf.Abs(stops[i].position.x - x) < Mathf.Abs(stops[nearest].position.x - x))
-			{
-				nearest = i;
-			}
-		}
-		MoveToStop(nearest, true);
+		int next = currentStop + (swipe < 0 ? 1 : -1);
+		swipe = 0;
+		LeaveStop();
+		MoveToStop(next, true);
 	}
 
 	/// <summary>

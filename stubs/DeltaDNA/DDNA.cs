@@ -84,6 +84,7 @@ namespace DeltaDNA
 		{
 			yield return null;
 			engagement.JSON = new Dictionary<string, object>();
+			Debug.Log("DeltaDNA: engagement " + engagement.DecisionPoint + " answered with no parameters");
 			if (callback != null)
 			{
 				callback(engagement.JSON);

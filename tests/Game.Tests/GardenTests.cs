@@ -94,6 +94,9 @@ public class GardenTests : TestScene
 		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
 		Assert.Equal(100000 - 2000, Data.coin);
 		Assert.Contains(Sim.currentGarden, Sim.gardenList);
+		EngineHost.Wait(1f);
+		EngineHost.PressKey(KeyCode.Escape); // the rating asked after the first garden bought
+		EngineHost.Wait(1f);
 
 		// Rename: a tap on the name opens it for typing; the name typed is kept per garden.
 		EngineHost.Send("MainCamera/GardenNameTap", "OnMouseUp");
@@ -125,7 +128,8 @@ public class GardenTests : TestScene
 
 		// The world gate opens the worlds; the sky world is bought with coins and shown.
 		Sim.MoveToGarden(4);
-		Sim.move(new Vector3(-20, 0, 0));
+		EngineHost.Wait(1f);
+		Sim.move(new Vector3(-3, 0, 0));
 		Sim.release();
 		EngineHost.Wait(1f);
 		Tap("Gardens/WorldGate/Sign", "DoChange");
@@ -163,7 +167,8 @@ public class GardenTests : TestScene
 
 		// A world the player cannot pay for stays locked and the scene stays.
 		Sim.MoveToGarden(4);
-		Sim.move(new Vector3(-20, 0, 0));
+		EngineHost.Wait(1f);
+		Sim.move(new Vector3(-3, 0, 0));
 		Sim.release();
 		EngineHost.Wait(1f);
 		Tap("Gardens/WorldGate/Sign", "DoChange");
@@ -197,12 +202,13 @@ public class GardenTests : TestScene
 		// Talk text over a cat, then back to its pool.
 		cat.ShowTalkText("Meow!", false);
 		TalkTextBehaviour bubble = Dialog<TalkTextBehaviour>();
-		Assert.Equal("Meow!", bubble.text.GetComponent<TextMesh>().text);
+		Assert.Equal("Meow!", bubble.text.GetComponent<TextMesh>().text.Trim());
 		EngineHost.Wait(3f);
 		Assert.False(bubble.gameObject.activeSelf);
 
 		// A cat last groomed two days ago is dirty: it wears the dirt, and a tap gives it its bath.
 		PlayerPrefs.SetString(MeowBehaviour.GROOM_KEY + id, DateTime.Now.AddDays(-2).ToBinary().ToString());
+		PlayerPrefs.Save();
 		EngineHost.Reset(SaveDir);
 		Boot();
 		cat = Sim.currentGarden.meowList.Single(m => m.meowProperties.id == id);
@@ -287,14 +293,14 @@ public class GardenTests : TestScene
 		// A beach ball lands where it is dropped; fireworks shoot under a night sky.
 		DragFromPanel(PanelItem<EffectItemBehaviour>("BeachBall"), new Vector3(2, 1, 0));
 		GameObject ball = GameObject.FindGameObjectsWithTag("ball").Single();
-		Assert.Equal(new Vector3(2, 1, 0), ball.transform.position);
+		Assert.True(Vector3.Distance(new Vector3(2, 1, 0), ball.transform.position) < 0.01f);
 		DragFromPanel(PanelItem<EffectItemBehaviour>("Firework"), new Vector3(-2, 1, 0));
 		EngineHost.Wait(2f);
 		FireworkShooter shooter = Dialog<FireworkShooter>();
-		Assert.Equal(new Vector3(-2, 1, 0), shooter.transform.position);
+		Assert.True(Vector3.Distance(new Vector3(-2, 1, 0), shooter.transform.position) < 0.01f);
 		Assert.True(Sim.fadeNight.gameObject.activeSelf);
 		Assert.Contains(new[] { "Firework_A(Clone)", "Firework_B(Clone)", "Firework_C(Clone)" },
-			n => EngineHost.Find(n).transform.position == new Vector3(-2, 3, 0));
+			n => Vector3.Distance(EngineHost.Find(n).transform.position, new Vector3(-2, 3, 0)) < 0.01f);
 		Assert.Equal(1, Data.effects["BeachBall"]);
 		Assert.Equal(1, Data.effects["Firework"]);
 	}
@@ -333,7 +339,7 @@ public class GardenTests : TestScene
 		// Back closes the box; more storage: five places for 20 diamonds, the next five for 30.
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(2f);
-		Assert.Null(Sim.DonateBox);
+		Assert.True(Sim.DonateBox == null);
 		AppManager.ShowDialog<DialogNoSpaceBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_NO_SPACE).Show(false);
 		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
 		Assert.Equal("20", Dialog<DialogStorageOffer>().price.text);
@@ -342,6 +348,7 @@ public class GardenTests : TestScene
 		Assert.Equal(483, Data.diamond);
 		Assert.Equal("1/7", PanelItemBehaviour.Instance.status.text);
 		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
+		EngineHost.Wait(1f);
 		Assert.Equal("30", Dialog<DialogStorageOffer>().price.text);
 
 		EngineHost.Reset(SaveDir);

@@ -1,88 +1,166 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class MissionTests : TestScene
 {
-	readonly ITestOutputHelper o;
-	public MissionTests(ITestOutputHelper o) { this.o = o; }
-
-	void Dump(string tag)
+	// The mission lists are the game's statics, as at a fresh start of the app.
+	static void FreshMissionState()
 	{
-		o.WriteLine(tag + ": active=" + string.Join(",", MissionValue.currentMisionActive.Select(m => m.id + ":" + m.misionType))
-			+ " wait=" + string.Join(",", MissionValue.waitingForClaim.Select(m => m.id))
-			+ " spActive=" + string.Join(",", MissionValue.currentSpecialMissionActive.Select(m => m.id + ":" + m.missionType))
-			+ " spWait=" + string.Join(",", MissionValue.waitingForSpecialClaim.Select(m => m.id))
-			+ " proc=" + string.Join(",", PlayerData.Current.currentItemProcess.Select(k => k.Key + "=" + k.Value))
-			+ " coin=" + PlayerData.Current.coin + " dia=" + PlayerData.Current.diamond + " fin=" + GameConsts.NumberOfMissionFinish);
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject c = EngineHost.Find("MissionBoard/Dialog/Board/Card" + i);
-			LayoutControl l = c.GetComponent<LayoutControl>();
-			o.WriteLine("  Card" + i + " active=" + c.activeSelf + " item=" + (l.Items == null ? "-" : l.Items.id.ToString()) + " " + string.Join(" | ", c.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.name + "=" + t.text)));
-		}
+		MissionValue.IsFirstTimePlayGame = false;
+		MissionValue.currentMission.Clear();
+		MissionValue.currentMisionActive.Clear();
+		MissionValue.waitingForClaim.Clear();
+		MissionValue.currentSpecialMission.Clear();
+		MissionValue.currentSpecialMissionActive.Clear();
+		MissionValue.waitingForSpecialClaim.Clear();
+		GameConsts.NumberOfMissionFinish = 0;
+		GameConsts.WaitingForClaim = false;
+		GameConsts.IsBoardMissionActive = false;
 	}
 
-	[Fact]
-	public void MakeSave()
+	// A player past the first-time tutorial, who took today's reward, with one cat in the first garden
+	// starts the game.
+	void BootPlayer(Action<PlayerData> edit = null)
 	{
-		string dir = "/tmp/save-mis-cat";
-		if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
-		EngineHost.Reset(dir);
-		SceneManager.LoadScene(0);
-		EngineHost.Wait(3);
+		FreshMissionState();
+		Boot();
 		PlayerData p = PlayerData.Current;
 		p.HaveShowFirstTimesSimulationTutorial = true;
 		p.HaveSelectLanguage = true;
+		p.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 3600;
 		MeowProperties cat = new MeowProperties(MeowSkin.Bengal, MeowRate.COMMON, false, 0);
 		p.gardens[0].catList.Add(cat.id, cat);
+		p.CurrentMissionActive.Clear();
+		if (edit != null) edit(p);
 		PlayerData.Save();
-		EngineHost.Reset(dir);
-		SceneManager.LoadScene(0);
-		EngineHost.Wait(3);
-		o.WriteLine("cats " + UnityEngine.Object.FindObjectsOfType<MeowBehaviour>().Length + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<MeowBehaviour>().Select(m => m.transform.parent.name + "/" + m.name)));
-		EngineHost.Quit();
+		EngineHost.Reset(SaveDir);
+		FreshMissionState();
+		Boot();
+	}
+
+	static LayoutControl Card(int missionId)
+	{
+		return UnityEngine.Object.FindObjectsOfType<LayoutControl>().Single(c => c.Items != null && c.Items.id == missionId);
+	}
+
+	static LayoutControl SpecialCard { get { return EngineHost.Find("MissionBoard/Dialog/Board/Special").GetComponent<LayoutControl>(); } }
+
+	static void Claim(LayoutControl card)
+	{
+		EngineHost.Click(card.transform.Find("btnClaim").gameObject);
+		EngineHost.Wait(6f);
+	}
+
+	static int[] Active { get { return MissionValue.currentMisionActive.Select(m => m.id).OrderBy(id => id).ToArray(); } }
+
+	static void Post(EventID id, object value) { EventDispatcher.Instance.PostEvent(id, value); }
+
+	[Fact]
+	public void Job25_MissionsByLevel_TapsProgress_ClaimPays_MoreMissionsForDiamonds()
+	{
+		BootPlayer(p => p.buspro = new BusProperties[3]);
+		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Wait(1f);
+		Assert.True(GameConsts.IsBoardMissionActive);
+		Assert.Equal(new[] { 1, 2, 3 }, Active);
+		Assert.Equal("Tap your cats 5 times", Card(1).transform.Find("description").GetComponent<Text>().text);
+		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
+		EngineHost.Wait(1f);
+
+		MeowBehaviour cat = SimulationInstanceBehaviour.Instance.currentGarden.meowList.Single();
+		for (int i = 0; i < 5; i++)
+		{
+			EngineHost.Click(cat.gameObject);
+			EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Wait(0.5f);
+		}
+		Assert.Equal("1", EngineHost.Find("MissionBoard/TopHUD/MissionButton/Badge/Number").GetComponent<Text>().text);
+
+		int coin = PlayerData.Current.coin;
+		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Wait(1f);
+		Claim(Card(1));
+		Assert.Equal(coin + 100, PlayerData.Current.coin);
+		Assert.Equal(5, PlayerData.Current.exp);
+		Assert.Equal(new[] { 2, 3, 4 }, Active);
+		Assert.Contains(1, PlayerData.Current.missionComplete);
+		Assert.True(Card(4).gameObject.activeSelf);
+
+		// Every bus away: the bus brings more missions for diamonds; no video is ready here.
+		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
+		EngineHost.Wait(1f);
+		int diamond = PlayerData.Current.diamond;
+		EngineHost.Send("Gardens/BusStop/Bus0", "enable");
+		EngineHost.Wait(1f);
+		DialogMoreMissionBehaviour more = UnityEngine.Object.FindObjectOfType<DialogMoreMissionBehaviour>();
+		Assert.False(more.buttonRewardAds.interactable);
+		more.OnBuyClick();
+		EngineHost.Wait(1f);
+		Assert.Equal(diamond - GameModel.Instance.PURCHASE_MORE_MISSION_DIAMOND_COST, PlayerData.Current.diamond);
+		Assert.All(PlayerData.Current.buspro, bus => Assert.NotNull(bus));
 	}
 
 	[Fact]
-	public void Special()
+	public void SpecialMission_CountedOnce_ClaimPaysOnce_PlaysItsAction_NextOneComes()
 	{
-		Boot();
-		o.WriteLine("xmas " + (ActionMission.Instance != null));
-		for (int i = 0; i < 4; i++) EventDispatcher.Instance.PostEvent(EventID.OnCollect, "10.0");
-		Dump("collected");
-		EngineHost.Send("MissionBoard/Dialog", "OnTouchMissionButton");
-		EngineHost.Wait(1);
-		LayoutControl sp = EngineHost.Find("MissionBoard/Dialog/Board/Special").GetComponent<LayoutControl>();
-		o.WriteLine("special card " + sp.gameObject.activeSelf + " " + (sp.ItemsSpecial == null ? "-" : sp.ItemsSpecial.id.ToString()) + " " + string.Join(" | ", sp.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.name + "=" + t.text)));
-		sp.OnClaim();
-		sp.OnClaim();
-		EngineHost.Wait(12);
-		Dump("claimed");
-		o.WriteLine("actions " + string.Join(",", PlayerData.Current.actionCompleted) + " exp " + PlayerData.Current.exp + " garden " + SimulationInstanceBehaviour.Instance.currentGarden.name + " board " + GameConsts.IsBoardMissionActive);
-		o.WriteLine("special card " + sp.gameObject.activeSelf + " " + (sp.ItemsSpecial == null ? "-" : sp.ItemsSpecial.id.ToString()) + " " + string.Join(" | ", sp.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.name + "=" + t.text)));
-		// normal Toy active? claim tap first
-		EventDispatcher.Instance.PostEvent(EventID.OnTapCat, 5);
-		EngineHost.Find("MissionBoard/Dialog/Board/Card0").GetComponent<LayoutControl>().OnClaim();
-		EngineHost.Wait(6);
-		Dump("tap claimed");
-		EventDispatcher.Instance.PostEvent(EventID.OnToy, MissionValue.ToyType.Carrot);
-		Dump("one carrot");
+		BootPlayer();
+		// Four stars for a mission of three: the count stops at the target.
+		for (int i = 0; i < 4; i++) Post(EventID.OnCollect, "10.0");
+		Assert.Equal(3, PlayerData.Current.currentItemProcess["COLLECT"]);
+		Assert.Equal(1, MissionValue.waitingForSpecialClaim.Single().id);
+
+		// The Christmas tree opens the board.
+		EngineHost.Click(EngineHost.Find("XmasMission(Clone)/Tree"));
+		EngineHost.Wait(1f);
+		Assert.True(GameConsts.IsBoardMissionActive);
+		int coin = PlayerData.Current.coin;
+		SpecialCard.OnClaim();
+		SpecialCard.OnClaim();
+		EngineHost.Wait(12f);
+		Assert.Equal(coin + 300, PlayerData.Current.coin);
+		Assert.Equal(new[] { 1 }, PlayerData.Current.MissionSpecialComplete);
+		Assert.Equal(new[] { 1 }, PlayerData.Current.actionCompleted);
+		Assert.Equal(0, GameConsts.NumberOfMissionFinish);
+
+		// The next special (two carrots) and the daily toy mission after tap (4) both listen to toys:
+		// one carrot counts once.
+		Assert.Equal(2, SpecialCard.ItemsSpecial.id);
+		for (int i = 0; i < 5; i++) Post(EventID.OnTapCat, 1);
+		Claim(Card(1));
+		Assert.Contains(4, Active);
+		Post(EventID.OnToy, MissionValue.ToyType.Carrot);
+		Assert.Equal(1, PlayerData.Current.currentItemProcess["SPECIAL_TOY"]);
+		Assert.Empty(MissionValue.waitingForSpecialClaim);
 	}
 
 	[Fact]
-	public void Explore()
+	public void FinishedMissionStopsListening_OthersKeepCounting()
 	{
-		Boot();
-		Dump("boot");
-		foreach (GameObject r in EngineHost.Roots) o.WriteLine("root " + r.name);
-		MeowBehaviour[] cats = UnityEngine.Object.FindObjectsOfType<MeowBehaviour>();
-		o.WriteLine("cats " + cats.Length);
-		EngineHost.Send("MissionBoard/Dialog", "OnTouchMissionButton");
-		EngineHost.Wait(1);
-		Dump("open");
+		// Level 5, every mission done but tap (1), unlock the red garden (10) and two carrots (17).
+		BootPlayer(p =>
+		{
+			p.Level = 5;
+			p.missionComplete.AddRange(new[] { 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14, 15 });
+		});
+		Assert.Equal(new[] { 1, 10, 17 }, Active);
+
+		for (int i = 0; i < 5; i++) Post(EventID.OnTapCat, 1);
+		Post(EventID.OnToy, MissionValue.ToyType.Carrot);
+		Post(EventID.OnToy, MissionValue.ToyType.Carrot);
+		Assert.Equal(new[] { 10 }, Active);
+		Post(EventID.OnUnlockGadern, "GardenFall");
+		Assert.Empty(Active);
+		Assert.Equal(3, GameConsts.NumberOfMissionFinish);
+
+		// Claimed, tap mission 1 gives way to 16; its one new listener counts a tap once.
+		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Wait(1f);
+		Claim(Card(1));
+		Assert.Contains(16, Active);
+		Post(EventID.OnTapCat, 1);
+		Assert.Equal(1, PlayerData.Current.currentItemProcess["TAPCAT"]);
 	}
 }

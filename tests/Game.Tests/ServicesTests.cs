@@ -76,4 +76,54 @@ public class ServicesTests : TestScene
 		EngineHost.Pause(true);
 		Assert.Empty(AndroidNotificationCenter.Scheduled);
 	}
+
+	[Fact]
+	public void DiamondPackIsGrantedOnlyWhenPaidAndAnAdThatIsNotReadyTakesTheFailPath()
+	{
+		BootReturningPlayer();
+		MonoSingleton<SimulationInstanceBehaviour>.Instance.OpenShop(OpenShopTo.Diamond);
+		MoreDiamonds shop = MoreDiamonds.Instance;
+		int diamonds = PlayerData.Current.diamond;
+
+		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchSmallPackButton");
+		Assert.Equal(diamonds, PlayerData.Current.diamond);
+		Assert.False(shop.ButtonArr[0].gameObject.activeSelf);
+
+		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchFreePackButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(diamonds, PlayerData.Current.diamond);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_REWARD_FAILED_TITLE, Object.FindObjectOfType<DialogAlert>().mTitle.text);
+
+		StandardPurchasingModule.PurchasesPaid = true;
+		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchSmallPackButton");
+		Assert.Equal(diamonds + GameModel.Instance.diamondIAPList[0], PlayerData.Current.diamond);
+		Assert.Equal(1, Count("transaction"));
+	}
+
+	[Fact]
+	public void NoOfferComesFromEngagementAndAnUnpaidCashOfferGrantsNothing()
+	{
+		DDNAOffer saved = new DDNAOffer();
+		saved.DecisionPoint = "OfferShopDecisionPoint";
+		saved.OfferString = IAPController.OFFER_IDS[1] + "_Starter_FF0000_x_24_1_COIN/500";
+		saved.EndDate = System.DateTime.UtcNow.AddHours(5);
+		saved.Image = new Texture2D(4, 4);
+		GameUtils.SaveOffer(saved, "TimeOffer");
+		BootReturningPlayer();
+		int coins = PlayerData.Current.coin;
+
+		// The engagement an unlocked garden makes answers with no offer here: nothing opens.
+		Singleton<AnalyticManager>.Instance.EngageOffer("OfferUnlockGardenDecisionPoint", null, "Fall");
+		EngineHost.Wait(1f);
+		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Single().Parameters["gardenName"]);
+		Assert.Null(Object.FindObjectOfType<DialogDDNAOffer>());
+
+		EngineHost.Click(MonoSingleton<SimulationInstanceBehaviour>.Instance.offerButton);
+		EngineHost.Step();
+		EngineHost.Send("DialogDDNAOffer(Clone)/Dialog", "OnTouchBuyButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(coins, PlayerData.Current.coin);
+		Assert.False(GameConsts.TimeOffer.IsBought);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_OFFER_NOT_AVAILABLE, Object.FindObjectOfType<DialogAlert>().mDescription.text);
+	}
 }

@@ -45,6 +45,8 @@ public class ShopTests : TestScene
 	// The first-time start: language, then the tutorial's daily reward, which puts its cat in the garden.
 	void FirstDay()
 	{
+		// A new process starts the tutorial at its first step (the phase is not saved; GameModel outlives a test).
+		GameModel.Instance.FirstTimesTutorialPhaseNumber = 0;
 		Boot();
 		Tap("Languages/Language1", "OnChangeLanguage");
 		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
@@ -149,7 +151,8 @@ public class ShopTests : TestScene
 		EngineHost.Wait(1f);
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.Disappear, room.state);
 
-		EngineHost.Quit();
+		// The player leaves the app (it goes to the background, which saves) and comes back.
+		EngineHost.Pause(true);
 		Restart();
 		Assert.Equal(200, PlayerData.Current.coin);
 		Assert.Equal(1, PlayerData.Current.cloths["Head"]["RedBow"]);
@@ -163,10 +166,12 @@ public class ShopTests : TestScene
 		EngineHost.Click(EngineHost.Find("MeowHolder/AmericanBobtail(Clone)"));
 		EngineHost.Wait(1f);
 		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
+		// An emptied name field gives the cat back the name it had.
+		string name = room.currentMeow.meowProperties.name;
 		room.txtCatName.text = string.Empty;
 		room.OnRenameDone();
-		Assert.Equal("AmericanBobtail", room.currentMeow.meowProperties.name.Length > 0 ? "AmericanBobtail" : "");
-		Assert.NotEqual(string.Empty, room.txtCatName.text);
+		Assert.NotEqual(string.Empty, name);
+		Assert.Equal(name, room.currentMeow.meowProperties.name);
 
 		Tap("Slots/Head", "OnTouchSlot");
 		List<ClothShopSlot> head = room.listPanelLoader[0].listClothSlot;
@@ -351,7 +356,9 @@ public class ShopTests : TestScene
 	public void UnboxGivesTheKeptCoinRollAndSavesIt()
 	{
 		Garden(coin: 1000, diamond: 0);
+		// A coin roll left by an unbox that was never collected.
 		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.COIN);
+		PlayerPrefs.Save();
 		PlayerData.Current.rewardAcquired = new List<int> { 7, 7 };
 		PlayerData.Save();
 		Restart();
@@ -393,8 +400,10 @@ public class ShopTests : TestScene
 	public void PhotoNeedsAHeldPressThenOpensTheAlbumThatThrowsItAway()
 	{
 		Garden();
-		Tap("MainCamera/PhotoCamera", "OnMouseDown");
-		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		// Let go at once: no photo, the how-to hint instead.
+		EngineHost.Send("MainCamera/PhotoCamera", "OnMouseDown");
+		EngineHost.Send("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Wait(0.5f);
 		Assert.Equal(0, PlayerData.Current.numOfTimesToTakePhoto);
 		Assert.True(CameraBehaviour.IsShowTutorial);
 
@@ -480,7 +489,7 @@ public class ShopTests : TestScene
 	{
 		Garden(coin: 1000);
 		// No Facebook app here: an alert, no coins, nothing recorded.
-		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF.Replace("FreeCat", "FreeStuff"));
+		AppManager.ShowDialog("prefabs/simulation/DialogFreeStuff");
 		EngineHost.Wait(1f);
 		Tap("DialogFreeStuff(Clone)/Dialog", "OnShareFacebookClick");
 		EngineHost.Wait(3f);
