@@ -4,7 +4,7 @@
 //   send <object path> <message> [argument]   a tap on a button wired to that message
 //   key <KeyCode>                             a key press (Escape is the back key)
 //   wait <seconds>                            let the game run
-//   quit                                      quit the game
+//   quit                                      leave the game (paused, then quit)
 using System;
 using System.IO;
 using UnityEngine;
@@ -50,7 +50,7 @@ public static class Program
 						System.Globalization.CultureInfo.InvariantCulture, out seconds) ? seconds : 1f);
 					break;
 				case "quit":
-					EngineHost.Quit();
+					Quit();
 					return 0;
 				default:
 					Console.WriteLine("commands: send <object path> <message> [argument] | key <KeyCode> | wait <seconds> | quit");
@@ -58,7 +58,14 @@ public static class Program
 			}
 			Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
 		}
-		EngineHost.Quit();
+		Quit();
 		return 0;
+	}
+
+	// A phone leaves the game paused before it ends it.
+	static void Quit()
+	{
+		EngineHost.Pause(true);
+		EngineHost.Quit();
 	}
 }

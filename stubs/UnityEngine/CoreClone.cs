@@ -80,7 +80,8 @@ namespace UnityEngine
 			if (b != null) ((Behaviour)to).m_Enabled = b.m_Enabled;
 		}
 
-		// Engine types (this assembly) keep all their state; game types keep their serialized fields, as Unity does.
+		// Engine types (this assembly) keep all their state but what is [NonSerialized]; game types keep their
+		// serialized fields, as Unity does.
 		static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
@@ -89,7 +90,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Declared))
 				{
 					if (f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!engine && !IsSerializedField(f)) continue;
+					if (engine ? f.IsNotSerialized : !IsSerializedField(f)) continue;
 					object v = CopyValue(f.GetValue(from), map, depth);
 					if (v != Skip) f.SetValue(to, v);
 				}

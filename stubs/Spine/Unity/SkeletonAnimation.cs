@@ -6,7 +6,7 @@ namespace Spine.Unity
 {
 	public class SkeletonAnimation : SkeletonRenderer
 	{
-		public AnimationState state;
+		[System.NonSerialized] public AnimationState state;
 		public bool loop;
 		public float timeScale = 1;
 		[SerializeField] protected string _animationName;

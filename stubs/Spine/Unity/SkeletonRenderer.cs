@@ -9,8 +9,8 @@ namespace Spine.Unity
 	{
 		public SkeletonDataAsset skeletonDataAsset;
 		public string initialSkinName;
-		public bool valid;
-		public Skeleton skeleton;
+		[System.NonSerialized] public bool valid;
+		[System.NonSerialized] public Skeleton skeleton;
 
 		public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
 		public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
