@@ -89,9 +89,11 @@ public class MissionTests : TestScene
 		Assert.Contains(1, PlayerData.Current.missionComplete);
 		Assert.True(Card(4).gameObject.activeSelf);
 
-		// Every bus away: the bus brings more missions for diamonds; no video is ready here.
-		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
+		// Back closes the board. Every bus away: the bus brings more missions for diamonds; no video
+		// is ready here.
+		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(1f);
+		Assert.False(GameConsts.IsBoardMissionActive);
 		int diamond = PlayerData.Current.diamond;
 		EngineHost.Send("Gardens/BusStop/Bus0", "enable");
 		EngineHost.Wait(1f);

@@ -1,0 +1,345 @@
+// Jobs 15 (level editor), 28 (offers), 29 (friend visit), 30 (transfer and upload), run through the game's own
+// scenes and buttons after the boot, and the rules they rest on.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Firebase.Database;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class FriendEditorOfferTests : TestScene
+{
+	const string EDITOR = "Editor", OFFER = "DialogDDNAOffer(Clone)/Dialog", ALERT = "DialogAlert(Clone)/Dialog";
+
+	void Load(string scene)
+	{
+		Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene(scene, 50);
+		EngineHost.Wait(3f);
+		Assert.Equal(scene, SceneManager.GetActiveScene().name);
+	}
+
+	static T Find<T>(string path) where T : Component
+	{
+		GameObject go = EngineHost.Find(path);
+		return go == null ? null : go.GetComponent<T>();
+	}
+
+	string AlertText()
+	{
+		DialogAlert alert = Find<DialogAlert>(ALERT);
+		return alert == null ? null : alert.mDescription.text;
+	}
+
+	// ---- 15: level editor ----
+
+	// Opens the editor as the in-match menu does, draws a 5x5 map of normal tiles with a hole, saves and merges it.
+	MapsEditor MakeMap(string id)
+	{
+		Load("State_Editor");
+		MapsEditor editor = Find<MapsEditor>(EDITOR);
+		EngineHost.Send(EDITOR, "DoNew");
+		editor.UIID.text = id;
+		editor.UIMove.text = "20";
+		editor.UINumberOfCandyType.text = "5";
+		editor.UITypeDropdown.value = 1;
+		EngineHost.Send(EDITOR, "DoAdd");
+		for (int r = 0; r < 5; r++)
+			for (int c = 0; c < 5; c++)
+				EngineHost.Click(EngineHost.Find(EDITOR + "/Grid/Grid_" + r + "_" + c));
+		EngineHost.Send(EDITOR, "DoSub");
+		EngineHost.Click(EngineHost.Find(EDITOR + "/Grid/Grid_2_2"));
+		EngineHost.Send(EDITOR, "Save");
+		EngineHost.Send(EDITOR, "Merge");
+		EngineHost.Wait(0.5f);
+		EngineHost.Send(ALERT, "OnTouchOkButton");
+		EngineHost.Wait(0.5f);
+		return editor;
+	}
+
+	[Fact]
+	public void EditorMakesAMapMergesItIntoMapJsonAndPlaysIt()
+	{
+		Boot();
+		MapsEditor editor = MakeMap("9001");
+		Assert.Equal("Merge Completed", AlertText());
+		EngineHost.Send(ALERT, "OnTouchOkButton");
+		string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json"));
+		Assert.Contains("\"ID\":\"9001\",\"lvl\":0,\"tiles\":[[1,1,1,1,1],[1,1,1,1,1],[1,1,0,1,1],[1,1,1,1,1],[1,1,1,1,1]]", saved);
+
+		EngineHost.Send(EDITOR, "DoPlay");
+		EngineHost.Wait(4f);
+		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("9001", GameModel.Instance.mapId);
+		Assert.Equal(20, GameModel.Instance.GAME_TURN);
+		Assert.Equal(5, GameModel.Instance.mapTile.Count);
+	}
+
+	[Fact]
+	public void EditorReadsItsSavedMapBackAndAnExistingIdAsksBeforeOverwriting()
+	{
+		Boot();
+		MakeMap("9002");
+		EngineHost.Send(ALERT, "OnTouchOkButton");
+		EngineHost.Wait(0.5f);
+
+		// A new editor restores the last Save; Edit finds the merged map in map.json by its id.
+		Load("State_Editor");
+		MapsEditor editor = Find<MapsEditor>(EDITOR);
+		Assert.Equal("9002", editor.UIID.text);
+		Assert.Equal("20", editor.UIMove.text);
+		EngineHost.Send(EDITOR, "DoEdit");
+		Assert.Equal(5, editor.row);
+		Assert.Equal("tile0", EngineHost.Find(EDITOR + "/Grid/Grid_2_2").GetComponent<Image>().sprite.name);
+		Assert.Equal("tile1", EngineHost.Find(EDITOR + "/Grid/Grid_0_0").GetComponent<Image>().sprite.name);
+
+		// Merging the same id again asks first; declining leaves map.json as it was.
+		string before = File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json"));
+		EngineHost.Send(EDITOR, "Merge");
+		EngineHost.Wait(0.5f);
+		EngineHost.Send(ALERT, "OnTouchOkButton");
+		EngineHost.Wait(0.5f);
+		Assert.Contains("Bạn có muốn lưu đè", AlertText());
+		EngineHost.Send(ALERT, "OnTouchCloseButton");
+		EngineHost.Wait(0.5f);
+		Assert.Equal(before, File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json")));
+
+		// Edit with no id only asks for one.
+		editor.UIID.text = "";
+		EngineHost.Send(EDITOR, "DoEdit");
+		EngineHost.Wait(0.5f);
+		Assert.Equal("Vui lòng nhập Map ID", AlertText());
+	}
+
+	// ---- 28: offers ----
+
+	// A timed offer kept from an earlier engagement, as the boot loads it.
+	static void SaveTimeOffer(string offerString)
+	{
+		DDNAOffer offer = new DDNAOffer();
+		offer.DecisionPoint = GameConsts.EVENT_OFFER_DECISION_POINT;
+		offer.OfferString = offerString;
+		offer.EndDate = DateTime.UtcNow.AddHours(1);
+		offer.Image = new Texture2D(400, 600);
+		GameUtils.SaveOffer(offer, "TimeOffer");
+	}
+
+	DialogDDNAOffer TapOfferButton()
+	{
+		GameObject button = SimulationInstanceBehaviour.Instance.offerButton;
+		Assert.True(button.activeSelf);
+		EngineHost.Click(button);
+		EngineHost.Wait(1f);
+		return Find<DialogDDNAOffer>(OFFER);
+	}
+
+	[Fact]
+	public void TimedOfferCountsDownAndIsBoughtWithCoins()
+	{
+		SaveTimeOffer("COIN/100_Starter_FF0000_x_2_3_DIAMOND/5_FISH/3_BREAK/1");
+		Boot();
+		Assert.Matches(@"^00:59:\d\d$", SimulationInstanceBehaviour.Instance.offerButton.GetComponent<OfferButtonBehaviour>().Time.text);
+		int coin = PlayerData.Current.coin, diamond = PlayerData.Current.diamond, fish = PlayerData.Current.fish;
+
+		DialogDDNAOffer dialog = TapOfferButton();
+		Assert.True(dialog.BuyByCoin.gameObject.activeSelf);
+		Assert.False(dialog.BuyByCash.gameObject.activeSelf || dialog.BuyByDiamond.gameObject.activeSelf);
+		Assert.Equal("100", dialog.BuyByCoin.GetComponentInChildren<Text>().text);
+		Assert.Matches(@"^01:59:\d\d$", dialog.AvailTime.text);
+
+		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(coin - 100, PlayerData.Current.coin);
+		Assert.Equal(diamond + 5, PlayerData.Current.diamond);
+		Assert.Equal(fish + 3, PlayerData.Current.fish);
+		Assert.True(GameConsts.TimeOffer.IsBought);
+		Assert.NotNull(EngineHost.Find("DialogThankYou(Clone)"));
+		EngineHost.Wait(1.5f);
+		Assert.False(SimulationInstanceBehaviour.Instance.offerButton.activeSelf);
+		Assert.True(GameUtils.LoadOffer("TimeOffer").IsBought);
+	}
+
+	[Fact]
+	public void OfferWithTooFewDiamondsOrForCashIsNotGrantedAndEngagementBringsNone()
+	{
+		SaveTimeOffer("DIAMOND/999_Big_00FF00_x_2_1_COIN/5000");
+		Boot();
+		int coin = PlayerData.Current.coin, diamond = PlayerData.Current.diamond;
+		DialogDDNAOffer dialog = TapOfferButton();
+		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_DIALOG_NOT_ENOUGH_DIAMOND_DESC, AlertText());
+		Assert.False(dialog.BuyByDiamond.interactable);
+		Assert.Equal(diamond, PlayerData.Current.diamond);
+
+		// Cash: the store lists the offer's product, but never pays.
+		GameConsts.TimeOffer.OfferString = IAPController.OFFER_IDS[1] + "_Cash_FFFFFF_x_2_1_COIN/5000";
+		EngineHost.Send(ALERT, "OnTouchCloseButton");
+		EngineHost.Wait(1.5f);
+		Assert.Null(EngineHost.Find(OFFER));
+		dialog = TapOfferButton();
+		Assert.Equal("$0.01", dialog.BuyByCash.GetComponentInChildren<Text>().text);
+		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Wait(1.5f);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_OFFER_NOT_AVAILABLE, AlertText());
+		Assert.Equal(coin, PlayerData.Current.coin);
+		Assert.False(GameConsts.TimeOffer.IsBought);
+
+		// The analytics engagement answers no offer here: it is asked, and nothing opens.
+		EngineHost.Send(ALERT, "OnTouchOkButton");
+		EngineHost.Wait(1f);
+		AnalyticManager.Instance.EngageOffer(GameConsts.LOCAL_OFFER_MISSION_DECISION_POINT);
+		EngineHost.Wait(1f);
+		Assert.Equal(GameConsts.LOCAL_OFFER_MISSION_DECISION_POINT, DeltaDNA.DDNA.Instance.RequestedEngagements.Last().DecisionPoint);
+		Assert.Null(EngineHost.Find(OFFER));
+	}
+
+	[Fact]
+	public void OfferStringParsesFieldsAndABadOneDestroysTheDialog()
+	{
+		string name, color, end;
+		int duration;
+		List<string> items;
+		DialogDDNAOffer.DeSerializeOffer("COIN/500_Starter_FF0000_x_24_2_DIAMOND/5_FISH/3", out name, out color, out end, out duration, out items);
+		Assert.Equal(new object[] { "Starter", "FF0000", "x", 24 }, new object[] { name, color, end, duration });
+		Assert.Equal(new[] { "DIAMOND/5", "FISH/3" }, items);
+		DialogDDNAOffer.DeSerializeOffer("DIAMOND/30_Once_FF0000_x_0_0", out name, out color, out end, out duration, out items);
+		Assert.Equal(0, duration);
+		Assert.Empty(items);
+		Assert.ThrowsAny<Exception>(() => DialogDDNAOffer.DeSerializeOffer("COIN/5_Short_FF0000_x_2_3_COIN/1", out name, out color, out end, out duration, out items));
+		Assert.ThrowsAny<Exception>(() => DialogDDNAOffer.DeSerializeOffer("COIN/5_NoHours_FF0000_x_soon_0", out name, out color, out end, out duration, out items));
+
+		// A one-time offer from engagement is kept as used; a cash id the store does not sell ends the dialog.
+		Boot();
+		DDNAOffer once = new DDNAOffer { OfferString = "COIN/10_Once_FF0000_x_0_1_FISH/1", Image = new Texture2D(4, 4) };
+		DialogDDNAOffer dialog = AppManager.ShowDialog<DialogDDNAOffer>("prefabs/simulation/DialogDDNAOffer");
+		dialog.SetDialogData(once);
+		Assert.True(dialog.IsOneTimeOffer());
+		Assert.False(dialog.AvailTime.gameObject.activeSelf);
+		Assert.Contains(once.OfferString, File.ReadAllLines(Path.Combine(Application.persistentDataPath, "offer.dat")));
+		dialog.SetDialogData(new DDNAOffer { OfferString = "nosuchpack_Bad_FF0000_x_2_0", Image = new Texture2D(4, 4) });
+		EngineHost.Step();
+		Assert.True(dialog == null);
+	}
+
+	[Fact]
+	public void HalloweenPackShowsItsPriceAndItsBonusGoesToTheClothPanel()
+	{
+		Boot();
+		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
+		DialogHalloweenPackBehaviour pack = AppManager.ShowDialog<DialogHalloweenPackBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_HALLOWEEN_PACK);
+		EngineHost.Wait(0.5f);
+		Assert.Equal("$0.01", pack.BuyText.text);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_IAP_HALLOWEEN_PACK_2, pack.Title.text);
+		DialogHalloweenPackBehaviour.Instance.AddBonusItem();
+		Assert.Equal(1, PlayerData.Current.listClothNotice["Head"]["witch"]);
+		Assert.Equal(1, PlayerData.Current.listClothNotice["Wings"]["witch"]);
+		Assert.Equal(1, PlayerData.Current.listClothNotice["Face"]["pumpkinhead"]);
+	}
+
+	// ---- 29: friend visit ----
+
+	[Fact]
+	public void FriendVisitShowsGardensSwipesAndSendsTheReviewOnTheWayHome()
+	{
+		Boot();
+		FriendData friend = new FriendData();
+		friend.displayName = "Mia";
+		friend.level = 7;
+		friend.totalCat = 4;
+		friend.getSocialId = "friend-1";
+		friend.gardens = Enumerable.Range(0, 11).Select(i => new GardenInfo(i, GameModel.Instance.gardenConfigs[i], null, i < 2, null, 5)).ToList();
+		FirebaseManager.Instance.FriendData = friend;
+		Load("State_FriendZone1");
+		FriendZoneController zone = FriendZoneController.Instance;
+		Assert.Equal("Mia", zone.friendInfo.nameText.text);
+		Assert.Equal("7", zone.friendInfo.levelText.text);
+		Assert.Equal(2, zone.gardenList.Count);
+		Assert.Single(zone.gardenObjects[4].mInfo.catList);
+
+		// Drag the ground to the left: the camera moves on to the next garden.
+		GameObject ground = EngineHost.Find("Ground");
+		Camera cam = zone.mainCamera;
+		EngineHost.SetMouse(cam.WorldToScreenPoint(new Vector3(5, 0, 0)), true);
+		EngineHost.Step();
+		Core(ground, "OnMouseDown");
+		EngineHost.SetMouse(cam.WorldToScreenPoint(new Vector3(-1, 0, 0)), true);
+		EngineHost.Step();
+		Core(ground, "OnMouseDrag");
+		Core(ground, "OnMouseUp");
+		EngineHost.SetMouse(Vector3.zero, false);
+		EngineHost.Wait(1f);
+		Assert.Equal(1, zone.currentScreenIndex);
+		Assert.Equal(20f, zone.cameraHolder.position.x, 2);
+
+		// A tap on the garden plays the pooled touch effect there.
+		Vector3 tap = cam.WorldToScreenPoint(new Vector3(21, 1, 0));
+		EngineHost.SetMouse(tap, true);
+		EngineHost.Step();
+		EngineHost.SetMouse(tap, false);
+		EngineHost.Step();
+		Assert.Contains(EngineHost.Find("Effects/touch pool").GetComponentsInChildren<Transform>(true), t => t.gameObject.activeSelf && t.name.StartsWith("touch"));
+
+		EngineHost.Send("UI/Review", "OnTouchStar", "4");
+		DialogReviewController.Instance.commentInput.text = "lovely cats";
+		int refused = FirebaseDatabase.DefaultInstance.RefusedWrites.Count;
+		EngineHost.Send("FriendZone", "OnTouchHome");
+		KeyValuePair<string, string> write = FirebaseDatabase.DefaultInstance.RefusedWrites.Last();
+		Assert.Equal(refused + 1, FirebaseDatabase.DefaultInstance.RefusedWrites.Count);
+		Assert.StartsWith("reviews/friend-1/", write.Key);
+		Assert.Contains("\"rating\":4", write.Value);
+		Assert.Contains("\"comment\":\"lovely cats\"", write.Value);
+		EngineHost.Wait(3f);
+		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+	}
+
+	static void Core(GameObject go, string message)
+	{
+		go.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+	}
+
+	[Fact]
+	public void FriendZoneWithNoFriendDataSendsNothingAndStillGoesHome()
+	{
+		Boot();
+		int refused = FirebaseDatabase.DefaultInstance.RefusedWrites.Count;
+		Load("State_FriendZone2");
+		Assert.Empty(FriendZoneController.Instance.gardenList);
+		EngineHost.Send("FriendZone", "OnTouchHome");
+		EngineHost.Wait(3f);
+		Assert.Equal(refused, FirebaseDatabase.DefaultInstance.RefusedWrites.Count);
+		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+	}
+
+	// ---- 30: transfer and upload ----
+
+	[Fact]
+	public void TransferAndUploadWithNoServerShowTheFailureAndStayPut()
+	{
+		Boot();
+		DialogTransferDataBehaviour transfer = AppManager.ShowDialog<DialogTransferDataBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_TRANSFER_DATA);
+		EngineHost.Wait(0.5f);
+		Assert.True(transfer.PanelUpFailed.gameObject.activeSelf);
+		Assert.False(transfer.PanelOld.gameObject.activeSelf);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_TRANSFER_UP_FAILED, transfer.UpFailed.text);
+		EngineHost.Send("DialogTransferData(Clone)/Dialog", "RetryUp");
+		Assert.True(transfer.BtnRetryUp.interactable);
+		EngineHost.Send("DialogTransferData(Clone)/Dialog", "OnTouchApply");
+		Assert.True(transfer.PanelDownFailed.gameObject.activeSelf);
+		EngineHost.Send("DialogTransferData(Clone)/Dialog", "OnTouchCloseButton");
+		EngineHost.Wait(1f);
+		Assert.Null(EngineHost.Find("DialogTransferData(Clone)"));
+
+		AppManager.Instance.StartCoroutine(AppManager.Instance.ShowSwitchGameNotice("", "", "https://example.org/new"));
+		EngineHost.Wait(1f);
+		DialogUploadData upload = Find<DialogUploadData>("DialogUploadData(Clone)/Dialog");
+		Assert.Equal("Switch", upload.UploadButtonText.text);
+		EngineHost.Send("DialogUploadData(Clone)/Dialog", "OnTouchUploadButton");
+		EngineHost.Wait(2f);
+		Assert.Equal("Uploading current game data, please wait a moment...", upload.MessageText.text);
+		Assert.False(upload.UploadButton.interactable);
+		Assert.Empty(EngineHost.OpenedUrls);
+	}
+}
