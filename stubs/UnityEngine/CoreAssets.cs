@@ -204,7 +204,7 @@ namespace UnityEngine
 				stack.Add(node);
 				ApplyLine(st, node, tokens, lineNo);
 			}
-			foreach (Action a in st.Deferred) a();
+			for (int i = 0; i < st.Deferred.Count; i++) st.Deferred[i]();
 			foreach (KeyValuePair<Component, HashSet<string>> kv in st.Built)
 				Fill(kv.Key, kv.Value, kv.Key.m_GameObject, 0, new List<Type> { kv.Key.GetType() });
 			return st.Tops.ConvertAll(n => n.Go);

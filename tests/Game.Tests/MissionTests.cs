@@ -6,26 +6,10 @@ using Xunit;
 
 public class MissionTests : TestScene
 {
-	// The mission lists are the game's statics, as at a fresh start of the app.
-	static void FreshMissionState()
-	{
-		MissionValue.IsFirstTimePlayGame = false;
-		MissionValue.currentMission.Clear();
-		MissionValue.currentMisionActive.Clear();
-		MissionValue.waitingForClaim.Clear();
-		MissionValue.currentSpecialMission.Clear();
-		MissionValue.currentSpecialMissionActive.Clear();
-		MissionValue.waitingForSpecialClaim.Clear();
-		GameConsts.NumberOfMissionFinish = 0;
-		GameConsts.WaitingForClaim = false;
-		GameConsts.IsBoardMissionActive = false;
-	}
-
 	// A player past the first-time tutorial, who took today's reward, with one cat in the first garden
 	// starts the game.
 	void BootPlayer(Action<PlayerData> edit = null)
 	{
-		FreshMissionState();
 		Boot();
 		PlayerData p = PlayerData.Current;
 		p.HaveShowFirstTimesSimulationTutorial = true;
@@ -37,7 +21,6 @@ public class MissionTests : TestScene
 		if (edit != null) edit(p);
 		PlayerData.Save();
 		EngineHost.Reset(SaveDir);
-		FreshMissionState();
 		Boot();
 	}
 

@@ -416,6 +416,11 @@ public class ShopTests : TestScene
 		Assert.True(album.isActiveAndEnabled);
 		Assert.NotNull(album.pictureImage.sprite);
 		Assert.True(album.ThrowButton.interactable);
+		int shared = NativeShare.Shared.Count;
+		Tap("DialogAlbum(Clone)/Dialog", "OnTouchNativeShareButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(shared + 1, NativeShare.Shared.Count);
+		Assert.True(System.IO.File.Exists(NativeShare.Shared.Last().Files.Single()));
 		Tap("DialogAlbum(Clone)/Dialog", "OnTouchThrowButton");
 		EngineHost.Wait(1f);
 		Assert.False(album.isActiveAndEnabled);
@@ -472,8 +477,11 @@ public class ShopTests : TestScene
 		Click("ECards/Grid/Card(Clone)");
 		Assert.True(cards.cardShare.gameObject.activeSelf);
 		cards.cardShare.TextInput.text = "Hello";
+		int shared = NativeShare.Shared.Count;
 		Tap("ECards/CardShare", "DOShare");
+		EngineHost.Wait(1f);
 		Assert.Equal("Hello", cards.UIShowText.text);
+		Assert.Equal(shared + 1, NativeShare.Shared.Count);
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(1f);
 		Assert.False(cards.cardShare.gameObject.activeSelf);

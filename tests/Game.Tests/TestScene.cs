@@ -19,9 +19,20 @@ public abstract class TestScene : IDisposable
 		EngineHost.Reset(SaveDir);
 	}
 
-	/// Boots the game as the host does: build index 0, then lets it run.
+	/// Boots the game as the host does: build index 0, then lets it run. The game's static mission state
+	/// starts empty, as at a fresh start of the app.
 	protected void Boot(float seconds = 3f)
 	{
+		MissionValue.IsFirstTimePlayGame = false;
+		MissionValue.currentMission.Clear();
+		MissionValue.currentMisionActive.Clear();
+		MissionValue.waitingForClaim.Clear();
+		MissionValue.currentSpecialMission.Clear();
+		MissionValue.currentSpecialMissionActive.Clear();
+		MissionValue.waitingForSpecialClaim.Clear();
+		GameConsts.NumberOfMissionFinish = 0;
+		GameConsts.WaitingForClaim = false;
+		GameConsts.IsBoardMissionActive = false;
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(seconds);
 	}
