@@ -45,8 +45,6 @@ public class ShopTests : TestScene
 	// The first-time start: language, then the tutorial's daily reward, which puts its cat in the garden.
 	void FirstDay()
 	{
-		// A new process starts the tutorial at its first step (the phase is not saved; GameModel outlives a test).
-		GameModel.Instance.FirstTimesTutorialPhaseNumber = 0;
 		Boot();
 		Tap("Languages/Language1", "OnChangeLanguage");
 		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
