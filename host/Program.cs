@@ -21,7 +21,7 @@ public static class Program
 		EngineHost.Reset(data);
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(3f);
-		string line;
+		string line, scene = null;
 		while ((line = Console.ReadLine()) != null)
 		{
 			string[] words = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
@@ -56,7 +56,8 @@ public static class Program
 					Console.WriteLine("commands: send <object path> <message> [argument] | key <KeyCode> | wait <seconds> | quit");
 					break;
 			}
-			Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+			if (scene != SceneManager.GetActiveScene().name)
+				Console.WriteLine("scene: " + (scene = SceneManager.GetActiveScene().name));
 		}
 		Quit();
 		return 0;

@@ -872,6 +872,15 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	}
 
 	/// <summary>
+	/// The settings button: the options dialog, as the language picker reopens it.
+	/// </summary>
+	public void OnTouchOptionButton()
+	{
+		Singleton<SoundController>.Instance.playButtonSound();
+		AppManager.ShowDialog<DialogOptionBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_OPTION).Refresh();
+	}
+
+	/// <summary>
 	/// The item button: the item panel slides up in place of the bottom bar and its badge clears.
 	/// </summary>
 	public void openPanelItem()

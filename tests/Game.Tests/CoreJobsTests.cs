@@ -143,9 +143,6 @@ public class CoreJobsTests : TestScene
 	[Fact]
 	public void LanguagePickChangesTextsIsKeptAndReturnsToTheSettings()
 	{
-		// The tutorial step is kept in memory only: a first start begins at step 0 (other tests in this
-		// process may have moved it on).
-		GameModel.Instance.FirstTimesTutorialPhaseNumber = 0;
 		Boot();
 		const string LANGUAGES = "DialogLanguageSelection(Clone)/Dialog/Languages/";
 		string ok = GameText.Instance.TEXT_DIALOG_OK;
