@@ -35,13 +35,12 @@ public class CoreJobsTests : TestScene
 		Restart();
 	}
 
-	// What the settings opened from the language dialog do: open it from its prefab and show the settings.
+	// The garden's settings button.
 	DialogOptionBehaviour OpenOptions()
 	{
-		DialogOptionBehaviour options = AppManager.ShowDialog<DialogOptionBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_OPTION);
-		options.Refresh();
+		Assert.True(EngineHost.Send("SimulationInstance", "OnTouchOptionButton"));
 		EngineHost.Wait(0.6f);
-		return options;
+		return EngineHost.Find(OPTION).GetComponent<DialogOptionBehaviour>();
 	}
 
 	static AudioSource Music { get { return Singleton<SoundController>.Instance.GetComponents<AudioSource>()[0]; } }
