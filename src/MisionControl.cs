@@ -1251,6 +1251,10 @@ public class MisionControl : MonoBehaviour
                 if (PlayerData.Current.currentItemProcess["TOY"] >= totalValue.Toy)
                 {
                     RemoveListener(MissionsType.Toy);
+                    if (MissionData.Instance.IsLoadSpecialMission)
+                    {
+                        RemoveListener(MissionsType.Toy);
+                    }
                     MissionValue.waitingForClaim.Add(MissionValue.currentMisionActive[i]);
                     PlayerData.Current.waitingForClaimMission.Add(MissionValue.currentMisionActive[i].id);
                     PlayerData.Current.CurrentMissionActive.Remove(MissionValue.currentMisionActive[i].id);
