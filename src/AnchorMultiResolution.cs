@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps this object at a point of the camera's view (a corner, an edge centre or the centre),
+/// Keeps this object at a point of the main camera's view (a corner, an edge centre or the centre),
 /// moved by offset, whatever the screen's aspect.
 /// </summary>
 public class AnchorMultiResolution : MonoBehaviour
@@ -10,12 +10,9 @@ public class AnchorMultiResolution : MonoBehaviour
 
 	public Vector2 offset;
 
-	// The camera whose view is followed; the main camera when not set.
-	public Camera targetCamera;
-
 	public void setAnchor()
 	{
-		Camera cam = targetCamera != null ? targetCamera : Camera.main;
+		Camera cam = Camera.main;
 		float halfHeight = cam.orthographicSize;
 		float halfWidth = halfHeight * cam.aspect;
 		Vector3 position = cam.transform.position;

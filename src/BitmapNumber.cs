@@ -25,12 +25,9 @@ public class BitmapNumber : MonoBehaviour
 		color = Color.white;
 	}
 
-	/// <summary>
-	/// A negative value shows its digits without the sign.
-	/// </summary>
 	public void setValue(int value)
 	{
-		string text = Mathf.Abs(value).ToString();
+		string text = value.ToString();
 		while (digits.Count < text.Length)
 		{
 			GameObject digit = new GameObject("digit" + digits.Count);

@@ -8,10 +8,10 @@ using UnityEngine.UI;
 /// </summary>
 public class BlackEffect : MonoBehaviour
 {
-	public float alphaOn = 0.7f;
+	private const float ALPHA_ON = 0.7f;
 
 	// Alpha change per second.
-	public float fadeSpeed = 2f;
+	private const float FADE_SPEED = 2f;
 
 	private Image image;
 
@@ -19,7 +19,7 @@ public class BlackEffect : MonoBehaviour
 
 	public void turnOn()
 	{
-		fadeTo(alphaOn);
+		fadeTo(ALPHA_ON);
 	}
 
 	public void maxOn()
@@ -63,7 +63,7 @@ public class BlackEffect : MonoBehaviour
 	{
 		while (image.color.a != alpha)
 		{
-			setAlpha(Mathf.MoveTowards(image.color.a, alpha, fadeSpeed * Time.unscaledDeltaTime));
+			setAlpha(Mathf.MoveTowards(image.color.a, alpha, FADE_SPEED * Time.unscaledDeltaTime));
 			yield return null;
 		}
 		fadeCoroutine = null;

@@ -7,7 +7,8 @@ using UnityEngine;
 /// </summary>
 public class Blocker11Behaviour : BoardObject, IHitable, ICheckHit
 {
-	// The ladybug flies off on the hit after its level 4, so it starts 5 - level steps below that.
+	// The ladybug flies off on the hit that takes it past level 4, so a blocker of level hits
+	// starts it at 5 - level.
 	private const int LADYBUG_FLY_LEVEL = 5;
 
 	private int mLevel;

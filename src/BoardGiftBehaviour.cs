@@ -37,16 +37,13 @@ public class BoardGiftBehaviour : BoardBehaviours {
 		List<int> giftCols = gameModel.GIFT_COL;
 		List<int> giftTypes = gameModel.GIFT_LIST;
 
-		if (giftCols != null) {
-			for (int i = 0; i < giftCols.Count; i++) {
-				// A list of types shorter than the list of columns repeats its last type.
-				int type = (giftTypes != null && giftTypes.Count > 0) ? giftTypes[Mathf.Min(i, giftTypes.Count - 1)] : GameConsts.DEFAULT_GIFT_TYPE_1;
-				generateGift(ref candies, type, giftCols[i]);
-			}
+		// The map editor sets the two lists separately; a list of types shorter than the list
+		// of columns repeats its last type.
+		for (int i = 0; i < giftCols.Count; i++) {
+			generateGift(ref candies, giftTypes[Mathf.Min(i, giftTypes.Count - 1)], giftCols[i]);
 		}
 
 		numOfGift = giftList.Count;
-		hasGiftInBoard = numOfGift > 0;
 
 		base.loadCandies (ref candies, tiles, iceCubes);
 	}

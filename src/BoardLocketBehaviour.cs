@@ -47,10 +47,8 @@ public class BoardLocketBehaviour : BoardBehaviours {
 
 	private List<Dictionary<string, object>> getLocketData() {
 		List<Dictionary<string, object>> lockets = new List<Dictionary<string, object>> ();
-		if (gameModel.LOCKET_LIST != null) {
-			for (int i = 0; i < gameModel.LOCKET_LIST.Count; i++) {
-				lockets.Add (gameModel.LOCKET_LIST[i] as Dictionary<string, object>);
-			}
+		for (int i = 0; i < gameModel.LOCKET_LIST.Count; i++) {
+			lockets.Add (gameModel.LOCKET_LIST[i] as Dictionary<string, object>);
 		}
 		return lockets;
 	}

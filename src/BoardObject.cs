@@ -4,7 +4,7 @@ using AnimationState = Spine.AnimationState;
 
 /// <summary>
 /// Base of every piece on the match-three board: its id and cell, the flags the board reads, the
-/// ice cube covering it, and its Spine animation. Init must run before the animation members.
+/// ice cube covering it, and its skeleton animation. Init must run before the animation members.
 /// </summary>
 public class BoardObject : MonoBehaviour
 {
@@ -74,7 +74,8 @@ public class BoardObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The Spine state may not exist yet at Init; the callbacks are added the first time it does.
+	/// The animation state may not exist yet at Init; the callbacks are added the first time it
+	/// does.
 	/// </summary>
 	private void hookAnimationState()
 	{
@@ -183,19 +184,11 @@ public class BoardObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called by the board for a collectable piece resting on the bottom row: a piece that leaves
-	/// at the bottom does so now.
+	/// Called by the board for a collectable piece resting on the bottom row; only pieces that
+	/// leave at the bottom (ICheckEnd) are collectable, and such a piece leaves now.
 	/// </summary>
-	public virtual void collect()
+	public void collect()
 	{
-		ICheckEnd end = GetComponent<ICheckEnd>();
-		if (end != null)
-		{
-			end.checkEndRow();
-		}
-		else
-		{
-			isCollectable = false;
-		}
+		GetComponent<ICheckEnd>().checkEndRow();
 	}
 }

@@ -5,21 +5,18 @@ using UnityEngine;
 /// shown, not on a cat. A drop there uses one toy and hands the drop point to ActivateEffect; a
 /// drop away from any garden returns the toy to the panel.
 /// </summary>
-public class EffectToyItemBehaviour : EffectItemBehaviour
-{
-	protected override void endDragOnGround()
-	{
-		if (SimulationInstanceBehaviour.Instance.currentGarden == null)
-		{
-			endDragOnPanel();
-			return;
-		}
-		ActivateEffect(getWorldPosition(Input.mousePosition));
-	}
+public class EffectToyItemBehaviour : EffectItemBehaviour {
 
-	protected virtual void ActivateEffect(Vector3 dropPosition)
-	{
-		substractQuatity(1);
-		PanelItemBehaviour.Instance.UpdateTabQuantity();
-	}
+    protected override void endDragOnGround () {
+        if (SimulationInstanceBehaviour.Instance.currentGarden == null) {
+            endDragOnPanel ();
+            return;
+        }
+        ActivateEffect (getWorldPosition (Input.mousePosition));
+    }
+
+    protected virtual void ActivateEffect (Vector3 dropPosition) {
+        substractQuatity (1);
+        PanelItemBehaviour.Instance.UpdateTabQuantity ();
+    }
 }

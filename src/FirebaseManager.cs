@@ -10,8 +10,8 @@ using GetSocialSdk.Core;
 public class FirebaseManager : Singleton<FirebaseManager>
 {
 	/// <summary>
-	/// The friend whose gardens the friend-zone scene shows. A serialized field, so never null, as
-	/// Unity's serializer leaves it: empty (no gardens, no id) when no friend was loaded.
+	/// The friend whose gardens the friend-zone scene shows. A serialized field, so never null: a
+	/// blank one (no gardens list, no id) when no friend was loaded.
 	/// </summary>
 	public FriendData FriendData = new FriendData();
 

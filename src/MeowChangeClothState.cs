@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Just dressed: the cat shows off its new cloth for a moment, then stands again.
 /// </summary>

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The cat stands still for a few seconds, then picks what to do next: eat when it has room and a
-/// bowl of its garden holds food, beg when starving, chase a ball, or wander, sit, wash, sleep or
-/// talk.
+/// bowl of its garden holds food, stay dirty while ungroomed, beg when starving, chase a ball, or
+/// wander, sit, wash, sleep or talk.
 /// </summary>
 public class MeowStandState : State<MeowBehaviour>
 {
@@ -43,7 +43,7 @@ public class MeowStandState : State<MeowBehaviour>
 			machine.ChangeState<MeowActState>().Act(MeowState.Starving, "Starving", 4f);
 			return;
 		}
-		// A ball close by is chased every other time.
+		// A ball close by is chased half of the time.
 		GameObject ball = owner.FindBall();
 		if (ball != null && Random.Range(0, 2) == 0)
 		{

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Dresses a cat's skeleton: each cloth is drawn by the region of its id (the part before any '#')
-/// in the skeleton slots of its type. Head, Face and Neck have one slot each; wings take the one
-/// or two Wings_* slots of their wing type (V, V2, I, H, X) from the shop data.
+/// Keeps what a cat's skeleton wears: each cloth puts the region of its id (the part before any
+/// '#') in the skeleton slots of its type. Head, Face and Neck have one slot each; wings take the
+/// one or two Wings_* slots of their wing type (V, V2, I, H, X) from the shop data.
 /// </summary>
 public class MeowWearingHelper : MonoBehaviour
 {

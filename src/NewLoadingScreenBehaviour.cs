@@ -1,90 +1,54 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 /// <summary>
-/// The loading screen between scenes. It shows itself, counts its progress up to the given
-/// percent, switches to the next scene, then counts on to 100 and hides; progressText shows the
-/// percent. It is kept across scene loads, so it must sit on a root object.
+/// The loading between scenes: its progress counts up to the given percent, then the next scene is
+/// loaded. No screen is drawn here; only the wait is kept.
 /// </summary>
 public class NewLoadingScreenBehaviour : Singleton<NewLoadingScreenBehaviour>
 {
-	public GameObject screen;
-	public Text progressText;
-	/// <summary>
-	/// Shown while the garden loads after a baking level with rewards; a tap closes it.
-	/// </summary>
-	public GameObject bakingTutorial;
-	/// <summary>
-	/// Share of the bar filled per second.
-	/// </summary>
-	public float fillSpeed = 1f;
+	// Share of the progress filled per second.
+	private const float FILL_SPEED = 1f;
 
 	private float progress;
 	private Coroutine loading;
 
-	protected override void Awake()
-	{
-		base.Awake();
-		if (_instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		DontDestroyOnLoad(gameObject);
-		Show(false, false);
-	}
-
 	/// <summary>
-	/// percent is how full the bar is when the scene switches: 0 switches at once.
+	/// percent is how far the progress is when the scene switches: 0 switches at once. A load
+	/// still waiting is replaced.
 	/// </summary>
 	public void LoadScene(string sceneName, int percent)
-	{
-		StartLoading(sceneName, percent, false);
-	}
-
-	public void LoadSceneWithTutorialForBackingMode(string sceneName)
-	{
-		StartLoading(sceneName, 65, true);
-	}
-
-	/// <summary>
-	/// Switches at once, so the current scene is gone before the bar starts; the bar then fills
-	/// while the next scene starts.
-	/// </summary>
-	public void LoadAndDestroyScene(string sceneName)
-	{
-		StartLoading(sceneName, 0, false);
-	}
-
-	private void StartLoading(string sceneName, int percent, bool withTutorial)
 	{
 		if (loading != null)
 		{
 			StopCoroutine(loading);
 		}
-		loading = StartCoroutine(LoadProcess(sceneName, Mathf.Clamp01(percent / 100f), withTutorial));
+		loading = StartCoroutine(LoadProcess(sceneName, Mathf.Clamp01(percent / 100f)));
 	}
 
-	private IEnumerator LoadProcess(string sceneName, float switchAt, bool withTutorial)
+	/// <summary>
+	/// Back to the garden after a baking level with rewards.
+	/// </summary>
+	public void LoadSceneWithTutorialForBackingMode(string sceneName)
 	{
-		Show(true, withTutorial);
-		SetProgress(0f);
+		LoadScene(sceneName, 65);
+	}
+
+	/// <summary>
+	/// Switches at once, so the current scene is gone before the next one starts.
+	/// </summary>
+	public void LoadAndDestroyScene(string sceneName)
+	{
+		LoadScene(sceneName, 0);
+	}
+
+	private IEnumerator LoadProcess(string sceneName, float switchAt)
+	{
+		progress = 0f;
 		yield return Fill(switchAt);
-		SceneManager.LoadScene(sceneName);
-		// The new scene's objects wake up and start during the next frame.
-		yield return null;
-		yield return Fill(1f);
-		if (withTutorial && bakingTutorial != null)
-		{
-			while (!Input.GetMouseButtonDown(0))
-			{
-				yield return null;
-			}
-		}
-		Show(false, false);
 		loading = null;
+		SceneManager.LoadScene(sceneName);
 	}
 
 	/// <summary>
@@ -94,29 +58,8 @@ public class NewLoadingScreenBehaviour : Singleton<NewLoadingScreenBehaviour>
 	{
 		while (progress < target)
 		{
-			SetProgress(Mathf.MoveTowards(progress, target, fillSpeed * Time.unscaledDeltaTime));
+			progress = Mathf.MoveTowards(progress, target, FILL_SPEED * Time.unscaledDeltaTime);
 			yield return null;
-		}
-	}
-
-	private void SetProgress(float value)
-	{
-		progress = value;
-		if (progressText != null)
-		{
-			progressText.text = Mathf.FloorToInt(value * 100f) + "%";
-		}
-	}
-
-	private void Show(bool show, bool withTutorial)
-	{
-		if (screen != null)
-		{
-			screen.SetActive(show);
-		}
-		if (bakingTutorial != null)
-		{
-			bakingTutorial.SetActive(show && withTutorial);
 		}
 	}
 }

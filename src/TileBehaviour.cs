@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A background tile of the board. The tile prefabs carry it so the board can keep them by cell;
-/// a tile has no behaviour of its own.
+/// A background tile of the board. The tile prefabs carry it and the board declares its tiles by
+/// cell with this type (tileScripts); a tile has no behaviour of its own.
 /// </summary>
 public class TileBehaviour : MonoBehaviour
 {

@@ -3,7 +3,7 @@ namespace DG.Tweening
 {
 	public enum AxisConstraint
 	{
-		None = 0, X = 2, Y = 4, Z = 8, W = 16
+		None = 0, X = 2, Y = 4, Z = 8
 	}
 }
 

@@ -31,20 +31,15 @@ namespace DeltaDNA
 		}
 
 		public string ClientVersion { get; set; }
-		public string EnvironmentKey { get; private set; }
-		public string CollectURL { get; private set; }
-		public string EngageURL { get; private set; }
 		public string UserID { get; private set; }
 		public bool HasStarted { get; private set; }
 
 		/// <summary>
 		/// The user id is made once and kept in PlayerPrefs, so later runs report the same user.
+		/// The key and the URLs are not kept: no server is reached.
 		/// </summary>
 		public void StartSDK(string envKey, string collectURL, string engageURL)
 		{
-			EnvironmentKey = envKey;
-			CollectURL = collectURL;
-			EngageURL = engageURL;
 			UserID = PlayerPrefs.GetString(USER_ID_KEY, string.Empty);
 			if (string.IsNullOrEmpty(UserID))
 			{

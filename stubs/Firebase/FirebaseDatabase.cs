@@ -2,19 +2,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-namespace Firebase
-{
-	public class FirebaseException : System.Exception
-	{
-		public int ErrorCode { get; private set; }
-
-		public FirebaseException(int errorCode, string message) : base(message)
-		{
-			ErrorCode = errorCode;
-		}
-	}
-}
-
 namespace Firebase.Database
 {
 	public class FirebaseDatabase
@@ -72,7 +59,7 @@ namespace Firebase.Database
 		public Task SetRawJsonValueAsync(string jsonValue)
 		{
 			_database.RefusedWrites.Add(new KeyValuePair<string, string>(_path, jsonValue));
-			return Task.FromException(new FirebaseException(-24, "Firebase Database: no network connection"));
+			return Task.FromException(new System.Exception("Firebase Database: no network connection"));
 		}
 	}
 }

@@ -16,18 +16,15 @@ namespace GetSocialSdk.Ui
 	public class ActivityFeedViewBuilder
 	{
 		public string Feed { get; private set; }
-		Action onOpen;
-		Action onClose;
 
 		internal ActivityFeedViewBuilder(string feed)
 		{
 			Feed = feed;
 		}
 
+		/// <summary>The callbacks run when the view opens and closes; it never opens here, so they are not kept.</summary>
 		public ActivityFeedViewBuilder SetViewStateCallbacks(Action onOpen, Action onClose)
 		{
-			this.onOpen = onOpen;
-			this.onClose = onClose;
 			return this;
 		}
 

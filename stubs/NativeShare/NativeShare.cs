@@ -11,7 +11,6 @@ public class NativeShare
 	public string Subject { get; private set; }
 	public string Text { get; private set; }
 	public readonly List<string> Files = new List<string>();
-	public readonly List<string> MimeTypes = new List<string>();
 	public readonly List<string> Targets = new List<string>();
 
 	public static bool TargetExists(string androidPackageName, string androidClassName = null)
@@ -22,7 +21,6 @@ public class NativeShare
 	public NativeShare AddFile(string filePath, string mime = null)
 	{
 		Files.Add(filePath);
-		MimeTypes.Add(mime);
 		return this;
 	}
 
@@ -47,6 +45,6 @@ public class NativeShare
 	public void Share()
 	{
 		Shared.Add(this);
-		UnityEngine.Debug.Log("Share: " + Text + " [" + string.Join(", ", Files) + "]");
+		UnityEngine.Debug.Log("Share: " + Subject + " / " + Text + " [" + string.Join(", ", Files) + "] to [" + string.Join(", ", Targets) + "]");
 	}
 }

@@ -6,25 +6,16 @@ namespace Unity.Notifications.Android
 {
 	public enum Importance
 	{
-		None = 0,
-		Low = 2,
-		Default = 3,
-		High = 4
+		Default = 3
 	}
 
 	public struct AndroidNotificationChannel
 	{
 		public string Id { get; set; }
-		public string Name { get; set; }
-		public string Description { get; set; }
-		public Importance Importance { get; set; }
 
 		public AndroidNotificationChannel(string id, string name, string description, Importance importance)
 		{
 			Id = id;
-			Name = name;
-			Description = description;
-			Importance = importance;
 		}
 	}
 
@@ -69,7 +60,7 @@ namespace Unity.Notifications.Android
 				throw new InvalidOperationException("Notification channel " + channelId + " is not registered");
 			}
 			Scheduled[id] = notification;
-			UnityEngine.Debug.Log("Notification " + id + " scheduled for " + notification.FireTime.ToString("u") + ": " + notification.Title);
+			UnityEngine.Debug.Log("Notification " + id + " scheduled for " + notification.FireTime.ToString("u") + ": " + notification.Title + " - " + notification.Text);
 		}
 
 		public static void CancelAllScheduledNotifications()

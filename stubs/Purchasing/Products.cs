@@ -5,36 +5,28 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		Consumable
 	}
 
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 
-		public ProductDefinition(string id, ProductType type)
+		public ProductDefinition(string id)
 		{
 			this.id = id;
-			this.type = type;
 		}
 	}
 
 	public class ProductMetadata
 	{
 		public string localizedPriceString { get; private set; }
-		public string localizedTitle { get; private set; }
-		public string localizedDescription { get; private set; }
 		public string isoCurrencyCode { get; private set; }
 		public decimal localizedPrice { get; private set; }
 
-		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+		public ProductMetadata(string priceString, string currencyCode, decimal localizedPrice)
 		{
 			localizedPriceString = priceString;
-			localizedTitle = title;
-			localizedDescription = description;
 			isoCurrencyCode = currencyCode;
 			this.localizedPrice = localizedPrice;
 		}
@@ -47,7 +39,6 @@ namespace UnityEngine.Purchasing
 		public bool availableToPurchase { get; private set; }
 		public string transactionID { get; internal set; }
 		public string receipt { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
 		internal Product(ProductDefinition definition, ProductMetadata metadata)
 		{
@@ -65,8 +56,6 @@ namespace UnityEngine.Purchasing
 		{
 			_products = products;
 		}
-
-		public Product[] all { get { return _products.ToArray(); } }
 
 		public Product WithID(string id)
 		{

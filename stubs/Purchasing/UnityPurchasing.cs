@@ -41,7 +41,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -53,7 +53,7 @@ namespace UnityEngine.Purchasing
 			List<Product> products = new List<Product>();
 			foreach (ProductDefinition definition in builder.products)
 			{
-				ProductMetadata metadata = new ProductMetadata("$0.01", "Fake title for " + definition.id, "Fake description", "USD", 0.01m);
+				ProductMetadata metadata = new ProductMetadata("$0.01", "USD", 0.01m);
 				products.Add(new Product(definition, metadata));
 			}
 			if (products.Count == 0)

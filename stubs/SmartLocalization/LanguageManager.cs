@@ -1,25 +1,19 @@
 // Stand-in for SmartLocalization: LanguageManager, reading plain language files from Resources.
-// Resources/Localization/languages.txt: one culture a line, "code|English name|native name|ltr" (or rtl);
+// Resources/Localization/languages.txt: one culture a line, "code|English name|native name|ltr" (or rtl; the English name is not read);
 // the first line is the language loaded at start. Resources/Localization/Language_<code>.txt: "key=value"
 // lines (split at the first '='), '#' starts a comment line, "\n" in a value is a line break.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 namespace SmartLocalization
 {
-	public delegate void ChangeLanguageEventHandler(LanguageManager languageManager);
-
 	public class LanguageManager : MonoBehaviour
 	{
 		public const string LanguageListPath = "Localization/languages";
 		public const string LanguageFilePrefix = "Localization/Language_";
 
 		static LanguageManager instance;
-		static bool dontDestroyOnLoad = true;
-
-		public ChangeLanguageEventHandler OnChangeLanguage;
 
 		List<SmartCultureInfo> supportedCultures;
 		Dictionary<string, string> textDatabase = new Dictionary<string, string>();
@@ -34,22 +28,9 @@ namespace SmartLocalization
 					GameObject go = new GameObject("LanguageManager");
 					instance = go.AddComponent<LanguageManager>();
 					instance.Initialize();
-					if (dontDestroyOnLoad)
-					{
-						DontDestroyOnLoad(go);
-					}
+					DontDestroyOnLoad(go);
 				}
 				return instance;
-			}
-		}
-
-		/// <summary>Keeps the manager (and the language it holds) across scene loads.</summary>
-		public static void SetDontDestroyOnLoad()
-		{
-			dontDestroyOnLoad = true;
-			if (instance != null)
-			{
-				DontDestroyOnLoad(instance.gameObject);
 			}
 		}
 
@@ -61,16 +42,6 @@ namespace SmartLocalization
 		public string LoadedLanguage
 		{
 			get { return currentCulture != null ? currentCulture.languageCode : null; }
-		}
-
-		public Dictionary<string, string> RawTextDatabase
-		{
-			get { return textDatabase; }
-		}
-
-		public int NumberOfSupportedLanguages
-		{
-			get { return supportedCultures.Count; }
 		}
 
 		void Awake()
@@ -122,7 +93,7 @@ namespace SmartLocalization
 					continue;
 				}
 				bool rtl = parts.Length > 3 && parts[3].Trim().Equals("rtl", StringComparison.OrdinalIgnoreCase);
-				supportedCultures.Add(new SmartCultureInfo(parts[0].Trim(), parts[1].Trim(), parts[2].Trim(), rtl));
+				supportedCultures.Add(new SmartCultureInfo(parts[0].Trim(), parts[2].Trim(), rtl));
 			}
 			if (supportedCultures.Count > 0)
 			{
@@ -152,33 +123,6 @@ namespace SmartLocalization
 			return GetCultureInfo(languageCode) != null;
 		}
 
-		public bool IsCultureSupported(SmartCultureInfo cultureInfo)
-		{
-			return cultureInfo != null && IsLanguageSupported(cultureInfo.languageCode);
-		}
-
-		public bool IsCultureSupported(string languageCode)
-		{
-			return IsLanguageSupported(languageCode);
-		}
-
-		/// <summary>
-		/// The culture of this device (the system's UI culture) when a language file exists for it, else null.
-		/// Chinese maps to the simplified (zh-CHS) or traditional (zh-CHT) code by script or region.
-		/// </summary>
-		public SmartCultureInfo GetDeviceCultureIfSupported()
-		{
-			CultureInfo device = CultureInfo.CurrentUICulture;
-			string code = device.TwoLetterISOLanguageName;
-			if (code == "zh")
-			{
-				string name = device.Name;
-				bool traditional = name.Contains("Hant") || name.EndsWith("TW") || name.EndsWith("HK") || name.EndsWith("MO");
-				code = traditional ? "zh-CHT" : "zh-CHS";
-			}
-			return GetCultureInfo(code);
-		}
-
 		public void ChangeLanguage(SmartCultureInfo cultureInfo)
 		{
 			if (cultureInfo == null)
@@ -205,10 +149,6 @@ namespace SmartLocalization
 			}
 			textDatabase = ParseLanguageFile(file.text);
 			currentCulture = culture;
-			if (OnChangeLanguage != null)
-			{
-				OnChangeLanguage(this);
-			}
 		}
 
 		static Dictionary<string, string> ParseLanguageFile(string text)

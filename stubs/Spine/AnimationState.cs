@@ -177,7 +177,6 @@ namespace Spine
 		internal int completions;
 
 		public Animation Animation { get { return animation; } }
-		public bool Loop { get { return loop; } }
 
 		internal TrackEntry(Animation animation, bool loop)
 		{

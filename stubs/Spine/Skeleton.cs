@@ -8,12 +8,10 @@ namespace Spine
 		internal readonly SkeletonData data;
 		internal readonly ExposedList<Slot> slots = new ExposedList<Slot>();
 		internal Skin skin;
-		// Public here: the game's own copy of the runtime shared its assembly and read these internal fields.
+		// Public here: the game's own copy of the runtime shared its assembly and set these internal fields.
 		public float r = 1, g = 1, b = 1, a = 1;
 
 		public SkeletonData Data { get { return data; } }
-		public ExposedList<Slot> Slots { get { return slots; } }
-		public Skin Skin { get { return skin; } }
 
 		public Skeleton(SkeletonData data)
 		{
@@ -50,8 +48,6 @@ namespace Spine
 	{
 		internal readonly SlotData data;
 		public float r, g, b, a;
-
-		public SlotData Data { get { return data; } }
 
 		public Slot(SlotData data)
 		{

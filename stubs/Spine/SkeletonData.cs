@@ -10,11 +10,6 @@ namespace Spine
 		internal readonly ExposedList<EventData> events = new ExposedList<EventData>();
 		internal readonly ExposedList<Animation> animations = new ExposedList<Animation>();
 
-		public ExposedList<SlotData> Slots { get { return slots; } }
-		public ExposedList<Skin> Skins { get { return skins; } }
-		public ExposedList<EventData> Events { get { return events; } }
-		public ExposedList<Animation> Animations { get { return animations; } }
-
 		// Skeleton art here is a blank placeholder, so an animation the data does not hold is a blank one (no keys,
 		// duration 0), made on first ask and kept.
 		public Animation FindAnimation(string animationName)

@@ -1,8 +1,7 @@
-// Stand-in for UnityEngine.EventSystems (engine stand-in): BaseRaycaster (the camera a pointer event is seen through).
+// Stand-in for UnityEngine.EventSystems (engine stand-in): BaseRaycaster, the base of GraphicRaycaster (nothing is raycast).
 namespace UnityEngine.EventSystems
 {
 	public abstract class BaseRaycaster : UIBehaviour
 	{
-		public abstract Camera eventCamera { get; }
 	}
 }

@@ -13,13 +13,10 @@ namespace UnityEngine.UI
 			[SerializeField] private string m_Text;
 			[SerializeField] private Sprite m_Image;
 
-			public OptionData() { }
 			public OptionData(string text) { m_Text = text; }
-			public OptionData(Sprite image) { m_Image = image; }
 			public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
 			public string text { get { return m_Text; } set { m_Text = value; } }
-			public Sprite image { get { return m_Image; } set { m_Image = value; } }
 		}
 
 		[Serializable]

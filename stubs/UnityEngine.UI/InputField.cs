@@ -73,8 +73,6 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-				return;
 			ActivateInputField();
 		}
 

@@ -13,19 +13,16 @@ namespace UnityEngine
 
 	public enum FilterMode
 	{
-		Point = 0,
-		Bilinear = 1
+		Point = 0
 	}
 
 	public enum TextureWrapMode
 	{
-		Repeat = 0,
 		Clamp = 1
 	}
 
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
 		RGB565 = 4,
 		Default = 7
 	}

@@ -40,7 +40,6 @@ namespace UnityEngine
 		public readonly float height;
 
 		public SpaceAttribute() { height = 8f; }
-		public SpaceAttribute(float height) { this.height = height; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -55,8 +54,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}

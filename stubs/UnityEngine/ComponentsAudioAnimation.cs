@@ -101,7 +101,6 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		private bool playing;
 		private MinMaxGradient startColor = new MinMaxGradient(Color.white);
 
 		public MainModule main { get { return new MainModule(this); } }
@@ -109,14 +108,13 @@ namespace UnityEngine
 		// Blank art emits nothing.
 		public int particleCount { get { return 0; } }
 
+		// Blank art: there is nothing to emit, so playing and stopping change nothing.
 		public void Play()
 		{
-			playing = true;
 		}
 
 		public void Stop()
 		{
-			playing = false;
 		}
 
 		// A view on the system's settings: setting through a copy changes the system, as in Unity.
@@ -138,8 +136,6 @@ namespace UnityEngine
 			private Color m_Color;
 
 			public MinMaxGradient(Color color) { m_Color = color; }
-
-			public Color color { get { return m_Color; } }
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (engine stand-in): 2D colliders with simple geometry, Rigidbody2D falling under gravity, Physics2D queries and trigger-enter messages.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -229,8 +230,8 @@ namespace UnityEngine
 					hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, distance = t });
 				}
 			}
-			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return hits.ToArray();
+			// A stable sort: hits at the same distance keep the colliders' order.
+			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)

@@ -40,8 +40,7 @@ namespace UnityEngine
 		readonly string m_Text;
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Text = text ?? ""; m_Bytes = Encoding.UTF8.GetBytes(m_Text); }
+		public TextAsset() { m_Text = ""; m_Bytes = new byte[0]; }
 		internal TextAsset(string name, string text, byte[] bytes) { m_Name = name; m_Text = text; m_Bytes = bytes; }
 
 		public string text { get { return m_Text; } }

@@ -365,7 +365,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_Owner = owner, m_Root = routine, m_Name = name };
+			Coroutine co = new Coroutine { m_Owner = owner, m_Name = name };
 			co.m_Stack.Push(routine);
 			s_Coroutines.Add(co);
 			Advance(co);

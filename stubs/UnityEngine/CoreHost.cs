@@ -54,8 +54,6 @@ namespace UnityEngine
 		// Mouse position now; button 0 held or not from the next frame (GetMouseButtonDown/Up on the change).
 		public static void SetMouse(Vector3 position, bool down) { Input.SetMouse(position, down); }
 
-		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
-
 		// All live root objects, in scene order.
 		public static IEnumerable<GameObject> Roots { get { return Core.Objects.FindAll(g => g.m_Transform.m_Parent == null); } }
 

@@ -54,7 +54,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Core.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Core.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Core.DestroyNow(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Core.DestroyNow(obj, allowDestroyingAssets); }
 
 		public static void DontDestroyOnLoad(Object target)
@@ -148,17 +147,11 @@ namespace UnityEngine
 		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
 	}
 
 	public class Behaviour : Component
@@ -185,7 +178,6 @@ namespace UnityEngine
 			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
 			return Core.StartCoroutine(this, routine, methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { Core.StopCoroutines(this, c => c.m_Root == routine); }
 		public void StopCoroutine(Coroutine routine) { Core.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Core.StopCoroutines(this, c => c.m_Name == methodName); }
 		public void StopAllCoroutines() { Core.StopCoroutines(this, c => true); }

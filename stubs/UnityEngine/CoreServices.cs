@@ -39,7 +39,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable }
 
 	public static class Application
 	{
@@ -66,11 +66,8 @@ namespace UnityEngine
 		static void Write(string prefix, object message) { Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString())); }
 
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("[warn] ", message); }
-		public static void LogWarning(object message, Object context) { Write("[warn] ", message); }
 		public static void LogError(object message) { Write("[error] ", message); }
-		public static void LogError(object message, Object context) { Write("[error] ", message); }
 		public static void LogException(Exception exception) { LogException(exception, null); }
 		public static void LogException(Exception exception, Object context)
 		{
@@ -131,15 +128,10 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = new KeyValuePair<char, string>('i', value.ToString(CultureInfo.InvariantCulture)); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string s; return TryGet(key, 'i', out s) ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue; }
-		public static void SetFloat(string key, float value) { Values[key] = new KeyValuePair<char, string>('f', value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { string s; return TryGet(key, 'f', out s) ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = new KeyValuePair<char, string>('s', value ?? ""); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string s; return TryGet(key, 's', out s) ? s : defaultValue; }
 		public static bool HasKey(string key) { return key != null && Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (key != null) Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{
@@ -160,15 +152,14 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
-	// What the host sets for a frame: mouse position and buttons, touches, keys.
+	// What the host sets for a frame: mouse position and buttons, keys.
 	public static class Input
 	{
 		static Vector3 s_Mouse;
 		static readonly bool[] s_Held = new bool[3], s_Down = new bool[3], s_Up = new bool[3];
 		static bool s_PendingMouse;
-		static Touch[] s_Touches = new Touch[0];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
 		static readonly List<KeyCode> s_Pressed = new List<KeyCode>(), s_ReleaseNext = new List<KeyCode>();
 
@@ -176,14 +167,14 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_Held[button]; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_Down[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_Up[button]; }
-		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
+		// No touch screen here: the host's pointer is the mouse, so there is never a touch.
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
 		internal static void SetMouse(Vector3 position, bool down) { s_Mouse = position; s_PendingMouse = down; }
-		internal static void SetTouches(Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 		internal static void PressKey(KeyCode key) { s_Pressed.Add(key); }
 
 		internal static void BeginFrame()
@@ -213,7 +204,6 @@ namespace UnityEngine
 			s_PendingMouse = false;
 			Array.Clear(s_Held, 0, 3);
 			EndFrame();
-			s_Touches = new Touch[0];
 			s_Keys.Clear();
 			s_Pressed.Clear();
 			s_ReleaseNext.Clear();

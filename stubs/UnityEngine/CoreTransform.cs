@@ -103,7 +103,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
 		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
@@ -134,7 +133,6 @@ namespace UnityEngine
 
 		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
 		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 
 		// Local position of the anchor reference point inside the parent's rect.

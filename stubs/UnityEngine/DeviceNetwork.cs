@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine (engine stand-in): WWW and WWWForm. There is no network here: every request is done at once with an error and no data.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,7 +13,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		public WWW(string url)
 		{
@@ -28,17 +27,12 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return true; } }
-		public string error { get { return "Cannot connect to destination host: no network"; } }
+		public string error { get { return "Cannot connect to " + url + ": no network"; } }
 		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 
 		// Nothing was downloaded, so the texture is blank.
 		public Texture2D texture { get { return new Texture2D(); } }
 
 		public override bool keepWaiting { get { return !isDone; } }
-
-		public void Dispose()
-		{
-		}
 	}
 }

@@ -44,15 +44,16 @@ public class GardenTests : TestScene
 	}
 
 	// The player presses an item of the open panel, drags it out of the list to a world point and lets go.
-	static void DragFromPanel(Item item, Vector3 world)
+	// Drags a panel item to a point, or to a point beside a moving target (a walking cat).
+	static void DragFromPanel(Item item, Vector3 world, Transform onto = null)
 	{
 		Finger(item.transform.position, true);
 		((IPointerDownHandler)item).OnPointerDown(Pointer());
 		Panel.OnBeginDrag(Pointer());
 		EngineHost.Step(2);
-		Finger(world, true);
+		Finger(onto != null ? onto.position + world : world, true);
 		EngineHost.Step(2);
-		Finger(world, false);
+		Finger(onto != null ? onto.position + world : world, false);
 		EngineHost.Step(2);
 	}
 
@@ -272,13 +273,13 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 		PanelItemBehaviour.Instance.OpenTabToy();
 
-		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), cat.transform.position + new Vector3(0, 0.5f, 0));
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), new Vector3(0, 0.5f, 0), cat.transform);
 		Assert.Equal(MeowState.ChiliRun, cat.meowState);
 		Assert.Equal(1, Data.effects["Chili"]);
 
 		// A cake makes the cat give a gift: the reward joins the rewards to unbox and the unbox opens.
 		EngineHost.Wait(8f);
-		DragFromPanel(PanelItem<EffectItemBehaviour>("CakeRoll"), cat.transform.position + new Vector3(0, 0.5f, 0));
+		DragFromPanel(PanelItem<EffectItemBehaviour>("CakeRoll"), new Vector3(0, 0.5f, 0), cat.transform);
 		Assert.Equal(MeowState.GiveGift, cat.meowState);
 		EngineHost.Wait(3f);
 		Assert.Single(Data.rewardAcquired);
@@ -287,7 +288,7 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 
 		// Missing the cat, the item goes back unused.
-		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), cat.transform.position + new Vector3(4, 4, 0));
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), new Vector3(4, 4, 0), cat.transform);
 		Assert.Equal(1, Data.effects["Chili"]);
 
 		// A beach ball lands where it is dropped; fireworks shoot under a night sky.

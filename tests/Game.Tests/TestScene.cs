@@ -17,6 +17,7 @@ public abstract class TestScene : IDisposable
 		if (Directory.Exists(SaveDir))
 			Directory.Delete(SaveDir, true);
 		EngineHost.Reset(SaveDir);
+		UnityEngine.Random.InitState(1);
 	}
 
 	/// Boots the game as the host does: build index 0, then lets it run. The game's static mission state

@@ -11,8 +11,6 @@ namespace Spine.Unity
 		public float timeScale = 1;
 		[SerializeField] protected string _animationName;
 
-		public AnimationState AnimationState { get { return state; } }
-
 		// The animation on track 0, or null when it is empty; setting it plays the animation (with loop).
 		public string AnimationName {
 			get {

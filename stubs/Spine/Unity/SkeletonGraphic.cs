@@ -5,6 +5,5 @@ namespace Spine.Unity
 {
 	public class SkeletonGraphic : MaskableGraphic
 	{
-		public SkeletonDataAsset skeletonDataAsset;
 	}
 }

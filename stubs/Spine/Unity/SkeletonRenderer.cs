@@ -12,7 +12,6 @@ namespace Spine.Unity
 		[System.NonSerialized] public bool valid;
 		[System.NonSerialized] public Skeleton skeleton;
 
-		public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
 		public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
 
 		public virtual void Awake()
