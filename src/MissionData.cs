@@ -698,6 +698,7 @@ public class MissionData : MonoBehaviour
             }
 
         }
+        InvokeRepeating("InvokeTimeEnd", 0f, 1f);
     }
 
     /// <summary>

@@ -89,35 +89,14 @@ public class MissionTests : TestScene
 	}
 
 	[Fact]
-	public void SpecialMission_CountedOnce_ClaimPaysOnce_PlaysItsAction_NextOneComes()
+	public void SpecialMissionEventEndsAtItsDateAndCountsNothingAfter()
 	{
+		// The Christmas event ended on 16 Feb 2018: the first start raises the flag, the next loads no special.
 		BootPlayer();
-		// Four stars for a mission of three: the count stops at the target.
+		Assert.True(PlayerData.Current.IsSpecialMissionExpired);
+		Assert.Empty(MissionValue.currentSpecialMissionActive);
 		for (int i = 0; i < 4; i++) Post(EventID.OnCollect, "10.0");
-		Assert.Equal(3, PlayerData.Current.currentItemProcess["COLLECT"]);
-		Assert.Equal(1, MissionValue.waitingForSpecialClaim.Single().id);
-
-		// The Christmas tree opens the board.
-		EngineHost.Click(EngineHost.Find("XmasMission(Clone)/Tree"));
-		EngineHost.Wait(1f);
-		Assert.True(GameConsts.IsBoardMissionActive);
-		int coin = PlayerData.Current.coin;
-		SpecialCard.OnClaim();
-		SpecialCard.OnClaim();
-		EngineHost.Wait(12f);
-		Assert.Equal(coin + 300, PlayerData.Current.coin);
-		Assert.Equal(new[] { 1 }, PlayerData.Current.MissionSpecialComplete);
-		Assert.Equal(new[] { 1 }, PlayerData.Current.actionCompleted);
-		Assert.Equal(0, GameConsts.NumberOfMissionFinish);
-
-		// The next special (two carrots) and the daily toy mission after tap (4) both listen to toys:
-		// one carrot counts once.
-		Assert.Equal(2, SpecialCard.ItemsSpecial.id);
-		for (int i = 0; i < 5; i++) Post(EventID.OnTapCat, 1);
-		Claim(Card(1));
-		Assert.Contains(4, Active);
-		Post(EventID.OnToy, MissionValue.ToyType.Carrot);
-		Assert.Equal(1, PlayerData.Current.currentItemProcess["SPECIAL_TOY"]);
+		Assert.Equal(0, PlayerData.Current.currentItemProcess["COLLECT"]);
 		Assert.Empty(MissionValue.waitingForSpecialClaim);
 	}
 
