@@ -12,13 +12,6 @@ public class CoreJobsTests : TestScene
 {
 	const string OPTION = "DialogOption(Clone)/Dialog";
 
-	// A new run on the same save folder, as when the app starts again.
-	void Restart()
-	{
-		EngineHost.Reset(SaveDir);
-		Boot();
-	}
-
 	// A player past the first-run tutorial (language chosen), with no daily reward due.
 	void BootReturningPlayer()
 	{

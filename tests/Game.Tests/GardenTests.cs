@@ -29,8 +29,7 @@ public class GardenTests : TestScene
 		Data.gardens[0].catList[cat.id] = cat;
 		if (edit != null) edit(Data);
 		PlayerData.Save();
-		EngineHost.Reset(SaveDir);
-		Boot();
+		Restart();
 	}
 
 	static void Finger(Vector3 world, bool down)
@@ -105,8 +104,7 @@ public class GardenTests : TestScene
 		Sim.GardenName.DeactivateInputField();
 		Assert.Equal("Cat Town", PlayerPrefs.GetString("[GardenName]GardenFall"));
 
-		EngineHost.Reset(SaveDir);
-		Boot();
+		Restart();
 		Assert.True(Data.gardens[1].isUnblock);
 		Assert.Equal(98000, Data.coin);
 		Sim.MoveToGarden(1);
@@ -210,8 +208,7 @@ public class GardenTests : TestScene
 		// A cat last groomed two days ago is dirty: it wears the dirt, and a tap gives it its bath.
 		PlayerPrefs.SetString(MeowBehaviour.GROOM_KEY + id, DateTime.Now.AddDays(-2).ToBinary().ToString());
 		PlayerPrefs.Save();
-		EngineHost.Reset(SaveDir);
-		Boot();
+		Restart();
 		cat = Sim.currentGarden.meowList.Single(m => m.meowProperties.id == id);
 		Assert.True(cat.IsDirtyTime);
 		Assert.NotNull(cat.GetComponentInChildren<DirtyCat>());
@@ -352,8 +349,7 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 		Assert.Equal("30", Dialog<DialogStorageOffer>().price.text);
 
-		EngineHost.Reset(SaveDir);
-		Boot();
+		Restart();
 		Assert.Equal(7, Data.capacity);
 		Assert.Equal(483, Data.diamond);
 		Assert.Single(Data.cats);

@@ -20,8 +20,7 @@ public class MissionTests : TestScene
 		p.CurrentMissionActive.Clear();
 		if (edit != null) edit(p);
 		PlayerData.Save();
-		EngineHost.Reset(SaveDir);
-		Boot();
+		Restart();
 	}
 
 	static LayoutControl Card(int missionId)

@@ -36,12 +36,6 @@ public class ShopTests : TestScene
 		return go != null && go.activeInHierarchy;
 	}
 
-	void Restart()
-	{
-		EngineHost.Reset(SaveDir);
-		Boot();
-	}
-
 	// The first-time start: language, then the tutorial's daily reward, which puts its cat in the garden.
 	void FirstDay()
 	{

@@ -39,6 +39,13 @@ public abstract class TestScene : IDisposable
 		EngineHost.Wait(seconds);
 	}
 
+	/// A new run of the game over the same save folder.
+	protected void Restart()
+	{
+		EngineHost.Reset(SaveDir);
+		Boot();
+	}
+
 	public virtual void Dispose()
 	{
 		EngineHost.Reset(SaveDir);
