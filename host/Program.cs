@@ -1,4 +1,5 @@
-// The start: does what Unity does when the game launches, and no more. It sets the save folder,
+// The start: does what Unity does when the game launches, and no more. It sets the save folder
+// (--data <folder>), the server stand-ins' folder (--server <folder>) and the random seed (--seed <n>),
 // builds build-index 0 (the init scene), steps frames and passes typed lines to the engine as the
 // player's input:
 //   send <object path> <message> [argument]   a tap on a button wired to that message
@@ -14,11 +15,19 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string data = args.Length > 1 && args[0] == "--data" ? args[1]
-			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameSave");
+		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameSave");
+		string server = null, seed = null;
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--data") data = args[i + 1];
+			else if (args[i] == "--server") server = args[i + 1];
+			else if (args[i] == "--seed") seed = args[i + 1];
+		}
 		// Unity loads the game's script assembly before the first scene.
 		System.Reflection.Assembly.Load("Game");
-		EngineHost.Reset(data);
+		EngineHost.Reset(data, server);
+		if (seed != null)
+			UnityEngine.Random.InitState(int.Parse(seed));
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(3f);
 		string line, scene = null;

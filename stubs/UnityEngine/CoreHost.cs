@@ -19,9 +19,13 @@ namespace UnityEngine
 			set { s_ResourcesRoot = value; }
 		}
 
+		// The folder where the server stand-ins (analytics, backend database, social) keep their data.
+		public static string ServerFolder { get; private set; }
+
 		// Every live object (root objects and their children) is dropped without messages; clock, input,
-		// scenes, loaded assets and the PlayerPrefs cache start over; the save folder is set and created.
-		public static void Reset(string persistentDataPath)
+		// scenes, loaded assets and the PlayerPrefs cache start over; the save folder is set and created, and
+		// so is the server folder (<save folder>/server unless given).
+		public static void Reset(string persistentDataPath, string serverFolder = null)
 		{
 			Core.Reset();
 			SceneManagement.SceneManager.Reset();
@@ -32,6 +36,8 @@ namespace UnityEngine
 			Application.targetFrameRate = -1;
 			Application.persistentDataPath = persistentDataPath;
 			if (!string.IsNullOrEmpty(persistentDataPath)) Directory.CreateDirectory(persistentDataPath);
+			ServerFolder = serverFolder ?? (string.IsNullOrEmpty(persistentDataPath) ? null : Path.Combine(persistentDataPath, "server"));
+			if (ServerFolder != null) Directory.CreateDirectory(ServerFolder);
 		}
 
 		// Runs frames: pending scene load, Start, Update, invokes and coroutines, LateUpdate, end-of-frame
