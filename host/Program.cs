@@ -3,10 +3,18 @@
 // builds build-index 0 (the init scene), steps frames and passes typed lines to the engine as the
 // player's input:
 //   send <object path> <message> [argument]   a tap on a button wired to that message
+//   tap <object path> [seconds]               the finger presses the object (that long) and lifts
+//   drag <object path> <object path | x,y>    the finger presses the object, moves to the other one
+//                                             (or the world point x,y) and lifts there
+//   set <object path> [text]                  types into an InputField, picks a Dropdown option,
+//                                             slides a Slider or ticks a Toggle
+//   show [object path]                        the active roots, or the texts shown under the object
+//   (an object path is A/B/C; Name[n] picks the n-th of siblings that share a name)
 //   key <KeyCode>                             a key press (Escape is the back key)
 //   wait <seconds>                            let the game run
 //   quit                                      leave the game (paused, then quit)
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -45,6 +53,43 @@ public static class Program
 						EngineHost.Send(words[1], words[2], words.Length > 3 ? words[3] : null);
 					EngineHost.Wait(0.5f);
 					break;
+				case "tap":
+					float held;
+					if (words.Length < 2)
+						Console.WriteLine("usage: tap <object path> [seconds]");
+					else if (Found(words[1]))
+						EngineHost.Tap(EngineHost.Find(words[1]), words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out held) ? held : 0f);
+					EngineHost.Wait(0.5f);
+					break;
+				case "drag":
+					if (words.Length < 3)
+						Console.WriteLine("usage: drag <object path> <object path | x,y>");
+					else if (Found(words[1]))
+					{
+						string[] xy = words[2].Split(',');
+						float x, y;
+						if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+							&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+							EngineHost.Drag(EngineHost.Find(words[1]), null, Camera.main != null ? Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f)) : new Vector3(x, y, 0f));
+						else if (Found(words[2]))
+							EngineHost.Drag(EngineHost.Find(words[1]), EngineHost.Find(words[2]), Vector3.zero);
+					}
+					EngineHost.Wait(0.5f);
+					break;
+				case "set":
+					if (words.Length < 2)
+						Console.WriteLine("usage: set <object path> [text]");
+					else if (Found(words[1]))
+					{
+						string[] typed = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+						EngineHost.Set(EngineHost.Find(words[1]), typed.Length > 2 ? typed[2] : "");
+					}
+					EngineHost.Wait(0.5f);
+					break;
+				case "show":
+					foreach (string shown in EngineHost.Show(words.Length > 1 ? words[1] : null))
+						Console.WriteLine(shown);
+					break;
 				case "key":
 					KeyCode key;
 					if (words.Length > 1 && Enum.TryParse(words[1], true, out key))
@@ -55,14 +100,13 @@ public static class Program
 					break;
 				case "wait":
 					float seconds;
-					EngineHost.Wait(words.Length > 1 && float.TryParse(words[1], System.Globalization.NumberStyles.Float,
-						System.Globalization.CultureInfo.InvariantCulture, out seconds) ? seconds : 1f);
+					EngineHost.Wait(words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) ? seconds : 1f);
 					break;
 				case "quit":
 					Quit();
 					return 0;
 				default:
-					Console.WriteLine("commands: send <object path> <message> [argument] | key <KeyCode> | wait <seconds> | quit");
+					Console.WriteLine("commands: send <path> <message> [argument] | tap <path> [seconds] | drag <path> <path | x,y> | set <path> [text] | show [path] | key <KeyCode> | wait <seconds> | quit");
 					break;
 			}
 			if (scene != SceneManager.GetActiveScene().name)
@@ -70,6 +114,16 @@ public static class Program
 		}
 		Quit();
 		return 0;
+	}
+
+	// An active object at that path, or a line that says there is none.
+	static bool Found(string path)
+	{
+		GameObject go = EngineHost.Find(path);
+		if (go != null && go.activeInHierarchy)
+			return true;
+		Console.WriteLine("no active object '" + path + "'");
+		return false;
 	}
 
 	// A phone leaves the game paused before it ends it.

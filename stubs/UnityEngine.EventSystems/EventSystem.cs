@@ -20,6 +20,8 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
+		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
+
 		// The old selection gets OnDeselect and the new one OnSelect, as Unity does; a pointer press
 		// elsewhere (selected = null) thus ends an InputField's edit.
 		public void SetSelectedGameObject(GameObject selected)

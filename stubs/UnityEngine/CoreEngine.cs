@@ -280,15 +280,33 @@ namespace UnityEngine
 			GameObject inactive = null;
 			foreach (GameObject go in Objects)
 			{
-				if (go.m_Destroyed || go.m_Name != parts[parts.Length - 1]) continue;
+				if (go.m_Destroyed || !IsNamed(go.m_Transform, parts[parts.Length - 1])) continue;
 				Transform t = go.m_Transform;
 				int i = parts.Length - 1;
-				while (i > 0 && t.m_Parent != null && t.m_Parent.m_GameObject.m_Name == parts[i - 1]) { t = t.m_Parent; i--; }
+				while (i > 0 && t.m_Parent != null && IsNamed(t.m_Parent, parts[i - 1])) { t = t.m_Parent; i--; }
 				if (i > 0 || (fromRoot && t.m_Parent != null)) continue;
 				if (go.activeInHierarchy) return go;
 				if (inactive == null) inactive = go;
 			}
 			return includeInactive ? inactive : null;
+		}
+
+		// "Name", or "Name[n]": the n-th (from 0) of the siblings that share that name.
+		static bool IsNamed(Transform t, string part)
+		{
+			int open = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+			if (open < 0) return t.m_GameObject.m_Name == part;
+			string name = part.Substring(0, open);
+			return t.m_GameObject.m_Name == name
+				&& t.Siblings().FindAll(s => s.m_GameObject.m_Name == name).IndexOf(t).ToString() == part.Substring(open + 1, part.Length - open - 2);
+		}
+
+		// The object's path of names from its root, with [n] where siblings share a name.
+		internal static string PathOf(Transform t)
+		{
+			List<Transform> same = t.Siblings().FindAll(s => s.m_GameObject.m_Name == t.m_GameObject.m_Name);
+			string name = t.m_GameObject.m_Name + (same.Count > 1 ? "[" + same.IndexOf(t) + "]" : "");
+			return t.m_Parent == null ? name : PathOf(t.m_Parent) + "/" + name;
 		}
 
 		// ---------- destroy ----------
@@ -497,6 +515,7 @@ namespace UnityEngine
 						Message(mb, "Start");
 					}
 				}
+				EngineHost.DeliverPointer();
 				Physics2D.Simulate(Time.deltaTime);
 				RunAll("Update");
 				RunInvokes();

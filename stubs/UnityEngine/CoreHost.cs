@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -32,6 +33,7 @@ namespace UnityEngine
 			Resources.Reset();
 			Time.Reset();
 			Input.Reset();
+			s_Pointer.Clear();
 			PlayerPrefs.Forget();
 			Application.targetFrameRate = -1;
 			Application.persistentDataPath = persistentDataPath;
@@ -97,38 +99,189 @@ namespace UnityEngine
 			return any;
 		}
 
-		// The player taps the object: OnMouseDown/OnMouseUp/OnMouseUpAsButton on it, then the pointer
-		// down/up/click handlers (on it or the nearest parent that has one), as the event system does.
-		public static void Click(GameObject go)
+		// The pointer events of the next frame, delivered after Start and before Update, where Unity's
+		// OnMouse* messages and input module run.
+		static readonly List<Action> s_Pointer = new List<Action>();
+
+		internal static void DeliverPointer()
 		{
-			if (go == null || !go.activeInHierarchy) { Debug.LogWarning("click: object missing or inactive"); return; }
-			foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-				if (go.activeInHierarchy) Core.SendMessage(go, m, null, false, SendMessageOptions.DontRequireReceiver);
-			PointerEventData data = new PointerEventData(EventSystem.current);
-			data.position = Input.mousePosition;
-			Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
-			Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-			Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+			Action[] events = s_Pointer.ToArray();
+			s_Pointer.Clear();
+			foreach (Action e in events) e();
 		}
 
-		static void Execute<T>(GameObject go, Action<T> call) where T : class
+		// One frame with the finger at a screen point, down or lifted, and the events it brings.
+		static void Frame(Vector3 at, bool down, Action events)
 		{
-			for (Transform t = go.transform; t != null; t = t.m_Parent)
-			{
-				List<T> handlers = new List<T>();
+			Input.SetMouse(at, down);
+			s_Pointer.Add(events);
+			Core.Frame();
+		}
+
+		// Where the object is on the screen: an overlay canvas places its objects in screen pixels; the
+		// rest is seen through its canvas's camera or the main camera.
+		public static Vector3 ScreenPoint(GameObject go)
+		{
+			Vector3 p = go.transform.position;
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			canvas = canvas == null ? null : canvas.rootCanvas;
+			if (canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay) return new Vector3(p.x, p.y, 0f);
+			Camera camera = canvas != null && canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
+			return camera == null ? new Vector3(p.x, p.y, 0f) : camera.WorldToScreenPoint(p);
+		}
+
+		// The object or its nearest parent that has an active handler of that kind, as the event system finds it.
+		static GameObject Handler<T>(GameObject go) where T : class, IEventSystemHandler
+		{
+			for (Transform t = go == null ? null : go.transform; t != null; t = t.m_Parent)
 				foreach (Component c in t.m_GameObject.m_Components)
+					if (c is T && (!(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled)) return t.m_GameObject;
+			return null;
+		}
+
+		static void Mouse(GameObject go, string message)
+		{
+			if (go.activeInHierarchy) Core.SendMessage(go, message, null, false, SendMessageOptions.DontRequireReceiver);
+		}
+
+		// The finger goes down on the object: OnMouseDown, the selection left unless the object takes it, and
+		// the pointer down handler; answers the object that then holds the press.
+		static GameObject Down(GameObject go, PointerEventData data)
+		{
+			Mouse(go, "OnMouseDown");
+			EventSystem events = EventSystem.current;
+			if (events != null && Handler<ISelectHandler>(go) != events.currentSelectedGameObject)
+				events.SetSelectedGameObject(null);
+			GameObject press = Handler<IPointerDownHandler>(go);
+			ExecuteEvents.Execute<IPointerDownHandler>(press, data, (h, d) => h.OnPointerDown(data));
+			return press ?? Handler<IPointerClickHandler>(go);
+		}
+
+		// The finger lifts over the object (null: over nothing the game can hit): OnMouseUp (and
+		// OnMouseUpAsButton over the pressed object), pointer up on the press, and the click when the press
+		// lifts over its own click handler.
+		static void Up(GameObject pressed, GameObject over, GameObject press, PointerEventData data)
+		{
+			Mouse(pressed, "OnMouseUp");
+			if (over == pressed) Mouse(pressed, "OnMouseUpAsButton");
+			ExecuteEvents.Execute<IPointerUpHandler>(press, data, (h, d) => h.OnPointerUp(data));
+			if (press != null && Handler<IPointerClickHandler>(over) == press)
+				ExecuteEvents.Execute<IPointerClickHandler>(press, data, (h, d) => h.OnPointerClick(data));
+		}
+
+		static int Frames(float seconds)
+		{
+			return Math.Max(1, (int)Math.Round(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30)));
+		}
+
+		// The player presses the object for that long (one frame at least) and lifts: the mouse stands at the
+		// object's point on the screen, OnMouseDrag runs while held, and Input sees the press.
+		public static void Tap(GameObject go, float seconds = 0f)
+		{
+			if (go == null || !go.activeInHierarchy) { Debug.LogWarning("tap: object missing or inactive"); return; }
+			Vector3 at = ScreenPoint(go);
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
+			GameObject press = null;
+			Frame(at, true, () => press = Down(go, data));
+			for (int i = Frames(seconds); i > 1; i--)
+				Frame(at, true, () => Mouse(go, "OnMouseDrag"));
+			Frame(at, false, () => Up(go, go, press, data));
+		}
+
+		// The player presses the object, moves over a few frames to the other object (or, with none, to the
+		// screen point) and lifts there: begin drag past the drag threshold, drag, the press given up to the
+		// drag, drop on what is under the finger, end drag, and the OnMouse* messages.
+		public static void Drag(GameObject go, GameObject onto, Vector3 to)
+		{
+			if (go == null || !go.activeInHierarchy) { Debug.LogWarning("drag: object missing or inactive"); return; }
+			if (onto != null) to = ScreenPoint(onto);
+			Vector3 at = ScreenPoint(go);
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
+			GameObject press = null, drag = null;
+			bool dragging = false;
+			Frame(at, true, () => { press = Down(go, data); drag = Handler<IDragHandler>(go); });
+			const int steps = 5;
+			for (int i = 1; i <= steps; i++)
+			{
+				Vector3 p = Vector3.Lerp(at, to, i / (float)steps);
+				Frame(p, true, () =>
 				{
-					Behaviour b = c as Behaviour;
-					if (c is T && (b == null || b.isActiveAndEnabled)) handlers.Add(c as T);
-				}
-				if (handlers.Count == 0) continue;
-				foreach (T h in handlers)
-				{
-					try { call(h); }
-					catch (Exception e) { Debug.LogException(e); }
-				}
-				return;
+					data.position = p;
+					Mouse(go, "OnMouseDrag");
+					if (drag == null || (!dragging && (p - at).magnitude < 10f)) return;
+					if (!dragging)
+						ExecuteEvents.Execute<IBeginDragHandler>(drag, data, (h, d) => h.OnBeginDrag(data));
+					dragging = true;
+					if (press != drag)
+					{
+						ExecuteEvents.Execute<IPointerUpHandler>(press, data, (h, d) => h.OnPointerUp(data));
+						press = null;
+					}
+					ExecuteEvents.Execute<IDragHandler>(drag, data, (h, d) => h.OnDrag(data));
+				});
 			}
+			Frame(to, false, () =>
+			{
+				Up(go, onto, press, data);
+				if (!dragging) return;
+				ExecuteEvents.Execute<IDropHandler>(Handler<IDropHandler>(onto), data, (h, d) => h.OnDrop(data));
+				ExecuteEvents.Execute<IEndDragHandler>(drag, data, (h, d) => h.OnEndDrag(data));
+			});
+		}
+
+		// What the player types into an InputField (focus, text, end of edit), picks in a Dropdown (option
+		// index), slides a Slider to or ticks in a Toggle, with the events the control raises. False (and a
+		// log line) when the object has no such control, it takes no input, or the value doesn't fit it.
+		public static bool Set(GameObject go, string text)
+		{
+			Selectable control = go == null ? null : go.GetComponent<Selectable>();
+			if (control == null || !control.IsActive() || !control.IsInteractable()) { Debug.LogWarning("set: no control that takes input there"); return false; }
+			text = text ?? "";
+			int index;
+			float number;
+			bool on;
+			if (control is InputField)
+			{
+				InputField field = (InputField)control;
+				field.ActivateInputField();
+				field.text = text;
+				field.DeactivateInputField();
+			}
+			else if (control is Dropdown && int.TryParse(text, out index)) ((Dropdown)control).value = index;
+			else if (control is Slider && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) ((Slider)control).value = number;
+			else if (control is Toggle && bool.TryParse(text, out on)) ((Toggle)control).isOn = on;
+			else { Debug.LogWarning("set: '" + text + "' does not fit " + control.GetType().Name); return false; }
+			return true;
+		}
+
+		// The screen as text: with no path, the active root objects; with a path, each active object under it
+		// (itself included) that shows a text, as "path: text".
+		public static List<string> Show(string objectPath)
+		{
+			List<string> lines = new List<string>();
+			if (string.IsNullOrEmpty(objectPath))
+			{
+				foreach (GameObject root in Roots)
+					if (root.activeSelf) lines.Add(Core.PathOf(root.m_Transform));
+				return lines;
+			}
+			GameObject go = Core.FindByPath(objectPath, false);
+			if (go == null) Debug.LogWarning("show: no active object '" + objectPath + "'");
+			else ShowTexts(go.m_Transform, lines);
+			return lines;
+		}
+
+		static void ShowTexts(Transform t, List<string> lines)
+		{
+			if (!t.m_GameObject.activeInHierarchy) return;
+			Text text = t.GetComponent<Text>();
+			TextMesh mesh = t.GetComponent<TextMesh>();
+			InputField field = t.GetComponent<InputField>();
+			Dropdown dropdown = t.GetComponent<Dropdown>();
+			string shown = text != null && text.enabled ? text.text : mesh != null ? mesh.text : field != null ? field.text
+				: dropdown != null && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : null;
+			if (shown != null) lines.Add(Core.PathOf(t) + ": " + shown);
+			foreach (Transform child in t.m_Children) ShowTexts(child, lines);
 		}
 
 		// The app goes to the background (true) or comes back (false): OnApplicationPause on every live behaviour.

@@ -64,7 +64,7 @@ namespace UnityEngine
 			Core.ActiveChanged(m_GameObject, wasActive);
 		}
 
-		List<Transform> Siblings()
+		internal List<Transform> Siblings()
 		{
 			if (m_Parent != null) return m_Parent.m_Children;
 			return Core.Objects.FindAll(g => g.m_Transform.m_Parent == null).ConvertAll(g => g.m_Transform);

@@ -140,7 +140,7 @@ public class CoreJobsTests : TestScene
 		string ok = GameText.Instance.TEXT_DIALOG_OK;
 		Assert.Equal("vi", EngineHost.Find(LANGUAGES + "Language2").GetComponent<ButtonLanguageBehaviour>().langInfo.languageCode);
 		Assert.True(EngineHost.Send(LANGUAGES + "Language2", "OnChangeLanguage"));
-		EngineHost.Click(EngineHost.Find(LANGUAGES + "Language2"));
+		EngineHost.Tap(EngineHost.Find(LANGUAGES + "Language2"));
 		EngineHost.Wait(1f);
 		Assert.Equal("vi", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
 		Assert.NotEqual(ok, GameText.Instance.TEXT_DIALOG_OK);
@@ -159,7 +159,7 @@ public class CoreJobsTests : TestScene
 		EngineHost.Wait(1f);
 		Assert.False(EngineHost.Find(LANGUAGES + "Language2").GetComponent<UnityEngine.UI.Button>().interactable);
 		EngineHost.Send(LANGUAGES + "Language3", "OnChangeLanguage");
-		EngineHost.Click(EngineHost.Find(LANGUAGES + "Language3"));
+		EngineHost.Tap(EngineHost.Find(LANGUAGES + "Language3"));
 		EngineHost.Wait(1f);
 		Assert.Equal("ar", PlayerPrefs.GetString("LANG_CODE"));
 		Assert.Equal(ArabicSupport.ArabicFixer.Fix(LanguageManager.Instance.GetTextValue("TEXT_DIALOG_OK")), GameText.Instance.TEXT_DIALOG_OK);

@@ -48,9 +48,9 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Send(EDITOR, "DoAdd");
 		for (int r = 0; r < 5; r++)
 			for (int c = 0; c < 5; c++)
-				EngineHost.Click(EngineHost.Find(EDITOR + "/Grid/Grid_" + r + "_" + c));
+				EngineHost.Tap(EngineHost.Find(EDITOR + "/Grid/Grid_" + r + "_" + c));
 		EngineHost.Send(EDITOR, "DoSub");
-		EngineHost.Click(EngineHost.Find(EDITOR + "/Grid/Grid_2_2"));
+		EngineHost.Tap(EngineHost.Find(EDITOR + "/Grid/Grid_2_2"));
 		EngineHost.Send(EDITOR, "Save");
 		EngineHost.Send(EDITOR, "Merge");
 		EngineHost.Wait(0.5f);
@@ -130,7 +130,7 @@ public class FriendEditorOfferTests : TestScene
 	{
 		GameObject button = SimulationInstanceBehaviour.Instance.offerButton;
 		Assert.True(button.activeSelf);
-		EngineHost.Click(button);
+		EngineHost.Tap(button);
 		EngineHost.Wait(1f);
 		return Find<DialogDDNAOffer>(OFFER);
 	}

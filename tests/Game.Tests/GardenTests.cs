@@ -132,7 +132,7 @@ public class GardenTests : TestScene
 		Sim.release();
 		EngineHost.Wait(1f);
 		Tap("Gardens/WorldGate/Sign", "DoChange");
-		EngineHost.Click(EngineHost.Find("DialogGarden(Clone)/Dialog/Sky/Action"));
+		EngineHost.Tap(EngineHost.Find("DialogGarden(Clone)/Dialog/Sky/Action"));
 		EngineHost.Wait(3f);
 		Assert.Equal("State_Simulation_Sky", SceneManager.GetActiveScene().name);
 		Assert.Equal(100000 - 50000, Data.coin);
@@ -212,7 +212,7 @@ public class GardenTests : TestScene
 		cat = Sim.currentGarden.meowList.Single(m => m.meowProperties.id == id);
 		Assert.True(cat.IsDirtyTime);
 		Assert.NotNull(cat.GetComponentInChildren<DirtyCat>());
-		EngineHost.Click(cat.gameObject);
+		EngineHost.Tap(cat.gameObject);
 		EngineHost.Wait(1f);
 		Assert.False(cat.IsDirtyTime);
 		Assert.Equal(MeowState.Shower, cat.meowState);

@@ -32,7 +32,7 @@ public class MissionTests : TestScene
 
 	static void Claim(LayoutControl card)
 	{
-		EngineHost.Click(card.transform.Find("btnClaim").gameObject);
+		EngineHost.Tap(card.transform.Find("btnClaim").gameObject);
 		EngineHost.Wait(6f);
 	}
 
@@ -44,7 +44,7 @@ public class MissionTests : TestScene
 	public void Job25_MissionsByLevel_TapsProgress_ClaimPays_MoreMissionsForDiamonds()
 	{
 		BootPlayer(p => p.buspro = new BusProperties[3]);
-		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Tap(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
 		EngineHost.Wait(1f);
 		Assert.True(GameConsts.IsBoardMissionActive);
 		Assert.Equal(new[] { 1, 2, 3 }, Active);
@@ -55,14 +55,14 @@ public class MissionTests : TestScene
 		MeowBehaviour cat = SimulationInstanceBehaviour.Instance.currentGarden.meowList.Single();
 		for (int i = 0; i < 5; i++)
 		{
-			EngineHost.Click(cat.gameObject);
+			EngineHost.Tap(cat.gameObject);
 			EngineHost.PressKey(KeyCode.Escape);
 			EngineHost.Wait(0.5f);
 		}
 		Assert.Equal("1", EngineHost.Find("MissionBoard/TopHUD/MissionButton/Badge/Number").GetComponent<Text>().text);
 
 		int coin = PlayerData.Current.coin;
-		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Tap(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
 		EngineHost.Wait(1f);
 		Claim(Card(1));
 		Assert.Equal(coin + 100, PlayerData.Current.coin);
@@ -119,7 +119,7 @@ public class MissionTests : TestScene
 		Assert.Equal(3, GameConsts.NumberOfMissionFinish);
 
 		// Claimed, tap mission 1 gives way to 16; its one new listener counts a tap once.
-		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Tap(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
 		EngineHost.Wait(1f);
 		Claim(Card(1));
 		Assert.Contains(16, Active);

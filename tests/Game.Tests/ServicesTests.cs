@@ -118,7 +118,7 @@ public class ServicesTests : TestScene
 		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Single().Parameters["gardenName"]);
 		Assert.Null(Object.FindObjectOfType<DialogDDNAOffer>());
 
-		EngineHost.Click(MonoSingleton<SimulationInstanceBehaviour>.Instance.offerButton);
+		EngineHost.Tap(MonoSingleton<SimulationInstanceBehaviour>.Instance.offerButton);
 		EngineHost.Step();
 		EngineHost.Send("DialogDDNAOffer(Clone)/Dialog", "OnTouchBuyButton");
 		EngineHost.Wait(1f);

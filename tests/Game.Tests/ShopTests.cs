@@ -20,7 +20,7 @@ public class ShopTests : TestScene
 
 	static void Click(string path)
 	{
-		EngineHost.Click(EngineHost.Find(path));
+		EngineHost.Tap(EngineHost.Find(path));
 		EngineHost.Wait(0.5f);
 	}
 
@@ -117,7 +117,7 @@ public class ShopTests : TestScene
 	{
 		Garden(coin: 500);
 		MeowBehaviour cat = Get<MeowBehaviour>("MeowHolder/AmericanBobtail(Clone)");
-		EngineHost.Click(cat.gameObject);
+		EngineHost.Tap(cat.gameObject);
 		EngineHost.Wait(1f);
 		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.AppearPanel, room.state);
@@ -155,7 +155,7 @@ public class ShopTests : TestScene
 	public void DressingRoomPricesRefusalsCancelAndEmptyName()
 	{
 		Garden(coin: 100);
-		EngineHost.Click(EngineHost.Find("MeowHolder/AmericanBobtail(Clone)"));
+		EngineHost.Tap(EngineHost.Find("MeowHolder/AmericanBobtail(Clone)"));
 		EngineHost.Wait(1f);
 		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
 		// An emptied name field gives the cat back the name it had.
