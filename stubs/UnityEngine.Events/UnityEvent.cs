@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events (engine stand-in): UnityAction delegates and UnityEvent with runtime listeners.
+// Stand-in for UnityEngine.Events (engine stand-in): UnityAction delegates and UnityEvent with the calls set up
+// in a scene or prefab (persistent calls) and runtime listeners.
 using System;
 using System.Collections.Generic;
 
@@ -11,9 +12,20 @@ namespace UnityEngine.Events
 	// Listeners added from code (runtime listeners). They are not serialized, so a copy made by
 	// Instantiate starts without them, as in Unity. Invoke calls a snapshot of the list, so listeners
 	// added while it runs take effect from the next Invoke.
+	// Persistent calls come first: a method by name on the target object, as SendMessage finds it.
 	[Serializable]
 	public abstract class UnityEventBase
 	{
+		[Serializable]
+		private class PersistentCall
+		{
+			[SerializeField] public GameObject m_Target;
+			[SerializeField] public string m_MethodName;
+		}
+
+		[SerializeField]
+		private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
 		[NonSerialized]
 		private List<Delegate> m_Calls;
 
@@ -36,6 +48,9 @@ namespace UnityEngine.Events
 
 		protected Delegate[] PrepareInvoke()
 		{
+			foreach (PersistentCall call in m_PersistentCalls.ToArray())
+				if (call.m_Target != null)
+					call.m_Target.SendMessage(call.m_MethodName, null, SendMessageOptions.RequireReceiver);
 			return Calls.ToArray();
 		}
 	}

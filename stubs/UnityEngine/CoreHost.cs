@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -141,14 +142,35 @@ namespace UnityEngine
 
 		static void Mouse(GameObject go, string message)
 		{
-			if (go.activeInHierarchy) Core.SendMessage(go, message, null, false, SendMessageOptions.DontRequireReceiver);
+			if (go != null && go.activeInHierarchy) Core.SendMessage(go, message, null, false, SendMessageOptions.DontRequireReceiver);
+		}
+
+		static bool TakesMouse(GameObject go)
+		{
+			foreach (Component c in go.m_Components)
+				foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDrag", "OnMouseUpAsButton" })
+					if (c is MonoBehaviour && Core.FindMethod(c.GetType(), m, false) != null) return true;
+			return false;
+		}
+
+		// What gets the OnMouse* messages: the object when something on it takes them, else (for an object in
+		// the world, not on a canvas) the first collider under the finger, nearest the camera, that does, from
+		// the same 2D hits the game's raycasts get.
+		static GameObject MouseTarget(GameObject go, Vector3 screen)
+		{
+			if (TakesMouse(go)) return go;
+			if (Camera.main == null || go.GetComponentInParent<Canvas>() != null) return null;
+			Vector3 world = Camera.main.ScreenToWorldPoint(screen);
+			foreach (RaycastHit2D hit in Physics2D.RaycastAll(world, Vector2.zero).OrderBy(h => h.transform.position.z))
+				if (TakesMouse(hit.collider.gameObject)) return hit.collider.gameObject;
+			return null;
 		}
 
 		// The finger goes down on the object: OnMouseDown, the selection left unless the object takes it, and
 		// the pointer down handler; answers the object that then holds the press.
-		static GameObject Down(GameObject go, PointerEventData data)
+		static GameObject Down(GameObject go, GameObject mouse, PointerEventData data)
 		{
-			Mouse(go, "OnMouseDown");
+			Mouse(mouse, "OnMouseDown");
 			EventSystem events = EventSystem.current;
 			if (events != null && Handler<ISelectHandler>(go) != events.currentSelectedGameObject)
 				events.SetSelectedGameObject(null);
@@ -158,12 +180,12 @@ namespace UnityEngine
 		}
 
 		// The finger lifts over the object (null: over nothing the game can hit): OnMouseUp (and
-		// OnMouseUpAsButton over the pressed object), pointer up on the press, and the click when the press
+		// OnMouseUpAsButton when still over what took OnMouseDown), pointer up on the press, and the click when the press
 		// lifts over its own click handler.
-		static void Up(GameObject pressed, GameObject over, GameObject press, PointerEventData data)
+		static void Up(GameObject mouse, bool overMouse, GameObject over, GameObject press, PointerEventData data)
 		{
-			Mouse(pressed, "OnMouseUp");
-			if (over == pressed) Mouse(pressed, "OnMouseUpAsButton");
+			Mouse(mouse, "OnMouseUp");
+			if (overMouse) Mouse(mouse, "OnMouseUpAsButton");
 			ExecuteEvents.Execute<IPointerUpHandler>(press, data, (h, d) => h.OnPointerUp(data));
 			if (press != null && Handler<IPointerClickHandler>(over) == press)
 				ExecuteEvents.Execute<IPointerClickHandler>(press, data, (h, d) => h.OnPointerClick(data));
@@ -181,11 +203,11 @@ namespace UnityEngine
 			if (go == null || !go.activeInHierarchy) { Debug.LogWarning("tap: object missing or inactive"); return; }
 			Vector3 at = ScreenPoint(go);
 			PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
-			GameObject press = null;
-			Frame(at, true, () => press = Down(go, data));
+			GameObject press = null, mouse = MouseTarget(go, at);
+			Frame(at, true, () => press = Down(go, mouse, data));
 			for (int i = Frames(seconds); i > 1; i--)
-				Frame(at, true, () => Mouse(go, "OnMouseDrag"));
-			Frame(at, false, () => Up(go, go, press, data));
+				Frame(at, true, () => Mouse(mouse, "OnMouseDrag"));
+			Frame(at, false, () => Up(mouse, true, go, press, data));
 		}
 
 		// The player presses the object, moves over a few frames to the other object (or, with none, to the
@@ -197,9 +219,9 @@ namespace UnityEngine
 			if (onto != null) to = ScreenPoint(onto);
 			Vector3 at = ScreenPoint(go);
 			PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
-			GameObject press = null, drag = null;
+			GameObject press = null, drag = null, mouse = MouseTarget(go, at);
 			bool dragging = false;
-			Frame(at, true, () => { press = Down(go, data); drag = Handler<IDragHandler>(go); });
+			Frame(at, true, () => { press = Down(go, mouse, data); drag = Handler<IDragHandler>(go); });
 			const int steps = 5;
 			for (int i = 1; i <= steps; i++)
 			{
@@ -207,7 +229,7 @@ namespace UnityEngine
 				Frame(p, true, () =>
 				{
 					data.position = p;
-					Mouse(go, "OnMouseDrag");
+					Mouse(mouse, "OnMouseDrag");
 					if (drag == null || (!dragging && (p - at).magnitude < 10f)) return;
 					if (!dragging)
 						ExecuteEvents.Execute<IBeginDragHandler>(drag, data, (h, d) => h.OnBeginDrag(data));
@@ -222,7 +244,7 @@ namespace UnityEngine
 			}
 			Frame(to, false, () =>
 			{
-				Up(go, onto, press, data);
+				Up(mouse, onto != null && mouse == MouseTarget(onto, to), onto, press, data);
 				if (!dragging) return;
 				ExecuteEvents.Execute<IDropHandler>(Handler<IDropHandler>(onto), data, (h, d) => h.OnDrop(data));
 				ExecuteEvents.Execute<IEndDragHandler>(drag, data, (h, d) => h.OnEndDrag(data));
