@@ -81,7 +81,7 @@ public enum TypeEffect
 }
 public enum UnboxRewardGiftType
 {
-    POWERUP, COIN, DIAMOND, CAT_FOOD, GARDEN_CAT, CLOTH, TOY
+    PowerUp, Coin, Diamond, Fish, GardenCat, Cloth, Effect
 }
 public enum UnboxRewardGiftRare
 {

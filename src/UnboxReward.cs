@@ -196,7 +196,7 @@ public class UnboxReward : MonoBehaviour {
 	void updateBoxDoubleGift(){
 		// Only currency rewards can be doubled, and only when a double-reward ad is ready;
 		// otherwise the flow goes straight to collecting.
-		if (mRewardType == (int)UnboxRewardGiftType.COIN || mRewardType == (int)UnboxRewardGiftType.DIAMOND || mRewardType == (int)UnboxRewardGiftType.CAT_FOOD) {
+		if (mRewardType == (int)UnboxRewardGiftType.Coin || mRewardType == (int)UnboxRewardGiftType.Diamond || mRewardType == (int)UnboxRewardGiftType.Fish) {
 			if(Singleton<AdsManager>.Instance.GetIsReady(AdsId.doubleReward)){
 				// Set directly rather than through switchState because no box animation changes
 				// here; Update then idles until the player accepts or skips.
@@ -539,17 +539,17 @@ public class UnboxReward : MonoBehaviour {
 	void SetUpDailyRewardGift(Transform holder, Dictionary<string, object> data) {
 		string rewaredType = (string)data["reward"];
 		if (rewaredType == "cloth") {
-			mRewardType = (int)UnboxRewardGiftType.CLOTH;
+			mRewardType = (int)UnboxRewardGiftType.Cloth;
 		} else if (rewaredType == "cat") {
-			mRewardType = (int)UnboxRewardGiftType.GARDEN_CAT;
+			mRewardType = (int)UnboxRewardGiftType.GardenCat;
 		} else if (rewaredType == "effect") {
-			mRewardType = (int)UnboxRewardGiftType.TOY;
+			mRewardType = (int)UnboxRewardGiftType.Effect;
 		} else if (rewaredType == "coin") {
-			mRewardType = (int)UnboxRewardGiftType.COIN;
+			mRewardType = (int)UnboxRewardGiftType.Coin;
 		} else if (rewaredType == "diamond") {
-			mRewardType = (int)UnboxRewardGiftType.DIAMOND;
+			mRewardType = (int)UnboxRewardGiftType.Diamond;
 		} else if (rewaredType == "fish") {
-			mRewardType = (int)UnboxRewardGiftType.CAT_FOOD;
+			mRewardType = (int)UnboxRewardGiftType.Fish;
 		}
 			
 		// Parsing fails when the "quatity" key is missing or not numeric.
@@ -575,11 +575,11 @@ public class UnboxReward : MonoBehaviour {
 			if (PlayerPrefs.GetInt("Level2UserUnbox", 0) == 1) {
 				if (PlayerData.Current.Level < 3
 					&& UnityEngine.Random.Range(0.0f, 0.99f) > 0.45f) {
-					mRewardType = (int)UnboxRewardGiftType.CLOTH;
+					mRewardType = (int)UnboxRewardGiftType.Cloth;
 				} else {
 					// rating at level
 					if (RateAtLevel != 0) {
-						mRewardType = (int)UnboxRewardGiftType.COIN;
+						mRewardType = (int)UnboxRewardGiftType.Coin;
 					} else {
 						mRewardType = GameUtils.randomRangePercent(rate);
 					}
@@ -587,7 +587,7 @@ public class UnboxReward : MonoBehaviour {
 			} else {
 				// rating at level
 				if (RateAtLevel != 0) {
-					mRewardType = (int)UnboxRewardGiftType.COIN;
+					mRewardType = (int)UnboxRewardGiftType.Coin;
 				} else {
 					mRewardType = GameUtils.randomRangePercent(rate);
 				}
@@ -615,29 +615,29 @@ public class UnboxReward : MonoBehaviour {
 		bool isPowerUpReward = false;
 		bool isClothReward = false;
 
-		if (rewardtype == (int)UnboxRewardGiftType.POWERUP) {
+		if (rewardtype == (int)UnboxRewardGiftType.PowerUp) {
 			addPowerUp(ref rewardObj, rewardnum);
 			isPowerUpReward = true;
-		} else if (rewardtype == (int)UnboxRewardGiftType.COIN) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Coin) {
 			string name = GetCoinName(giftid);
 			rewardnum = GetCoinReward(giftid);
 			rewardObj = Instantiate(Resources.Load("prefabs/puzzle/reward/coin/" + name)) as GameObject;
-		} else if (rewardtype == (int)UnboxRewardGiftType.DIAMOND) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Diamond) {
 			string name = GetDiamondName(giftid);
 			rewardObj = Instantiate(Resources.Load("prefabs/puzzle/reward/diamond/" + name)) as GameObject;
-		} else if (rewardtype == (int)UnboxRewardGiftType.CAT_FOOD) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Fish) {
 			string name = GetFishName(giftid);
 			rewardnum = GetFishReward(giftid);
 			rewardObj = Instantiate(Resources.Load("prefabs/puzzle/reward/fish/" + name)) as GameObject;
-		} else if (rewardtype == (int)UnboxRewardGiftType.GARDEN_CAT) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.GardenCat) {
 			addRewardGardenCat(ref rewardObj, giftid, rewardnum);
 			isAddTextMesh = false;
 			HaveReceiveRewardCat = true;
-		} else if (rewardtype == (int)UnboxRewardGiftType.CLOTH) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Cloth) {
 			addCloth(ref rewardObj, giftid, rewardnum);
 			isAddTextMesh = false;
 			isClothReward = true;
-		} else if (rewardtype == (int)UnboxRewardGiftType.TOY) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Effect) {
 			addEffect(ref rewardObj, rewardnum);
 		}
 
@@ -695,7 +695,7 @@ public class UnboxReward : MonoBehaviour {
 			break;
 		}
 
-		if (rewardtype == (int)UnboxRewardGiftType.POWERUP) {
+		if (rewardtype == (int)UnboxRewardGiftType.PowerUp) {
 			string name = (string)data[0];
 			if (name == GameModel.Instance.powerupName[(int)PowerUpType.Break]) {
 				PlayerData.Current.powerupbreak = PlayerData.Current.powerupbreak + rewardnum;
@@ -707,18 +707,18 @@ public class UnboxReward : MonoBehaviour {
 
 			SetUnboxEvent(mGiftID, "200");
 
-		} else if (rewardtype == (int)UnboxRewardGiftType.COIN) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Coin) {
 			PlayerData.Current.coin = PlayerData.Current.coin + rewardnum;
 			EventDispatcher.Instance.PostEvent(EventID.OnEarnCoins, rewardnum);
 			SetUnboxEvent(mGiftID, "199");
-		} else if (rewardtype == (int)UnboxRewardGiftType.DIAMOND) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Diamond) {
 			PlayerData.Current.diamond = PlayerData.Current.diamond + rewardnum;
 			SetUnboxEvent(mGiftID, "199");
-		} else if (rewardtype == (int)UnboxRewardGiftType.CAT_FOOD) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Fish) {
 			PlayerData.Current.fish = PlayerData.Current.fish + rewardnum;
 			MonoSingleton<SimulationInstanceBehaviour>.Instance.foodBowl.UpdateFoodNumber(PlayerData.Current.fish);
 			SetUnboxEvent(mGiftID, "197");
-		} else if (rewardtype == (int)UnboxRewardGiftType.GARDEN_CAT) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.GardenCat) {
 
 			string catId = (string)data[0];
 
@@ -726,7 +726,7 @@ public class UnboxReward : MonoBehaviour {
 
 			SetUnboxEvent(mGiftID, "201");
 
-		} else if (rewardtype == (int)UnboxRewardGiftType.CLOTH) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Cloth) {
 
 			ShopItemProperty item = (ShopItemProperty)data[0];
 
@@ -749,7 +749,7 @@ public class UnboxReward : MonoBehaviour {
 				EventDispatcher.Instance.PostEvent(EventID.OnUnbox, MissionValue.UnboxType.Face);
 				break;
 			}
-		} else if (rewardtype == (int)UnboxRewardGiftType.TOY) {
+		} else if (rewardtype == (int)UnboxRewardGiftType.Effect) {
 
 			string toyid = (string)data[0];
 
@@ -1071,9 +1071,9 @@ public class UnboxReward : MonoBehaviour {
 	/// These types use inventory slots and go through the capacity check before being granted.
 	/// </summary>
 	bool ISRewardRequireStore(int type) {
-		return type == (int)UnboxRewardGiftType.GARDEN_CAT
-			|| type == (int)UnboxRewardGiftType.CLOTH
-			|| type == (int)UnboxRewardGiftType.TOY;
+		return type == (int)UnboxRewardGiftType.GardenCat
+			|| type == (int)UnboxRewardGiftType.Cloth
+			|| type == (int)UnboxRewardGiftType.Effect;
 	}
 
 	public void ShowRewardAds() {

@@ -349,7 +349,7 @@ public class ShopTests : TestScene
 	{
 		Garden(coin: 1000, diamond: 0);
 		// A coin roll left by an unbox that was never collected.
-		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.COIN);
+		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.Coin);
 		PlayerPrefs.Save();
 		PlayerData.Current.rewardAcquired = new List<int> { 7, 7 };
 		PlayerData.Save();
