@@ -8,9 +8,6 @@ using UnityEngine;
 public class AchievementController : Singleton<AchievementController>
 {
 	private const string COLLECTED_MEOW_KEY = "ACHIEVEMENT_COLLECTED_MEOW";
-	private const int MEOW_COLLECTOR_TARGET = 50;
-	private const int PUZZLE_SOLVER_TARGET = 100;
-	private const int TOP_LEVEL_TARGET = 30;
 
 	/// <summary>
 	/// progress is in percent and is kept within 0 to 100.
@@ -24,25 +21,25 @@ public class AchievementController : Singleton<AchievementController>
 	}
 
 	/// <summary>
-	/// One more cat collected.
+	/// One more cat collected; the target is the number of cats in the data.
 	/// </summary>
 	public void SetCollectMeowEvent()
 	{
 		int collected = PlayerPrefs.GetInt(COLLECTED_MEOW_KEY, 0) + 1;
 		PlayerPrefs.SetInt(COLLECTED_MEOW_KEY, collected);
 		PlayerPrefs.Save();
-		UnlockAchievement(Achievement.MEOW_COLLECTOR, Percent(collected, MEOW_COLLECTOR_TARGET), null);
+		UnlockAchievement(Achievement.MEOW_COLLECTOR, Percent(collected, GameModel.Instance.allCats.Length), null);
 	}
 
 	public void CheckAchievementInSimulation()
 	{
-		UnlockAchievement(Achievement.MEOW_COLLECTOR, Percent(PlayerPrefs.GetInt(COLLECTED_MEOW_KEY, 0), MEOW_COLLECTOR_TARGET), null);
-		UnlockAchievement(Achievement.TOP_LEVEL, Percent(PlayerData.Current.Level, TOP_LEVEL_TARGET), null);
+		UnlockAchievement(Achievement.MEOW_COLLECTOR, Percent(PlayerPrefs.GetInt(COLLECTED_MEOW_KEY, 0), GameModel.Instance.allCats.Length), null);
+		UnlockAchievement(Achievement.TOP_LEVEL, Percent(PlayerData.Current.Level, GameConsts.MAX_LEVEL), null);
 	}
 
 	public void CheckAchievemtInGame()
 	{
-		UnlockAchievement(Achievement.PUZZLE_SOLVER, Percent(PlayerData.Current.TotalWins, PUZZLE_SOLVER_TARGET), null);
+		UnlockAchievement(Achievement.PUZZLE_SOLVER, Percent(PlayerData.Current.TotalWins, GameModel.Instance.MapCount), null);
 	}
 
 	private static float Percent(int count, int target)

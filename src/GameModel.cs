@@ -406,6 +406,14 @@ public class GameModel
     }
 
     /// <summary>
+    /// The number of level maps of all modes (the tutorial's not counted).
+    /// </summary>
+    public int MapCount
+    {
+        get { return MODE_PACKS.Sum(pack => (maps[pack] as List<object>).Count); }
+    }
+
+    /// <summary>
     /// Makes the given level map (the form of datasA/map and the editor) the one the game scene
     /// plays, in the given mode.
     /// </summary>
