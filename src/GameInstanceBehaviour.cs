@@ -655,8 +655,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
     }
     /// <summary>
     /// After the delay the level is closed out: tutorial phase, end-of-game analytics, save and
-    /// achievements. Then the simulation scene matching the player's garden type is loaded. Baking
-    /// mode with a reward loads the scene with the baking tutorial.
+    /// achievements. Then the simulation scene matching the player's garden type is loaded.
     /// </summary>
     private void updateEndState()
     {
@@ -680,13 +679,13 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
                 switch (PlayerData.Current.GardenTypeId)
                 {
                     case 0:
-                        NewLoadingScreenBehaviour.Instance.LoadSceneWithTutorialForBackingMode("State_Simulation");
+                        NewLoadingScreenBehaviour.Instance.LoadScene("State_Simulation", 65);
                         break;
                     case 1:
-                        NewLoadingScreenBehaviour.Instance.LoadSceneWithTutorialForBackingMode("State_Simulation_Sky");
+                        NewLoadingScreenBehaviour.Instance.LoadScene("State_Simulation_Sky", 65);
                         break;
                     case 2:
-                        NewLoadingScreenBehaviour.Instance.LoadSceneWithTutorialForBackingMode("State_Simulation_WonderLand");
+                        NewLoadingScreenBehaviour.Instance.LoadScene("State_Simulation_WonderLand", 65);
                         break;
                 }
             }

@@ -28,14 +28,6 @@ public class NewLoadingScreenBehaviour : Singleton<NewLoadingScreenBehaviour>
 	}
 
 	/// <summary>
-	/// Back to the garden after a baking level with rewards.
-	/// </summary>
-	public void LoadSceneWithTutorialForBackingMode(string sceneName)
-	{
-		LoadScene(sceneName, 65);
-	}
-
-	/// <summary>
 	/// Switches at once, so the current scene is gone before the next one starts.
 	/// </summary>
 	public void LoadAndDestroyScene(string sceneName)
