@@ -1,7 +1,6 @@
-// Stand-in for UnityEngine (engine stand-in): Texture, Texture2D (a pixel buffer, PNG in and out), RenderTexture and Sprite as blank art.
+// Stand-in for UnityEngine (engine stand-in): Texture, Texture2D (a pixel buffer, PNG in and out through BigGustave), RenderTexture and Sprite as blank art.
 using System;
-using System.IO;
-using System.IO.Compression;
+using BigGustave;
 
 namespace UnityEngine
 {
@@ -135,171 +134,42 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG()
 		{
-			using (MemoryStream png = new MemoryStream())
+			PngBuilder png = PngBuilder.Create(m_Width, m_Height, true);
+			for (int row = 0; row < m_Height; row++)
 			{
-				png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-				byte[] header = new byte[13];
-				WriteBigEndian(header, 0, (uint)m_Width);
-				WriteBigEndian(header, 4, (uint)m_Height);
-				header[8] = 8;
-				header[9] = 6;
-				WriteChunk(png, "IHDR", header);
-				using (MemoryStream raw = new MemoryStream())
+				for (int col = 0; col < m_Width; col++)
 				{
-					using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
-					{
-						byte[] line = new byte[1 + m_Width * 4];
-						// PNG rows run top to bottom.
-						for (int row = m_Height - 1; row >= 0; row--)
-						{
-							for (int col = 0; col < m_Width; col++)
-							{
-								Color32 c = pixels[row * m_Width + col];
-								line[1 + col * 4] = c.r;
-								line[2 + col * 4] = c.g;
-								line[3 + col * 4] = c.b;
-								line[4 + col * 4] = c.a;
-							}
-							z.Write(line, 0, line.Length);
-						}
-					}
-					WriteChunk(png, "IDAT", raw.ToArray());
+					Color32 c = pixels[row * m_Width + col];
+					// PNG rows run top to bottom.
+					png.SetPixel(new Pixel(c.r, c.g, c.b, c.a, false), col, m_Height - 1 - row);
 				}
-				WriteChunk(png, "IEND", new byte[0]);
-				return png.ToArray();
 			}
+			return png.Save(new PngBuilder.SaveOptions());
 		}
 
-		// Reads an 8-bit, non-interlaced PNG (grey, RGB, grey+alpha or RGBA) and takes its size.
+		// Reads a PNG and takes its size; false when the data is no PNG it can read.
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length < 33 || data[0] != 137 || data[1] != 80 || data[2] != 78 || data[3] != 71) return false;
-			int w = 0, h = 0, colorType = 0, bitDepth = 0, interlace = 0;
-			MemoryStream idat = new MemoryStream();
-			int pos = 8;
-			while (pos + 8 <= data.Length)
-			{
-				int length = (int)ReadBigEndian(data, pos);
-				string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
-				int body = pos + 8;
-				if (length < 0 || body + length > data.Length) return false;
-				if (type == "IHDR")
-				{
-					w = (int)ReadBigEndian(data, body);
-					h = (int)ReadBigEndian(data, body + 4);
-					bitDepth = data[body + 8];
-					colorType = data[body + 9];
-					interlace = data[body + 12];
-				}
-				else if (type == "IDAT")
-				{
-					idat.Write(data, body, length);
-				}
-				else if (type == "IEND")
-				{
-					break;
-				}
-				pos = body + length + 4;
-			}
-			int channels = colorType == 0 ? 1 : colorType == 2 ? 3 : colorType == 4 ? 2 : colorType == 6 ? 4 : 0;
-			if (w <= 0 || h <= 0 || bitDepth != 8 || channels == 0 || interlace != 0) return false;
-			int stride = w * channels;
-			byte[] raw = new byte[(stride + 1) * h];
+			Png png;
 			try
 			{
-				idat.Position = 0;
-				using (ZLibStream z = new ZLibStream(idat, CompressionMode.Decompress))
-				{
-					int read = 0, n;
-					while (read < raw.Length && (n = z.Read(raw, read, raw.Length - read)) > 0) read += n;
-					if (read < raw.Length) return false;
-				}
+				png = Png.Open(data, (IChunkVisitor)null);
 			}
-			catch (InvalidDataException)
+			catch (Exception)
 			{
 				return false;
 			}
-			byte[] prev = new byte[stride];
-			byte[] cur = new byte[stride];
-			format = channels % 2 == 0 ? TextureFormat.RGBA32 : TextureFormat.RGB24;
-			SetSize(w, h);
-			for (int row = 0; row < h; row++)
+			format = png.HasAlphaChannel ? TextureFormat.RGBA32 : TextureFormat.RGB24;
+			SetSize(png.Width, png.Height);
+			for (int row = 0; row < m_Height; row++)
 			{
-				int filter = raw[row * (stride + 1)];
-				Array.Copy(raw, row * (stride + 1) + 1, cur, 0, stride);
-				for (int i = 0; i < stride; i++)
+				for (int col = 0; col < m_Width; col++)
 				{
-					int left = i >= channels ? cur[i - channels] : 0;
-					int up = prev[i];
-					int upLeft = i >= channels ? prev[i - channels] : 0;
-					int add;
-					switch (filter)
-					{
-						case 1: add = left; break;
-						case 2: add = up; break;
-						case 3: add = (left + up) / 2; break;
-						case 4: add = Paeth(left, up, upLeft); break;
-						default: add = 0; break;
-					}
-					cur[i] = (byte)(cur[i] + add);
+					Pixel p = png.GetPixel(col, row);
+					pixels[(m_Height - 1 - row) * m_Width + col] = new Color32(p.R, p.G, p.B, p.A);
 				}
-				int target = (h - 1 - row) * w;
-				for (int col = 0; col < w; col++)
-				{
-					int i = col * channels;
-					byte r, g, b, a = 255;
-					if (channels <= 2) { r = g = b = cur[i]; if (channels == 2) a = cur[i + 1]; }
-					else { r = cur[i]; g = cur[i + 1]; b = cur[i + 2]; if (channels == 4) a = cur[i + 3]; }
-					pixels[target + col] = new Color32(r, g, b, a);
-				}
-				byte[] swap = prev; prev = cur; cur = swap;
 			}
 			return true;
-		}
-
-		private static int Paeth(int a, int b, int c)
-		{
-			int p = a + b - c;
-			int pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-			if (pa <= pb && pa <= pc) return a;
-			return pb <= pc ? b : c;
-		}
-
-		private static void WriteChunk(Stream s, string type, byte[] body)
-		{
-			byte[] len = new byte[4];
-			WriteBigEndian(len, 0, (uint)body.Length);
-			s.Write(len, 0, 4);
-			byte[] typeBytes = System.Text.Encoding.ASCII.GetBytes(type);
-			s.Write(typeBytes, 0, 4);
-			s.Write(body, 0, body.Length);
-			uint crc = Crc(Crc(0xFFFFFFFFu, typeBytes), body) ^ 0xFFFFFFFFu;
-			byte[] crcBytes = new byte[4];
-			WriteBigEndian(crcBytes, 0, crc);
-			s.Write(crcBytes, 0, 4);
-		}
-
-		private static uint Crc(uint crc, byte[] bytes)
-		{
-			foreach (byte b in bytes)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
-			}
-			return crc;
-		}
-
-		private static void WriteBigEndian(byte[] buffer, int offset, uint value)
-		{
-			buffer[offset] = (byte)(value >> 24);
-			buffer[offset + 1] = (byte)(value >> 16);
-			buffer[offset + 2] = (byte)(value >> 8);
-			buffer[offset + 3] = (byte)value;
-		}
-
-		private static uint ReadBigEndian(byte[] buffer, int offset)
-		{
-			return (uint)(buffer[offset] << 24 | buffer[offset + 1] << 16 | buffer[offset + 2] << 8 | buffer[offset + 3]);
 		}
 	}
 
