@@ -110,6 +110,16 @@ public class ShopTests : TestScene
 		Assert.False(Shown("DialogDailyReward(Clone)/Dialog"));
 	}
 
+	// In Arabic the day labels are filled in after the text is laid out for display (it crashed on a {0}
+	// whose digit the layout had turned into a Hindu one).
+	[Fact]
+	public void DailyRewardLabelsItsDaysInArabic()
+	{
+		Boot();
+		Tap("Languages/Language3", "OnChangeLanguage");
+		Assert.Equal(GameText.Instance.TEXT_DAY_DAILYREWARD.Replace("{0}", "7"), Get<Text>("DialogDailyReward(Clone)/Dialog/Frame/Slots/Day7/Day").text);
+	}
+
 	// ---------- 21: dressing room ----------
 
 	[Fact]
@@ -129,6 +139,7 @@ public class ShopTests : TestScene
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.ShowShop, room.state);
 		room.listPanelLoader[0].listClothSlot.First(s => s.mChild.mID == "RedBow").OnClick();
 		Assert.Equal("RedBow", room.GetCurrentCloth()[1].value);
+		Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("ShopHead.RedBow"), room.listPanelLoader[0].itemName.text);
 		Assert.Equal(300, room.coinCost);
 		Assert.True(room.slots[0].priceTag.activeSelf);
 		Tap(Room, "OnTouchBuy");
