@@ -1,7 +1,11 @@
-// Stand-in for the DeltaDNA SDK: DDNA starts with no server, keeps every event it is given and answers every engagement, a frame later, with no parameters.
+// Stand-in for the DeltaDNA SDK: DDNA starts with no network, keeps every event it is given and answers an engagement,
+// a frame later, with the response that engage.json in the server folder (EngineHost.ServerFolder) holds for its decision
+// point - the campaigns an operator set up, e.g. {"OfferDecisionPoint": {"parameters": {"offerString": "..."}}}. No entry
+// (or no file), no parameters.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace DeltaDNA
@@ -62,7 +66,7 @@ namespace DeltaDNA
 		}
 
 		/// <summary>
-		/// There is no Engage server: the callback gets an empty response on the next frame.
+		/// The callback gets the response kept in engage.json for the decision point on the next frame.
 		/// </summary>
 		public void RequestEngagement(Engagement engagement, Action<Dictionary<string, object>> callback)
 		{
@@ -78,12 +82,29 @@ namespace DeltaDNA
 		private IEnumerator Answer(Engagement engagement, Action<Dictionary<string, object>> callback)
 		{
 			yield return null;
-			engagement.JSON = new Dictionary<string, object>();
-			Debug.Log("DeltaDNA: engagement " + engagement.DecisionPoint + " answered with no parameters");
+			engagement.JSON = Campaign(engagement.DecisionPoint);
+			Debug.Log("DeltaDNA: engagement " + engagement.DecisionPoint + " answered with " + engagement.JSON.Count + " keys");
 			if (callback != null)
 			{
 				callback(engagement.JSON);
 			}
+		}
+
+		// The response engage.json holds for the decision point; an empty one when there is none.
+		private static Dictionary<string, object> Campaign(string decisionPoint)
+		{
+			string path = EngineHost.ServerFolder == null ? null : Path.Combine(EngineHost.ServerFolder, "engage.json");
+			Dictionary<string, object> campaigns = path != null && File.Exists(path) ? MiniJSON.Json.Deserialize(File.ReadAllText(path)) as Dictionary<string, object> : null;
+			if (campaigns == null && path != null && File.Exists(path))
+			{
+				Debug.LogWarning("DeltaDNA: " + path + " is not a JSON object of decision points");
+			}
+			object response;
+			if (campaigns == null || !campaigns.TryGetValue(decisionPoint, out response) || !(response is Dictionary<string, object>))
+			{
+				return new Dictionary<string, object>();
+			}
+			return (Dictionary<string, object>)response;
 		}
 	}
 }

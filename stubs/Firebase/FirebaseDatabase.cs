@@ -1,15 +1,17 @@
-// Stand-in for Firebase Realtime Database (Firebase.Database): there is no server, so every write is refused (a faulted task) and kept in RefusedWrites.
-using System.Collections.Generic;
+// Stand-in for Firebase Realtime Database (Firebase.Database): no network; the database is a JSON tree kept in
+// database.json in the server folder (EngineHost.ServerFolder), e.g. {"users": {"<id>": {"level": 3}}}. A write
+// replaces the value at its path and is kept there; a value that is not JSON is refused (a faulted task).
+using System.IO;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace Firebase.Database
 {
 	public class FirebaseDatabase
 	{
 		private static FirebaseDatabase _defaultInstance;
-
-		/// <summary>The writes that were refused, as path and JSON, in order.</summary>
-		public readonly List<KeyValuePair<string, string>> RefusedWrites = new List<KeyValuePair<string, string>>();
 
 		public static FirebaseDatabase DefaultInstance
 		{
@@ -26,6 +28,33 @@ namespace Firebase.Database
 		public DatabaseReference RootReference
 		{
 			get { return new DatabaseReference(this, string.Empty); }
+		}
+
+		// Read from the file at each use, so that what a person or another run put there is what the game sees.
+		internal void Write(string path, JToken value)
+		{
+			string file = Path.Combine(EngineHost.ServerFolder, "database.json");
+			JObject root = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+			JObject parent = root;
+			string[] keys = path.Split('/');
+			for (int i = 0; i < keys.Length - 1; i++)
+			{
+				JObject child = parent[keys[i]] as JObject;
+				if (child == null)
+				{
+					parent[keys[i]] = child = new JObject();
+				}
+				parent = child;
+			}
+			if (value.Type == JTokenType.Null)
+			{
+				parent.Remove(keys[keys.Length - 1]);
+			}
+			else
+			{
+				parent[keys[keys.Length - 1]] = value;
+			}
+			File.WriteAllText(file, root.ToString(Formatting.Indented));
 		}
 	}
 
@@ -58,8 +87,15 @@ namespace Firebase.Database
 
 		public Task SetRawJsonValueAsync(string jsonValue)
 		{
-			_database.RefusedWrites.Add(new KeyValuePair<string, string>(_path, jsonValue));
-			return Task.FromException(new System.Exception("Firebase Database: no network connection"));
+			try
+			{
+				_database.Write(_path, JToken.Parse(jsonValue));
+				return Task.CompletedTask;
+			}
+			catch (JsonException e)
+			{
+				return Task.FromException(new System.Exception("Firebase Database: " + _path + " is not JSON: " + e.Message));
+			}
 		}
 	}
 }

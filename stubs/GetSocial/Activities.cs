@@ -1,15 +1,18 @@
-// Stand-in for the GetSocial SDK (social service, no server here): activity posts and their content.
+// Stand-in for the GetSocial SDK (social service): activity posts and their content.
 using UnityEngine;
 
 namespace GetSocialSdk.Core
 {
-	/// <summary>A post the service accepted; none is ever made here.</summary>
+	/// <summary>A post the service accepted (kept by GetSocial.PostActivityToGlobalFeed).</summary>
 	public class ActivityPost
 	{
 	}
 
 	public class ActivityPostContent
 	{
+		internal string Text { get; private set; }
+		internal Texture2D Image { get; private set; }
+
 		public static Builder CreateBuilder()
 		{
 			return new Builder();
@@ -17,20 +20,23 @@ namespace GetSocialSdk.Core
 
 		public class Builder
 		{
-			// The content is only ever refused (GetSocial.PostActivityToGlobalFeed), so text and image are not kept.
+			private readonly ActivityPostContent content = new ActivityPostContent();
+
 			public Builder WithText(string text)
 			{
+				content.Text = text;
 				return this;
 			}
 
 			public Builder WithImage(Texture2D image)
 			{
+				content.Image = image;
 				return this;
 			}
 
 			public ActivityPostContent Build()
 			{
-				return new ActivityPostContent();
+				return content;
 			}
 		}
 	}

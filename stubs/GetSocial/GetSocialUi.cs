@@ -1,5 +1,5 @@
-// Stand-in for the GetSocial SDK UI (social service, no server here): GetSocialUi views; Show() refuses (returns
-// false, no view opens and no view callback runs) since the service behind the views cannot be reached.
+// Stand-in for the GetSocial SDK UI (social service): GetSocialUi views. There is no screen to draw a view on, so
+// Show() opens the view and closes it at once: its open callback runs, then its close callback.
 using System;
 using UnityEngine;
 
@@ -15,24 +15,29 @@ namespace GetSocialSdk.Ui
 
 	public class ActivityFeedViewBuilder
 	{
-		public string Feed { get; private set; }
+		private readonly string feed;
+		private Action onOpen;
+		private Action onClose;
 
 		internal ActivityFeedViewBuilder(string feed)
 		{
-			Feed = feed;
+			this.feed = feed;
 		}
 
-		/// <summary>The callbacks run when the view opens and closes; it never opens here, so they are not kept.</summary>
 		public ActivityFeedViewBuilder SetViewStateCallbacks(Action onOpen, Action onClose)
 		{
+			this.onOpen = onOpen;
+			this.onClose = onClose;
 			return this;
 		}
 
-		/// <summary>Opens the view; false when it cannot be shown, which is always the case here.</summary>
+		/// <summary>Opens the view (and, with nothing to draw it on, closes it); true when it was shown.</summary>
 		public bool Show()
 		{
-			Debug.LogWarning("GetSocialUi: cannot show the activity feed \"" + Feed + "\": the GetSocial service cannot be reached");
-			return false;
+			Debug.Log("GetSocialUi: the activity feed \"" + feed + "\" opens and closes");
+			if (onOpen != null) onOpen();
+			if (onClose != null) onClose();
+			return true;
 		}
 	}
 }

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Firebase.Database;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -135,23 +135,65 @@ public class FriendEditorOfferTests : TestScene
 		return Find<DialogDDNAOffer>(OFFER);
 	}
 
-	[Fact]
-	public void TimedOfferCountsDownAndIsBoughtWithCoins()
+	// A player past the first garden tutorial, with today's reward taken and these coins, starts the game.
+	void Player(int coin)
 	{
-		SaveTimeOffer("COIN/100_Starter_FF0000_x_2_3_DIAMOND/5_FISH/3_BREAK/1");
 		Boot();
-		Assert.Matches(@"^00:59:\d\d$", SimulationInstanceBehaviour.Instance.offerButton.GetComponent<OfferButtonBehaviour>().Time.text);
-		int coin = PlayerData.Current.coin, diamond = PlayerData.Current.diamond, fish = PlayerData.Current.fish;
+		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
+		PlayerData.Current.HaveSelectLanguage = true;
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 3600;
+		PlayerData.Current.coin = coin;
+		PlayerData.Save();
+		Restart();
+	}
 
-		DialogDDNAOffer dialog = TapOfferButton();
+	// An operator's campaign in engage.json: the garden's mission board gets this offer, with a picture on disk.
+	static void Campaign(string offerString)
+	{
+		string picture = Path.Combine(SaveDir, "starter.png");
+		File.WriteAllBytes(picture, new Texture2D(400, 600).EncodeToPNG());
+		JObject parameters = new JObject { ["offerString"] = offerString, ["offerImageURL"] = new Uri(picture).AbsoluteUri };
+		JObject campaigns = new JObject { [GameConsts.LOCAL_OFFER_MISSION_DECISION_POINT] = new JObject { ["parameters"] = parameters } };
+		File.WriteAllText(Path.Combine(EngineHost.ServerFolder, "engage.json"), campaigns.ToString());
+	}
+
+	// The mission board, opened and closed, asks analytics for its offer.
+	DialogDDNAOffer OfferAfterMissionBoard()
+	{
+		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Wait(1f);
+		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
+		EngineHost.Wait(2f);
+		return Find<DialogDDNAOffer>(OFFER);
+	}
+
+	[Fact]
+	public void OfferFromEngagementOpensInTheGardenCountsDownAndIsBoughtWithCoinsWhenThereAreEnough()
+	{
+		Player(50);
+		Campaign("COIN/100_Starter_FF0000_x_2_3_DIAMOND/5_FISH/3_BREAK/1");
+		DialogDDNAOffer dialog = OfferAfterMissionBoard();
+		Assert.Equal("starter", dialog.Offer.Image.name);
 		Assert.True(dialog.BuyByCoin.gameObject.activeSelf);
-		Assert.False(dialog.BuyByCash.gameObject.activeSelf || dialog.BuyByDiamond.gameObject.activeSelf);
 		Assert.Equal("100", dialog.BuyByCoin.GetComponentInChildren<Text>().text);
 		Assert.Matches(@"^01:59:\d\d$", dialog.AvailTime.text);
+		Assert.True(SimulationInstanceBehaviour.Instance.offerButton.activeSelf);
 
+		// 50 coins are too few: refused, and the alert's close closes the offer too.
 		EngineHost.Send(OFFER, "OnTouchBuyButton");
 		EngineHost.Wait(1f);
-		Assert.Equal(coin - 100, PlayerData.Current.coin);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_DIALOG_NOT_ENOUGH_COIN_DESC, AlertText());
+		Assert.Equal(50, PlayerData.Current.coin);
+		EngineHost.Send(ALERT, "OnTouchCloseButton");
+		EngineHost.Wait(1.5f);
+		Assert.Null(EngineHost.Find(OFFER));
+
+		PlayerData.Current.coin = 500;
+		int diamond = PlayerData.Current.diamond, fish = PlayerData.Current.fish;
+		TapOfferButton();
+		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Wait(1f);
+		Assert.Equal(400, PlayerData.Current.coin);
 		Assert.Equal(diamond + 5, PlayerData.Current.diamond);
 		Assert.Equal(fish + 3, PlayerData.Current.fish);
 		Assert.True(GameConsts.TimeOffer.IsBought);
@@ -162,38 +204,30 @@ public class FriendEditorOfferTests : TestScene
 	}
 
 	[Fact]
-	public void OfferWithTooFewDiamondsOrForCashIsNotGrantedAndEngagementBringsNone()
+	public void OfferWithTooFewDiamondsOrForCashIsNotGranted()
 	{
 		SaveTimeOffer("DIAMOND/999_Big_00FF00_x_2_1_COIN/5000");
-		Boot();
-		int coin = PlayerData.Current.coin, diamond = PlayerData.Current.diamond;
+		Player(500);
+		int diamond = PlayerData.Current.diamond;
 		DialogDDNAOffer dialog = TapOfferButton();
 		EngineHost.Send(OFFER, "OnTouchBuyButton");
 		EngineHost.Wait(1f);
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_DIALOG_NOT_ENOUGH_DIAMOND_DESC, AlertText());
 		Assert.False(dialog.BuyByDiamond.interactable);
 		Assert.Equal(diamond, PlayerData.Current.diamond);
-
-		// Cash: the store lists the offer's product, but never pays.
-		GameConsts.TimeOffer.OfferString = IAPController.OFFER_IDS[1] + "_Cash_FFFFFF_x_2_1_COIN/5000";
 		EngineHost.Send(ALERT, "OnTouchCloseButton");
 		EngineHost.Wait(1.5f);
 		Assert.Null(EngineHost.Find(OFFER));
-		dialog = TapOfferButton();
+
+		// Cash, from the campaign: the store lists the offer's product, but never pays.
+		Campaign(IAPController.OFFER_IDS[1] + "_Cash_FFFFFF_x_2_1_COIN/5000");
+		dialog = OfferAfterMissionBoard();
 		Assert.Equal("$0.01", dialog.BuyByCash.GetComponentInChildren<Text>().text);
 		EngineHost.Send(OFFER, "OnTouchBuyButton");
 		EngineHost.Wait(1.5f);
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_OFFER_NOT_AVAILABLE, AlertText());
-		Assert.Equal(coin, PlayerData.Current.coin);
+		Assert.Equal(500, PlayerData.Current.coin);
 		Assert.False(GameConsts.TimeOffer.IsBought);
-
-		// The analytics engagement answers no offer here: it is asked, and nothing opens.
-		EngineHost.Send(ALERT, "OnTouchOkButton");
-		EngineHost.Wait(1f);
-		AnalyticManager.Instance.EngageOffer(GameConsts.LOCAL_OFFER_MISSION_DECISION_POINT);
-		EngineHost.Wait(1f);
-		Assert.Equal(GameConsts.LOCAL_OFFER_MISSION_DECISION_POINT, DeltaDNA.DDNA.Instance.RequestedEngagements.Last().DecisionPoint);
-		Assert.Null(EngineHost.Find(OFFER));
 	}
 
 	[Fact]
@@ -284,13 +318,10 @@ public class FriendEditorOfferTests : TestScene
 
 		EngineHost.Send("UI/Review", "OnTouchStar", "4");
 		DialogReviewController.Instance.commentInput.text = "lovely cats";
-		int refused = FirebaseDatabase.DefaultInstance.RefusedWrites.Count;
 		EngineHost.Send("FriendZone", "OnTouchHome");
-		KeyValuePair<string, string> write = FirebaseDatabase.DefaultInstance.RefusedWrites.Last();
-		Assert.Equal(refused + 1, FirebaseDatabase.DefaultInstance.RefusedWrites.Count);
-		Assert.StartsWith("reviews/friend-1/", write.Key);
-		Assert.Contains("\"rating\":4", write.Value);
-		Assert.Contains("\"comment\":\"lovely cats\"", write.Value);
+		JToken review = ((JObject)Database()["reviews"]["friend-1"]).Properties().Single().Value;
+		Assert.Equal(4, (int)review["rating"]);
+		Assert.Equal("lovely cats", (string)review["comment"]);
 		EngineHost.Wait(3f);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
 	}
@@ -304,12 +335,11 @@ public class FriendEditorOfferTests : TestScene
 	public void FriendZoneWithNoFriendDataSendsNothingAndStillGoesHome()
 	{
 		Boot();
-		int refused = FirebaseDatabase.DefaultInstance.RefusedWrites.Count;
 		Load("State_FriendZone2");
 		Assert.Empty(FriendZoneController.Instance.gardenList);
 		EngineHost.Send("FriendZone", "OnTouchHome");
 		EngineHost.Wait(3f);
-		Assert.Equal(refused, FirebaseDatabase.DefaultInstance.RefusedWrites.Count);
+		Assert.Null(Database()["reviews"]);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
 	}
 

@@ -112,7 +112,7 @@ public class ServicesTests : TestScene
 		BootReturningPlayer();
 		int coins = PlayerData.Current.coin;
 
-		// The engagement an unlocked garden makes answers with no offer here: nothing opens.
+		// With no entry in engage.json the engagement an unlocked garden makes brings no offer: nothing opens.
 		Singleton<AnalyticManager>.Instance.EngageOffer("OfferUnlockGardenDecisionPoint", null, "Fall");
 		EngineHost.Wait(1f);
 		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Single().Parameters["gardenName"]);

@@ -2,6 +2,7 @@
 // The save folder is one per test run: the game keeps the phone's files folder once it has asked for it.
 using System;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -44,6 +45,13 @@ public abstract class TestScene : IDisposable
 	{
 		EngineHost.Reset(SaveDir);
 		Boot();
+	}
+
+	/// The backend database the game wrote: database.json in the server folder (empty when nothing was written).
+	protected static JObject Database()
+	{
+		string file = Path.Combine(EngineHost.ServerFolder, "database.json");
+		return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
 	}
 
 	public virtual void Dispose()
