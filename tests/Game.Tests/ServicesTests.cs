@@ -1,5 +1,6 @@
 using System.Linq;
 using DeltaDNA;
+using Newtonsoft.Json.Linq;
 using Unity.Notifications.Android;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -57,6 +58,26 @@ public class ServicesTests : TestScene
 		int recorded = DDNA.Instance.RecordedEvents.Count;
 		EngineHost.Pause(true);
 		Assert.Equal(recorded, DDNA.Instance.RecordedEvents.Count);
+	}
+
+	[Fact]
+	public void QuittingKeepsWhatFriendsSeeOfThePlayerInTheDatabaseUnderOneIdAcrossRuns()
+	{
+		BootReturningPlayer();
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		JProperty user = ((JObject)Database()["users"]).Properties().Single();
+		Assert.Equal(user.Name, (string)user.Value["getSocialId"]);
+		Assert.Equal(PlayerData.Current.Level, (int)user.Value["level"]);
+		Assert.Equal(PlayerData.Current.gardens.Count, ((JArray)user.Value["gardens"]).Count);
+
+		// The next run is the same user: the entry is replaced, not added.
+		Restart();
+		PlayerData.Current.totalcats = 7;
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		user = ((JObject)Database()["users"]).Properties().Single();
+		Assert.Equal(7, (int)user.Value["totalCat"]);
 	}
 
 	[Fact]

@@ -1,7 +1,9 @@
 // Shops, dressing room, unbox, daily reward, photo album and the garden's other dialogs (jobs 21-24, 26, 27),
 // played as the player does from the garden, and the rules they rest on.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -418,6 +420,34 @@ public class ShopTests : TestScene
 		Assert.False(album.isActiveAndEnabled);
 		Assert.True(MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.activeSelf);
 		Assert.Equal(CameraBehaviour.BATTERY_MAX, PlayerData.Current.battery);
+	}
+
+	[Fact]
+	public void AlbumPostIsKeptUnderTheGivenNameAndUsesABatteryAndAtNoneTheOutOfBatteryDialogOpens()
+	{
+		Garden();
+		PlayerData.Current.battery = 1;
+		PlayerData.Current.timerefreshbattery = GameUtils.getCurrentTimeSecond() + 600;
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		EngineHost.Wait(1f);
+		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Wait(3f);
+		Tap("DialogAlbum(Clone)/Dialog", "OnTouchYeahButton");
+		EngineHost.Wait(1f);
+		// The first post asks for a nickname first.
+		Get<DialogChangeNickName>("DialogChangeNickName(Clone)/Dialog").mInputField.text = "Whiskers";
+		Tap("DialogChangeNickName(Clone)/Dialog", "OnTouchYesButton");
+		EngineHost.Wait(1f);
+
+		JObject social = JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ServerFolder, "getsocial.json")));
+		JToken post = social["activities"].Single();
+		Assert.Equal("Whiskers", (string)social["user"]["displayName"]);
+		Assert.Equal((string)social["user"]["id"], (string)post["author"]);
+		Assert.True(File.Exists(Path.Combine(EngineHost.ServerFolder, (string)post["image"])));
+		Assert.Equal(0, PlayerData.Current.battery);
+
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		Assert.NotNull(Get<DialogOutOfBattery>("DialogOutOfBattery(Clone)/Dialog"));
 	}
 
 	[Fact]
