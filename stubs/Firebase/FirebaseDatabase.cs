@@ -1,6 +1,7 @@
 // Stand-in for Firebase Realtime Database (Firebase.Database): no network; the database is a JSON tree kept in
 // database.json in the server folder (EngineHost.ServerFolder), e.g. {"users": {"<id>": {"level": 3}}}. A write
-// replaces the value at its path and is kept there; a value that is not JSON is refused (a faulted task).
+// replaces the value at its path and is kept there; a value that is not JSON, or a file that cannot be
+// read or written, fails the write (a faulted task).
 using System.IO;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -92,9 +93,9 @@ namespace Firebase.Database
 				_database.Write(_path, JToken.Parse(jsonValue));
 				return Task.CompletedTask;
 			}
-			catch (JsonException e)
+			catch (System.Exception e) when (e is JsonException || e is IOException)
 			{
-				return Task.FromException(new System.Exception("Firebase Database: " + _path + " is not JSON: " + e.Message));
+				return Task.FromException(new System.Exception("Firebase Database: " + _path + " not written: " + e.Message));
 			}
 		}
 	}
