@@ -217,7 +217,8 @@ namespace UnityEngine
 			return hits.Length > 0 ? hits[0] : new RaycastHit2D();
 		}
 
-		// Every collider along the ray, nearest first; one the ray starts in is hit at the origin.
+		// Every collider along the ray, nearest first; one the ray starts in is hit at the origin. Hits at the
+		// same distance come nearest the camera (lowest z) first, then in the colliders' order.
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
 		{
 			Vector2 dir = direction.normalized;
@@ -230,8 +231,7 @@ namespace UnityEngine
 					hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, distance = t });
 				}
 			}
-			// A stable sort: hits at the same distance keep the colliders' order.
-			return hits.OrderBy(h => h.distance).ToArray();
+			return hits.OrderBy(h => h.distance).ThenBy(h => h.collider.transform.position.z).ToArray();
 		}
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -161,7 +160,7 @@ namespace UnityEngine
 			if (TakesMouse(go)) return go;
 			if (Camera.main == null || go.GetComponentInParent<Canvas>() != null) return null;
 			Vector3 world = Camera.main.ScreenToWorldPoint(screen);
-			foreach (RaycastHit2D hit in Physics2D.RaycastAll(world, Vector2.zero).OrderBy(h => h.transform.position.z))
+			foreach (RaycastHit2D hit in Physics2D.RaycastAll(world, Vector2.zero))
 				if (TakesMouse(hit.collider.gameObject)) return hit.collider.gameObject;
 			return null;
 		}

@@ -160,7 +160,7 @@ public class FriendEditorOfferTests : TestScene
 	// The mission board, opened and closed, asks analytics for its offer.
 	DialogDDNAOffer OfferAfterMissionBoard()
 	{
-		EngineHost.Click(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
+		EngineHost.Tap(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
 		EngineHost.Wait(1f);
 		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
 		EngineHost.Wait(2f);
