@@ -57,7 +57,8 @@ public class GameModel
     public bool IsPlayedMatch3;
     public int FirstTimesTutorialPhaseNumber;
     /// <summary>
-    /// The maps of each mode for the player's level, indexed by mode id, least played first.
+    /// The maps of each mode for the player's level, indexed by mode id, in the order of map.json
+    /// (the buses take them in turn by PlayerData.currentmap*, so the order must not change between runs).
     /// </summary>
     public List<object>[] userPack;
     #endregion
@@ -375,7 +376,7 @@ public class GameModel
     #region match three
     /// <summary>
     /// Picks the maps of each mode made for this player level (or, past the last one, the highest
-    /// level below it), least played first, and the score milestones of the level.
+    /// level below it), in file order, and the score milestones of the level.
     /// </summary>
     public void loadUserPack(int level)
     {
@@ -384,9 +385,7 @@ public class GameModel
         {
             List<Dictionary<string, object>> pack = (maps[MODE_PACKS[mode]] as List<object>).Cast<Dictionary<string, object>>().ToList();
             int packLevel = pack.Select(map => Convert.ToInt32(map["lvl"])).Where(lvl => lvl <= level).DefaultIfEmpty(0).Max();
-            userPack[mode] = pack.Where(map => Convert.ToInt32(map["lvl"]) == packLevel)
-                                 .OrderBy(map => TimesPlayed(map["ID"].ToString()))
-                                 .Cast<object>().ToList();
+            userPack[mode] = pack.Where(map => Convert.ToInt32(map["lvl"]) == packLevel).Cast<object>().ToList();
         }
 
         int[] score = scoreTable.LastOrDefault(row => row[0] <= level) ?? scoreTable[0];
@@ -447,12 +446,6 @@ public class GameModel
         }
         PlayerPrefs.SetString(MAP_PLAY_KEY, JsonConvert.SerializeObject(mapPlays));
         PlayerPrefs.Save();
-    }
-
-    private int TimesPlayed(string id)
-    {
-        MapPlay play = mapPlays.Find(item => item.mID == id);
-        return play == null ? 0 : play.mCount;
     }
 
     /// <summary>

@@ -21,6 +21,9 @@ public class IceCubeBehaviour : SpineAnimationBehaviour
 
 	private BoardObject mOwner;
 
+	// Whether the piece was a blocking one before the ice; the ice blocks it (no swap, no fall) until it breaks.
+	private bool mOwnerBlocked;
+
 	/// <summary>
 	/// The map packs the ice level as a three-digit prefix of the tile value (1NN), so only the last
 	/// two digits count; an ice cube has at least one layer.
@@ -29,6 +32,8 @@ public class IceCubeBehaviour : SpineAnimationBehaviour
 	{
 		Init();
 		mOwner = owner;
+		mOwnerBlocked = owner.isBlock;
+		owner.isBlock = true;
 		mLevel = Mathf.Max(1, level % 100);
 		owner.iceCube = this;
 		transform.SetParent(owner.transform);
@@ -111,7 +116,8 @@ public class IceCubeBehaviour : SpineAnimationBehaviour
 			yield return null;
 		}
 		mOwner.iceCube = null;
-		if (!mOwner.isBlock)
+		mOwner.isBlock = mOwnerBlocked;
+		if (!mOwnerBlocked)
 		{
 			BoardBehaviours.Instance.removeBoardObjectFromCross(mOwner);
 		}

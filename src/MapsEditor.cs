@@ -239,7 +239,8 @@ public class MapsEditor : MonoBehaviour
     /// <summary>
     /// Assigning a UI value fires its onValueChanged listener when the value actually changes. The
     /// sliders therefore set row and column to 9, and the text fields reset the parsed counters.
-    /// Tiles are destroyed first, and DoCreate then rebuilds only if arrayValue exists.
+    /// Tiles are destroyed first, then a blank grid of that size is made, as New does (the old
+    /// map's arrays may be of another size, and the grid is built from them).
     /// </summary>
     public void ResetALL()
     {
@@ -265,8 +266,10 @@ public class MapsEditor : MonoBehaviour
             Destroy(gridPrefabs[i].gameObject);
         }
         gridPrefabs.Clear();
+        arrayValue = new int[row][];
+        JellyValue = new int[row][];
+        DoCreate(true);
         ResetMode();
-        DoCreate();
     }
 
     /// <summary>
@@ -585,6 +588,7 @@ public class MapsEditor : MonoBehaviour
     public void DoNew()
     {
         actionEditor = stateAction.New;
+        editedPack = null;
         ResetMode();
         DoActionEditor();
     }
@@ -713,6 +717,8 @@ public class MapsEditor : MonoBehaviour
     object tutorialPack;
     #endregion
     protected string ID = string.Empty;
+    // The map last loaded into the form (Edit or the restored Save); New clears it.
+    Dictionary<string, object> editedPack;
     /// <summary>
     /// Builds the level JSON by string concatenation. Keys come in this order: HardPoint, ID, lvl,
     /// tiles, the mode-specific keys, and Common last. Every mode fragment ends in a comma because
@@ -764,7 +770,7 @@ public class MapsEditor : MonoBehaviour
                     // they must hold numbers.
                     packcurrent += "{\"Type\" : " + EditRange[i].Type.options[EditRange[i].Type.value].text + ",\"Col\" : " + EditRange[i].Col.textComponent.text + ",";
                     packcurrent += "\"Row\" : " + EditRange[i].Row.textComponent.text + ",\"HP\" : " + EditRange[i].HP.textComponent.text + "}";
-                    if ( i > 0 && i < (NumberOfLocket.value))
+                    if (i < (NumberOfLocket.value))
                         packcurrent += ",";
                     else
                     if (i == NumberOfLocket.value)
@@ -801,7 +807,7 @@ public class MapsEditor : MonoBehaviour
                         // Type is written unquoted and Direction as a quoted option text. The
                         // loaders match both back by option text.
                         packcurrent += "\"Row\" : " + JellyEditMode[i].Row.textComponent.text + ",\"Direction\" : \"" + JellyEditMode[i].Direction.options[JellyEditMode[i].Direction.value].text + "\"}";
-                        if (i > 0 && i < (JellyEditMode.Count - 1))
+                        if (i < (JellyEditMode.Count - 1))
                             packcurrent += ",";
                         else
                         if (i == (JellyEditMode.Count - 1))
@@ -818,12 +824,16 @@ public class MapsEditor : MonoBehaviour
                 }
                 if (IsHaveCream.isOn)
                 {
-                    packcurrent += "\"Cream\" :{\"SpawnNum\": " + SpawnNumCream.text + ",\"SpawnRate\": " + SpawnRateCream.text + ",},";
+                    packcurrent += "\"Cream\" :{\"SpawnNum\": " + SpawnNumCream.text + ",\"SpawnRate\": " + SpawnRateCream.text + "},";
                 }
                 if (IsHaveCupCake.isOn)
                 {
                     packcurrent += "\"Cupcake\" :{\"CollectNum\": " + NumberCollectNumCupCake.text + "},";
                 }
+                // Goals the form has no fields for (jam jars, cookies) are kept from the map being edited.
+                foreach (string key in new[] { "Jamjar", "Cookie" })
+                    if (editedPack != null && editedPack.ContainsKey(key))
+                        packcurrent += "\"" + key + "\":" + Json.Serialize(editedPack[key]) + ",";
                 packcurrent += "\"Reward\" : \"" + Reward.options[Reward.value].text + "\",";
                 break;
             default:
@@ -960,6 +970,7 @@ public class MapsEditor : MonoBehaviour
     {
         try
         {
+            editedPack = pack;
             UIGameMode.value = Mode;
 
 
@@ -1150,6 +1161,7 @@ public class MapsEditor : MonoBehaviour
                 string value = PlayerPrefs.GetString("[ModeGameSave]");
                 var mode = PlayerPrefs.GetInt("[ModeGame]");
                 var pack1 = Json.Deserialize(value as string) as Dictionary<string, object>;
+                editedPack = pack1;
 
                 UIGameMode.value = mode;
 
@@ -1351,8 +1363,8 @@ public class MapsEditor : MonoBehaviour
         tutorialPack = jsonPack["tutorial"];
     }
     /// <summary>
-    /// mode comes from the field, which the mode dropdown and AddPack set, not from the stored
-    /// "[ModeGame]". For an ID that already exists, the file is written only inside the confirm
+    /// mode comes from the field, which Merge sets to the stored "[ModeGame]" of the saved pack.
+    /// For an ID that already exists, the file is written only inside the confirm
     /// callback. That callback replaces the old entry, and declining leaves the lists and the file
     /// untouched. A new ID is appended and the whole config rewritten. Any exception shows the
     /// failure alert instead.
@@ -1542,7 +1554,8 @@ public class MapsEditor : MonoBehaviour
     }
 
     /// <summary>
-    /// Merges the last saved pack from PlayerPrefs, not the current form, once the user confirms.
+    /// Merges the last saved pack from PlayerPrefs, in its saved mode, not the current form, once
+    /// the user confirms.
     /// </summary>
     public void Merge()
     {
@@ -1550,6 +1563,7 @@ public class MapsEditor : MonoBehaviour
         AppManager.ShowAlert("Thông báo", "Hãy chắc chắn rằng bạn đã bấm Save trước khi merge? Bấm OK Khi bạn Saved!", () =>
         {
             pack = PlayerPrefs.GetString("[ModeGameSave]");
+            mode = PlayerPrefs.GetInt("[ModeGame]");
             SaveMapConfig();
         });
     }

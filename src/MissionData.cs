@@ -698,7 +698,10 @@ public class MissionData : MonoBehaviour
             }
 
         }
-        InvokeRepeating("InvokeTimeEnd", 0f, 1f);
+        // The end is seen now, before MisionControl.Init activates a special, and then every second.
+        InvokeTimeEnd();
+        if (!PlayerData.Current.IsSpecialMissionExpired)
+            InvokeRepeating("InvokeTimeEnd", 1f, 1f);
     }
 
     /// <summary>

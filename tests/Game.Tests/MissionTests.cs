@@ -90,7 +90,11 @@ public class MissionTests : TestScene
 	[Fact]
 	public void SpecialMissionEventEndsAtItsDateAndCountsNothingAfter()
 	{
-		// The Christmas event ended on 16 Feb 2018: the first start raises the flag, the next loads no special.
+		// The Christmas event ended on 16 Feb 2018: a new player's first start sees it over before any special is
+		// active; the next start loads none.
+		Boot();
+		Assert.True(PlayerData.Current.IsSpecialMissionExpired);
+		Assert.Empty(MissionValue.currentSpecialMissionActive);
 		BootPlayer();
 		Assert.True(PlayerData.Current.IsSpecialMissionExpired);
 		Assert.Empty(MissionValue.currentSpecialMissionActive);
