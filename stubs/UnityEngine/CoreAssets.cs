@@ -146,6 +146,7 @@ namespace UnityEngine
 			public string File;
 			public readonly List<Node> Tops = new List<Node>();
 			public readonly List<Action> Deferred = new List<Action>();
+			public bool Resolving;      // the objects are all built: a #reference (also inside a struct element) is set at once
 			public readonly List<KeyValuePair<Component, HashSet<string>>> Built = new List<KeyValuePair<Component, HashSet<string>>>();
 		}
 
@@ -203,6 +204,7 @@ namespace UnityEngine
 				stack.Add(node);
 				ApplyLine(st, node, tokens, lineNo);
 			}
+			st.Resolving = true;
 			for (int i = 0; i < st.Deferred.Count; i++) st.Deferred[i]();
 			foreach (KeyValuePair<Component, HashSet<string>> kv in st.Built)
 				Fill(kv.Key, kv.Value, kv.Key.m_GameObject, 0, new List<Type> { kv.Key.GetType() });
@@ -274,7 +276,7 @@ namespace UnityEngine
 					continue;
 				}
 				object owner = target;
-				if (value.Contains("#"))
+				if (value.Contains("#") && !st.Resolving)
 					st.Deferred.Add(() =>
 					{
 						try { Set(m, owner, Convert(st, value, mt)); }

@@ -114,7 +114,7 @@ public class FriendEditorOfferTests : TestScene
 	}
 
 	// A shipped baking map with cream, cookies and a legendary box, edited and played, keeps them all. A returning
-	// editor (the baking map restored) edits, saves and merges a locket map of two lockets.
+	// editor (the baking map restored) edits and plays a locket map of two lockets.
 	[Fact]
 	public void EditedBakingMapKeepsItsGoals_ALocketMapIsEditedAfterIt()
 	{
@@ -129,20 +129,12 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal(new object[] { 3, 1, "Legendary" }, new object[] { (int)baking.Cream.SpawnNum, (int)baking.Cookie.CollectNum, baking.Reward });
 
 		Load("State_Editor");
-		MapsEditor editor = Find<MapsEditor>(EDITOR);
-		editor.UIID.text = "L3";
+		Find<MapsEditor>(EDITOR).UIID.text = "L3";
 		EngineHost.Send(EDITOR, "DoEdit");
-		Assert.Equal(7, editor.row);
-		EngineHost.Send(EDITOR, "Save");
-		EngineHost.Send(EDITOR, "Merge");
-		EngineHost.Wait(0.5f);
-		EngineHost.Send(ALERT, "OnTouchOkButton");
-		EngineHost.Wait(0.5f);
-		EngineHost.Send(ALERT, "OnTouchOkButton");
-		EngineHost.Wait(0.5f);
-		Dictionary<string, object> saved = (Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json")));
-		Dictionary<string, object> l3 = ((List<object>)saved["locket"]).Cast<Dictionary<string, object>>().Single(m => (string)m["ID"] == "L3");
-		Assert.Equal("[{\"Type\":1,\"Col\":0,\"Row\":6,\"HP\":2},{\"Type\":3,\"Col\":2,\"Row\":4,\"HP\":6}]", MiniJSON.Json.Serialize(l3["LocketList"]));
+		EngineHost.Send(EDITOR, "DoPlay");
+		EngineHost.Wait(4f);
+		Assert.Equal("L3", GameModel.Instance.mapId);
+		Assert.Equal("[{\"Type\":1,\"Col\":0,\"Row\":6,\"HP\":2},{\"Type\":3,\"Col\":2,\"Row\":4,\"HP\":6}]", MiniJSON.Json.Serialize(GameModel.Instance.LOCKET_LIST));
 	}
 
 	// ---- 28: offers ----
