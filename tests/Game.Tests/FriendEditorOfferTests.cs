@@ -113,6 +113,30 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal("Vui lòng nhập Map ID", AlertText());
 	}
 
+	// A shipped baking map with cream, cookies and a legendary box, edited and played, keeps them all. A returning
+	// editor (the baking map restored) edits and plays a locket map of two lockets.
+	[Fact]
+	public void EditedBakingMapKeepsItsGoals_ALocketMapIsEditedAfterIt()
+	{
+		Boot();
+		Load("State_Editor");
+		Find<MapsEditor>(EDITOR).UIID.text = "B3";
+		EngineHost.Send(EDITOR, "DoEdit");
+		EngineHost.Send(EDITOR, "DoPlay");
+		EngineHost.Wait(4f);
+		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
+		BakingModel baking = GameModel.Instance.bakingModel;
+		Assert.Equal(new object[] { 3, 1, "Legendary" }, new object[] { (int)baking.Cream.SpawnNum, (int)baking.Cookie.CollectNum, baking.Reward });
+
+		Load("State_Editor");
+		Find<MapsEditor>(EDITOR).UIID.text = "L3";
+		EngineHost.Send(EDITOR, "DoEdit");
+		EngineHost.Send(EDITOR, "DoPlay");
+		EngineHost.Wait(4f);
+		Assert.Equal("L3", GameModel.Instance.mapId);
+		Assert.Equal("[{\"Type\":1,\"Col\":0,\"Row\":6,\"HP\":2},{\"Type\":3,\"Col\":2,\"Row\":4,\"HP\":6}]", MiniJSON.Json.Serialize(GameModel.Instance.LOCKET_LIST));
+	}
+
 	// ---- 28: offers ----
 
 	// A timed offer kept from an earlier engagement, as the boot loads it.
