@@ -175,6 +175,14 @@ public class PlayerData
         PlayerData data = new PlayerData();
         foreach (KeyValuePair<string, string> pair in new GameUtils().LoadCSV(GameModel.Instance.DataPathA + "newplayer"))
         {
+            // "cloth Type.Id": a cloth in the new player's panel, the one the first-run tutorial dresses a cat with.
+            if (pair.Key == "cloth")
+            {
+                string[] cloth = pair.Value.Trim().Split('.');
+                data.cloths[cloth[0]][cloth[1]] = 1;
+                data.clothsList.Add(cloth);
+                continue;
+            }
             FieldInfo field = typeof(PlayerData).GetField(pair.Key);
             field.SetValue(data, Convert.ChangeType(pair.Value.Trim(), field.FieldType, CultureInfo.InvariantCulture));
         }

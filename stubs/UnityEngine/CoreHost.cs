@@ -118,15 +118,15 @@ namespace UnityEngine
 			Core.Frame();
 		}
 
-		// Where the object is on the screen: an overlay canvas places its objects in screen pixels; the
-		// rest is seen through its canvas's camera or the main camera.
+		// Where the object is on the screen (the middle of its 2D collider, if it has one), seen through its
+		// canvas's camera or the main camera. Nothing is laid out here, so a canvas's objects stand in world
+		// units like the rest.
 		public static Vector3 ScreenPoint(GameObject go)
 		{
-			Vector3 p = go.transform.position;
 			Canvas canvas = go.GetComponentInParent<Canvas>();
-			canvas = canvas == null ? null : canvas.rootCanvas;
-			if (canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay) return new Vector3(p.x, p.y, 0f);
-			Camera camera = canvas != null && canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
+			Camera camera = canvas != null && canvas.rootCanvas.worldCamera != null ? canvas.rootCanvas.worldCamera : Camera.main;
+			Collider2D shape = go.GetComponent<Collider2D>();
+			Vector3 p = shape != null ? go.transform.TransformPoint(shape.offset) : go.transform.position;
 			return camera == null ? new Vector3(p.x, p.y, 0f) : camera.WorldToScreenPoint(p);
 		}
 

@@ -308,10 +308,10 @@ public class GardenTests : TestScene
 	[Fact]
 	public void Job20_FullPanelDonateAnOldItemOrBuyMorePlaces()
 	{
-		BootPlayer(edit: p => p.capacity = 2);
+		BootPlayer(edit: p => p.capacity = 3);
 		Sim.openPanelItem();
 		EngineHost.Wait(1f);
-		Assert.Equal("2/2", PanelItemBehaviour.Instance.status.text);
+		Assert.Equal("3/3", PanelItemBehaviour.Instance.status.text);
 		Assert.True(PanelItemBehaviour.Instance.IsInventoryFull());
 
 		// No space: giving an old item away opens the donate box over the panel; a cat given pays 3 diamonds.
@@ -331,7 +331,7 @@ public class GardenTests : TestScene
 		EngineHost.Wait(2f);
 		Assert.Equal(503, Data.diamond);
 		Assert.DoesNotContain(Data.cats, c => c.id == id);
-		Assert.Equal("1/2", PanelItemBehaviour.Instance.status.text);
+		Assert.Equal("2/3", PanelItemBehaviour.Instance.status.text);
 		Assert.Equal("503", Sim.txtDiamond.text);
 
 		// Back closes the box; more storage: five places for 20 diamonds, the next five for 30.
@@ -342,15 +342,15 @@ public class GardenTests : TestScene
 		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
 		Assert.Equal("20", Dialog<DialogStorageOffer>().price.text);
 		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
-		Assert.Equal(7, Data.capacity);
+		Assert.Equal(8, Data.capacity);
 		Assert.Equal(483, Data.diamond);
-		Assert.Equal("1/7", PanelItemBehaviour.Instance.status.text);
+		Assert.Equal("2/8", PanelItemBehaviour.Instance.status.text);
 		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
 		EngineHost.Wait(1f);
 		Assert.Equal("30", Dialog<DialogStorageOffer>().price.text);
 
 		Restart();
-		Assert.Equal(7, Data.capacity);
+		Assert.Equal(8, Data.capacity);
 		Assert.Equal(483, Data.diamond);
 		Assert.Single(Data.cats);
 	}
