@@ -57,6 +57,14 @@ public class DialogHalloweenPackBehaviour : Dialog
 
     public void OnBtnBuyClick()
     {
+        Singleton<SoundController>.Instance.playButtonSound();
+        // Kept for the Hide that AddBonusItem ends with once the store is paid.
+        mAction = () =>
+        {
+            destroy();
+            MonoSingleton<SimulationInstanceBehaviour>.Instance.showUI(true);
+        };
+        MonoSingleton<IAPController>.Instance.PurchaseHalloweenPack();
     }
 
 

@@ -108,6 +108,12 @@ public class IAPController : MonoSingleton<IAPController>, IStoreListener
 			Singleton<AnalyticManager>.Instance.SetOfferConversionEvents(mOfferName);
 			ClearOffer();
 		}
+		else if (id == OFFER_IDS[0] && DialogHalloweenPackBehaviour.Instance != null)
+		{
+			Singleton<AnalyticManager>.Instance.SetTransaction(id, 0, product.metadata.isoCurrencyCode, cents, product.transactionID, product.receipt);
+			DialogHalloweenPackBehaviour.Instance.AddBonusItem();
+			PlayerData.Save();
+		}
 		return PurchaseProcessingResult.Complete;
 	}
 
@@ -152,6 +158,16 @@ public class IAPController : MonoSingleton<IAPController>, IStoreListener
 		mOfferDialog = dialog;
 		SetIAPSource("PURCHASE_OFFER", "NONE");
 		BuyProduct(productId);
+	}
+
+	/// <summary>
+	/// The Halloween pack's buy: the product whose price the pack shows; paid, the pack's open dialog
+	/// grants its bonus items.
+	/// </summary>
+	public void PurchaseHalloweenPack()
+	{
+		ClearOffer();
+		BuyProduct(OFFER_IDS[0]);
 	}
 
 	/// <summary>

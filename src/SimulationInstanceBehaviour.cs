@@ -881,6 +881,46 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	}
 
 	/// <summary>
+	/// The coin counter's button: the coin shop (diamonds for coins); its close brings the UI back.
+	/// </summary>
+	public void OnTouchCoinShopButton()
+	{
+		ShowDialogOverGarden(GameConsts.DEFAULT_PREFAB_DIALOG_COIN_SHOP);
+	}
+
+	/// <summary>
+	/// The free stuff button: like, follow and rate for coins and a cat.
+	/// </summary>
+	public void OnTouchFreeStuffButton()
+	{
+		ShowDialogOverGarden(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF);
+	}
+
+	/// <summary>
+	/// The Halloween pack button: the pack offer, bought in the store.
+	/// </summary>
+	public void OnTouchHalloweenPackButton()
+	{
+		ShowDialogOverGarden(GameConsts.DEFAULT_PREFAB_DIALOG_HALLOWEEN_PACK);
+	}
+
+	private void ShowDialogOverGarden(string path)
+	{
+		Singleton<SoundController>.Instance.playButtonSound();
+		hideUI(false, true);
+		AppManager.ShowDialog(path);
+	}
+
+	/// <summary>
+	/// The e-cards button: the e-cards screen, whose back returns to this world's garden.
+	/// </summary>
+	public void OnTouchECardsButton()
+	{
+		Singleton<SoundController>.Instance.playButtonSound();
+		Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene(GameConsts.DEFAULT_SCENE_ECARDS_NAME, 50);
+	}
+
+	/// <summary>
 	/// The item button: the item panel slides up in place of the bottom bar and its badge clears.
 	/// </summary>
 	public void openPanelItem()

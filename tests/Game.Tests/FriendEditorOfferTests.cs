@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -283,18 +284,41 @@ public class FriendEditorOfferTests : TestScene
 	}
 
 	[Fact]
-	public void HalloweenPackShowsItsPriceAndItsBonusGoesToTheClothPanel()
+	public void HalloweenPackFromTheGardenGrantsItsBonusOnlyWhenTheStorePays()
 	{
 		Boot();
 		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
-		DialogHalloweenPackBehaviour pack = AppManager.ShowDialog<DialogHalloweenPackBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_HALLOWEEN_PACK);
+		PlayerData.Current.HaveSelectLanguage = true;
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
+		PlayerData.Save();
+		Restart();
+		EngineHost.Tap(EngineHost.Find("UICanvas/TopUI/HalloweenPack"));
 		EngineHost.Wait(0.5f);
-		Assert.Equal("$0.01", pack.BuyText.text);
-		Assert.Equal(Singleton<GameText>.Instance.TEXT_IAP_HALLOWEEN_PACK_2, pack.Title.text);
-		DialogHalloweenPackBehaviour.Instance.AddBonusItem();
+		const string PACK = "DialogHalloweenPack(Clone)/Dialog";
+		Assert.Equal("$0.01", Find<Text>(PACK + "/Buy/Text").text);
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_IAP_HALLOWEEN_PACK_2, Find<Text>(PACK + "/Title").text);
+
+		// The store declines: nothing is granted and the pack stays open.
+		EngineHost.Send(PACK, "OnBtnBuyClick");
+		EngineHost.Wait(0.5f);
+		Assert.False(PlayerData.Current.listClothNotice["Wings"].ContainsKey("witch"));
+		Assert.NotNull(EngineHost.Find(PACK));
+
+		try
+		{
+			StandardPurchasingModule.PurchasesPaid = true;
+			EngineHost.Send(PACK, "OnBtnBuyClick");
+			EngineHost.Wait(1f);
+		}
+		finally
+		{
+			StandardPurchasingModule.PurchasesPaid = false;
+		}
 		Assert.Equal(1, PlayerData.Current.listClothNotice["Head"]["witch"]);
 		Assert.Equal(1, PlayerData.Current.listClothNotice["Wings"]["witch"]);
 		Assert.Equal(1, PlayerData.Current.listClothNotice["Face"]["pumpkinhead"]);
+		Assert.Null(EngineHost.Find(PACK));
+		Assert.True(EngineHost.Find("UICanvas/TopUI").activeSelf);
 	}
 
 	// ---- 29: friend visit ----

@@ -302,15 +302,17 @@ public class ShopTests : TestScene
 		Garden(coin: 0, diamond: 10);
 		int[] small = GameModel.Instance.coinIAPList[0];
 		Assert.Equal(10, small[0]);
-		AppManager.ShowDialog<DialogCoinShopBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_COIN_SHOP);
-		EngineHost.Wait(1f);
+		// The coin counter's button opens it over the hidden bars; a purchase gives the garden back.
+		Click("UICanvas/HUD/Coin/Add");
+		Assert.False(Shown("UICanvas/TopUI"));
+		Assert.Equal(Singleton<GameText>.Instance.CoinShopPackNames[0], Get<Text>("DialogCoinShop(Clone)/Dialog/Small/Name").text);
 		Tap("DialogCoinShop(Clone)/Dialog", "OnTouchSmallPackButton");
 		EngineHost.Wait(1f);
 		Assert.Equal(0, PlayerData.Current.diamond);
 		Assert.Equal(small[PlayerData.Current.Level], PlayerData.Current.coin);
+		Assert.True(Shown("UICanvas/TopUI"));
 
-		AppManager.ShowDialog<DialogCoinShopBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_COIN_SHOP);
-		EngineHost.Wait(1f);
+		Click("UICanvas/HUD/Coin/Add");
 		Tap("DialogCoinShop(Clone)/Dialog", "OnTouchSmallPackButton");
 		EngineHost.Wait(1f);
 		Assert.Equal(0, PlayerData.Current.diamond);
@@ -503,8 +505,8 @@ public class ShopTests : TestScene
 	public void ECardsPickACardCaptionItAndGoBackToTheGarden()
 	{
 		Garden();
-		SceneManager.LoadScene(GameConsts.DEFAULT_SCENE_ECARDS_NAME);
-		EngineHost.Wait(1f);
+		Click("UICanvas/BotUI/ECardsButton");
+		EngineHost.Wait(2f);
 		eCardsManager cards = Singleton<eCardsManager>.Instance;
 		Assert.Equal(4, cards.UIGridLayout.transform.childCount);
 		Click("ECards/Grid/Card(Clone)");
@@ -530,39 +532,38 @@ public class ShopTests : TestScene
 	{
 		Garden(coin: 1000);
 		// No Facebook app here: an alert, no coins, nothing recorded.
-		AppManager.ShowDialog("prefabs/simulation/DialogFreeStuff");
-		EngineHost.Wait(1f);
-		Tap("DialogFreeStuff(Clone)/Dialog", "OnShareFacebookClick");
+		Click("UICanvas/TopUI/FreeStuff");
+		Tap("DialogFreeCat(Clone)/Dialog", "OnShareFacebookClick");
 		EngineHost.Wait(3f);
 		Assert.Equal(1000, PlayerData.Current.coin);
 		Assert.Equal(0, PlayerPrefs.GetInt("record_free_stuff_fb"));
 		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
 
 		// Rating gives the Balinese cat and opens the store; the rate button is dimmed next time.
-		AppManager.ShowDialog("prefabs/simulation/DialogFreeStuff");
-		EngineHost.Wait(1f);
-		Tap("DialogFreeStuff(Clone)/Dialog", "OnRateClick");
+		Click("UICanvas/TopUI/FreeStuff");
+		Tap("DialogFreeCat(Clone)/Dialog", "OnRateClick");
 		EngineHost.Wait(1f);
 		Assert.Equal(MeowSkin.Balinese, PlayerData.Current.cats.Single().skin);
 		Assert.StartsWith("market://", EngineHost.OpenedUrls.Last());
 		Assert.True(DialogRating.HaveUserFinishRatingGame());
 		EngineHost.Wait(3f);
 		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
-		AppManager.ShowDialog("prefabs/simulation/DialogFreeStuff");
-		EngineHost.Wait(1f);
-		Assert.False(Get<DialogFreeStuffBehaviour>("DialogFreeStuff(Clone)/Dialog").btnRate.enabled);
-		Tap("DialogFreeStuff(Clone)/Dialog", "OnTouchCloseButton");
+		Click("UICanvas/TopUI/FreeStuff");
+		Assert.False(Get<DialogFreeStuffBehaviour>("DialogFreeCat(Clone)/Dialog").btnRate.enabled);
+		Tap("DialogFreeCat(Clone)/Dialog", "OnTouchCloseButton");
+		Assert.True(Shown("UICanvas/TopUI"));
 
-		var free = AppManager.ShowDialog<DialogFreeCatBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF);
+		// Nothing in the game opens the free reward or names its data: opened here with the keys Setup reads.
+		var free = AppManager.ShowDialog<DialogFreeCatBehaviour>("prefabs/simulation/DialogFreeReward");
 		free.Setup(new Dictionary<string, string> { { "REWARD_TYPE", "CAT" }, { "CATNAME", "Sphynx" }, { "DESC", "A cat" } });
 		EngineHost.Wait(1f);
 		Assert.Equal(1, free.meowHolder.childCount);
-		Tap("DialogFreeCat(Clone)/Dialog", "OnTouchCloseButton");
-		free = AppManager.ShowDialog<DialogFreeCatBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_FREE_STUFF);
+		Tap("DialogFreeReward(Clone)/Dialog", "OnTouchCloseButton");
+		free = AppManager.ShowDialog<DialogFreeCatBehaviour>("prefabs/simulation/DialogFreeReward");
 		free.Setup(new Dictionary<string, string> { { "REWARD_TYPE", "COIN" }, { "QUANTITY", "250" }, { "DESC", "Coins" } });
 		EngineHost.Wait(1f);
 		Assert.True(free.coin.activeSelf);
-		Tap("DialogFreeCat(Clone)/Dialog", "OnTouchCloseButton");
+		Tap("DialogFreeReward(Clone)/Dialog", "OnTouchCloseButton");
 		EngineHost.Wait(1f);
 
 		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_THANK_YOU);
