@@ -6,7 +6,18 @@ using UnityEngine.UI;
 /// </summary>
 public class DialogVisitorAndFriendController : Singleton<DialogVisitorAndFriendController>
 {
+	public const string PREFAB_DIALOG_VISITOR_AND_FRIEND = "prefabs/simulation/DialogVisitorAndFriend";
+
 	public Button openButton;
+
+	/// <summary>
+	/// The button's tap: opens the visitors' and friends' dialog.
+	/// </summary>
+	public void OnTouchOpen()
+	{
+		Singleton<SoundController>.Instance.playButtonSound();
+		AppManager.ShowDialog(PREFAB_DIALOG_VISITOR_AND_FRIEND);
+	}
 
 	public void EnableOpen()
 	{

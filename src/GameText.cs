@@ -166,6 +166,9 @@ public class GameText : Singleton<GameText>
 	public string TEXT_UNBOXREWARD_POWERUP_CLEAR_NAME;
 	public string TEXT_UNBOXREWARD_POWERUP_DESTROY_NAME;
 	public string TEXT_UNBOXREWARD_TAP_TO_CONTINUE;
+	public string TEXT_VISITOR_FRIEND_FRIENDS;
+	public string TEXT_VISITOR_FRIEND_TITLE;
+	public string TEXT_VISITOR_FRIEND_VISITORS;
 	public string TEXT_WONDERLAND;
 	public string TOYSHOP_TITLE;
 	public string WORLD_EARTH;

@@ -1,7 +1,8 @@
-// Stand-in for the GetSocial SDK (social service): GetSocial and GetSocial.User, with no network. The service is kept
-// in getsocial.json in the server folder (EngineHost.ServerFolder): one local user, made on first use, whose id is kept
-// across runs with the display name it is given, and the activities posted to the global feed (the picture of each
-// beside it as a PNG file). A call the folder cannot take answers through its failure callback.
+// Stand-in for the GetSocial SDK (social service): GetSocial and GetSocial.User, with no network. The activities posted
+// to the global feed are kept in getsocial.json in the server folder (EngineHost.ServerFolder), the picture of each
+// beside it as a PNG file, so that every player of that server sees them. The device's user, made on first use, is kept
+// in getsocial.json in the device's files folder (Application.persistentDataPath): its id across runs, with the display
+// name it is given. A call the folder cannot take answers through its failure callback.
 using System;
 using System.IO;
 using Newtonsoft.Json;
@@ -28,7 +29,7 @@ namespace GetSocialSdk.Core
 		/// <summary>Keeps the post, by the current user, in the "activities" list.</summary>
 		public static void PostActivityToGlobalFeed(ActivityPostContent content, Action<ActivityPost> onSuccess, Action<GetSocialError> onFailure)
 		{
-			Change("PostActivityToGlobalFeed", service =>
+			Change(EngineHost.ServerFolder, "PostActivityToGlobalFeed", service =>
 			{
 				JArray activities = service["activities"] as JArray;
 				if (activities == null)
@@ -49,13 +50,13 @@ namespace GetSocialSdk.Core
 			}, () => { if (onSuccess != null) onSuccess(new ActivityPost()); }, onFailure);
 		}
 
-		// Reads getsocial.json, lets the call change it and writes it back; then onDone, or onFailure when the folder
-		// cannot be read or written.
-		static void Change(string what, Action<JObject> change, Action onDone, Action<GetSocialError> onFailure)
+		// Reads getsocial.json in the folder, lets the call change it and writes it back; then onDone, or onFailure when
+		// the folder cannot be read or written.
+		static void Change(string folder, string what, Action<JObject> change, Action onDone, Action<GetSocialError> onFailure)
 		{
 			try
 			{
-				string file = Path.Combine(EngineHost.ServerFolder, "getsocial.json");
+				string file = Path.Combine(folder, "getsocial.json");
 				JObject service = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
 				change(service);
 				File.WriteAllText(file, service.ToString(Formatting.Indented));
@@ -95,7 +96,7 @@ namespace GetSocialSdk.Core
 			static string Read(string key)
 			{
 				string value = string.Empty;
-				Change("User", service => value = (string)Current(service)[key] ?? string.Empty, null, null);
+				Change(Application.persistentDataPath, "User", service => value = (string)Current(service)[key] ?? string.Empty, null, null);
 				return value;
 			}
 
@@ -116,7 +117,7 @@ namespace GetSocialSdk.Core
 
 			public static void SetDisplayName(string displayName, Action onComplete, Action<GetSocialError> onFailure)
 			{
-				Change("SetDisplayName", service => Current(service)["displayName"] = displayName, onComplete, onFailure);
+				Change(Application.persistentDataPath, "SetDisplayName", service => Current(service)["displayName"] = displayName, onComplete, onFailure);
 			}
 		}
 	}

@@ -7,6 +7,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using DeltaDNA;
 using UnityEngine.UI;
 using Xunit;
 
@@ -355,16 +356,69 @@ public class FriendEditorOfferTests : TestScene
 		go.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
 	}
 
-	[Fact]
-	public void FriendZoneWithNoFriendDataSendsNothingAndStillGoesHome()
+	// A player of the shared server folder, past the first garden tutorial and today's reward, with a nickname,
+	// starts the game.
+	void StartPlayer(string name)
 	{
-		Boot();
-		Load("State_FriendZone2");
-		Assert.Empty(FriendZoneController.Instance.gardenList);
+		for (int run = 0; run < 2; run++)
+		{
+			EngineHost.Reset(Path.Combine(SaveDir, name), Path.Combine(SaveDir, "server"));
+			Boot();
+			PlayerData.Current.HaveShowFirstTimesSimulationTutorial = PlayerData.Current.HaveSelectLanguage = true;
+			PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 3600;
+			PlayerData.Save();
+		}
+		SocialController.Instance.ChangeNickName(name, null);
+	}
+
+	const string VISIT = "DialogVisitorAndFriend(Clone)/Dialog";
+
+	string[] Rows(string list)
+	{
+		return EngineHost.Find(VISIT + "/" + list + "/List").GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+	}
+
+	// Two players on one server: the first plays and quits; the second opens the visit button's dialog, chooses
+	// the first, swipes the first's gardens, reviews and goes home; the first's next start lists the visitor.
+	[Fact]
+	public void VisitButtonVisitsAPlayerOfTheServerWhoThenSeesTheVisitor()
+	{
+		StartPlayer("Whiskers");
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+
+		StartPlayer("Mittens");
+		PlayerData.Current.Level = 3;
+		EngineHost.Tap(EngineHost.Find("UICanvas/TopUI/VisitButton"));
+		EngineHost.Wait(1f);
+		Assert.Equal(new[] { "Whiskers", "1", GameUtils.GetGardenName("GardenSummer", false) }, Rows("Friends"));
+		Assert.Empty(Rows("Visitors"));
+		EngineHost.Tap(EngineHost.Find(VISIT + "/Friends/List/Row"));
+		EngineHost.Wait(3f);
+		Assert.Equal("State_FriendZone1", SceneManager.GetActiveScene().name);
+		Assert.Equal("Whiskers", EngineHost.Find("UI/FriendInfo/Name").GetComponent<Text>().text);
+		GameEvent visit = DDNA.Instance.RecordedEvents.Single(e => e.Name == "fd_visitHouse");
+		Assert.Equal("{\"levelOfUser\":3,\"levelOfHouseOwner\":1,\"visitSource\":\"FRIEND\"}", MiniJSON.Json.Serialize(visit.Parameters));
+
+		FriendZoneController zone = FriendZoneController.Instance;
+		EngineHost.Drag(EngineHost.Find("Ground"), null, zone.mainCamera.WorldToScreenPoint(new Vector3(-6, 0, 0)));
+		EngineHost.Wait(1f);
+		Assert.Equal(1, zone.currentScreenIndex);
+		EngineHost.Send("UI/Review", "OnTouchStar", "4");
+		EngineHost.Set(EngineHost.Find("UI/Review/commentInput"), "lovely cats");
 		EngineHost.Send("FriendZone", "OnTouchHome");
 		EngineHost.Wait(3f);
-		Assert.Null(Database()["reviews"]);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+
+		StartPlayer("Whiskers");
+		EngineHost.Tap(EngineHost.Find("UICanvas/TopUI/VisitButton"));
+		EngineHost.Wait(1f);
+		Assert.Equal(new[] { "Mittens", "3", GameUtils.GetGardenName("GardenSummer", false) }, Rows("Visitors"));
+		EngineHost.Tap(EngineHost.Find(VISIT + "/Close"));
+		EngineHost.Wait(1f);
+		Assert.Null(EngineHost.Find(VISIT));
 	}
 
 	// ---- 30: transfer and upload ----

@@ -452,8 +452,9 @@ public class ShopTests : TestScene
 
 		JObject social = JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ServerFolder, "getsocial.json")));
 		JToken post = social["activities"].Single();
-		Assert.Equal("Whiskers", (string)social["user"]["displayName"]);
-		Assert.Equal((string)social["user"]["id"], (string)post["author"]);
+		JObject user = (JObject)JObject.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "getsocial.json")))["user"];
+		Assert.Equal("Whiskers", (string)user["displayName"]);
+		Assert.Equal((string)user["id"], (string)post["author"]);
 		Assert.True(File.Exists(Path.Combine(EngineHost.ServerFolder, (string)post["image"])));
 		Assert.Equal(0, PlayerData.Current.battery);
 
