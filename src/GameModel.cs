@@ -55,7 +55,14 @@ public class GameModel
     public CookieCollect cookie;
     public List<Vector2> ExpList;
     public bool IsPlayedMatch3;
-    public int FirstTimesTutorialPhaseNumber;
+    /// <summary>
+    /// The first-run tutorial's step, kept with the player's data so that it survives a restart.
+    /// </summary>
+    public int FirstTimesTutorialPhaseNumber
+    {
+        get { return PlayerData.Current.FirstTimesTutorialPhaseNumber; }
+        set { PlayerData.Current.FirstTimesTutorialPhaseNumber = value; }
+    }
     /// <summary>
     /// The maps of each mode for the player's level, indexed by mode id, least played first.
     /// </summary>

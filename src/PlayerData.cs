@@ -106,6 +106,7 @@ public class PlayerData
     public int DailyRewardTime;
     public int DailyRewardTimeToPush;
     public bool HaveShowFirstTimesSimulationTutorial;
+    public int FirstTimesTutorialPhaseNumber;        // GameModel.FirstTimesTutorialPhaseNumber
     public bool HaveSelectLanguage;
     public int sessionCounter;
     public int totalcats;

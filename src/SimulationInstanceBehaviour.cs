@@ -999,6 +999,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	public void FinishFirstTimeTutorialPart()
 	{
 		GameModel.Instance.FirstTimesTutorialPhaseNumber++;
+		PlayerData.Save();
 		Singleton<AnalyticManager>.Instance.SetTutorialEvent(string.Empty, GameModel.Instance.FirstTimesTutorialPhaseNumber);
 		ShowFirstTimesTutorial();
 	}

@@ -265,6 +265,7 @@ public class UnboxReward : MonoBehaviour {
 				string name = (string)mRewardData[0];
 				// save cat data
 				SaveCatData(name, 1);
+				PlayerData.Current.rewardAcquired = null;
 
 				// complete tutorial part
 				MonoSingleton<SimulationInstanceBehaviour>.Instance.FinishFirstTimeTutorialPart();

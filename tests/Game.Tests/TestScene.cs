@@ -21,7 +21,7 @@ public abstract class TestScene : IDisposable
 	}
 
 	/// Boots the game as the host does: build index 0, then lets it run. The game's static mission state
-	/// and tutorial step start empty, as at a fresh start of the app.
+	/// start empty, as at a fresh start of the app.
 	protected void Boot(float seconds = 3f)
 	{
 		MissionValue.IsFirstTimePlayGame = false;
@@ -34,7 +34,6 @@ public abstract class TestScene : IDisposable
 		GameConsts.NumberOfMissionFinish = 0;
 		GameConsts.WaitingForClaim = false;
 		GameConsts.IsBoardMissionActive = false;
-		GameModel.Instance.FirstTimesTutorialPhaseNumber = 0;
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(seconds);
 	}
