@@ -387,7 +387,7 @@ public class DialogDailyReward : Dialog
 		if (canClaim) {
 			// Guards against a second claim while the one-second delay to EndDailyReward is
 			// pending.
-			if (!btnClaim.GetComponent<Button> ().enabled) {
+			if (!btnClaim.GetComponent<Button> ().interactable) {
 				return;
 			}
 			disableUIButton (btnClaim);
