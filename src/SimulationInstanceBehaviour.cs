@@ -537,6 +537,10 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 
 	public void UpdateCoinAndDiamond(bool withAnim = false)
 	{
+		if (ShopManager.Instance != null)
+		{
+			ShopManager.Instance.UpdateCoinsAndDiamonds(withAnim);
+		}
 		updateCoin(withAnim);
 		updateDiamond(withAnim);
 	}
