@@ -86,6 +86,17 @@ public class ButtonSlotBehaviour : MonoBehaviour
     }
 
     /// <summary>
+    /// Once the dressing room has zeroed the slot's prices (the item is bought), its price tag goes.
+    /// </summary>
+    void Update()
+    {
+        if (priceTag.activeSelf && !HasChecked())
+        {
+            priceTag.SetActive(false);
+        }
+    }
+
+    /// <summary>
     /// True while the slot holds an item chosen for buying.
     /// </summary>
     public bool HasChecked()

@@ -135,6 +135,7 @@ public class ShopTests : TestScene
 		Assert.Equal(200, PlayerData.Current.coin);
 		Assert.Equal("RedBow", cat.meowProperties.clothHead);
 		Assert.Equal(0, room.coinCost);
+		Assert.False(room.slots[0].priceTag.activeSelf);
 
 		Tap("Panels/Head", "OnClickUnDress");
 		Assert.Equal(string.Empty, cat.meowProperties.clothHead);
