@@ -75,6 +75,12 @@ public class ShopTests : TestScene
 		Assert.StartsWith("2", MonoSingleton<SimulationInstanceBehaviour>.Instance.txtDailyReward.text);
 		Assert.NotNull(EngineHost.Find("Gardens/GardenSummer/MeowHolder/AmericanBobtail(Clone)"));
 
+		// A restart in the tutorial goes on from its step: the reward is not offered and paid again.
+		Restart();
+		Assert.False(Shown("DialogDailyReward(Clone)/Dialog"));
+		Assert.Equal(500, PlayerData.Current.coin);
+		Assert.Equal(1, PlayerData.Current.DailyRewardDay);
+
 		// Not due yet: the garden opens without the calendar. Once due, day 2 (100 coins) is claimed and kept.
 		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
 		PlayerData.Save();
@@ -85,6 +91,7 @@ public class ShopTests : TestScene
 		Restart();
 		int coin = PlayerData.Current.coin;
 		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(2f);
 		Restart();
 		Assert.Equal(coin + 100, PlayerData.Current.coin);
@@ -176,6 +183,14 @@ public class ShopTests : TestScene
 		Tap(Room, "OnTouchCancel");
 		Assert.Equal(0, room.diamondCost + room.coinCost);
 		Assert.Equal(string.Empty, room.GetCurrentCloth()[1].value);
+		// At or above its level a cloth costs coins, as its data says.
+		foreach (ClothShopSlot open in head.Where(s => s.mChild.mUnlockLevel <= PlayerData.Current.Level))
+		{
+			open.OnClick();
+			Assert.Equal(open.mChild.mCost, room.coinCost);
+			Assert.Equal(ClothShopSlot.CURRENCY_GOLD, open.mChild.mCurrency);
+			Tap(Room, "OnTouchCancel");
+		}
 
 		// 300 coins with 100 held: refused, nothing taken, the coin shop is offered.
 		head.First(s => s.mChild.mID == "RedBow").OnClick();
@@ -204,7 +219,14 @@ public class ShopTests : TestScene
 		ShopManager shop = ShopManager.Instance;
 		ShopDetails details = shop.details;
 		Assert.True(shop.catShop.activeSelf);
-		Click("ShopRoot/CatShop/Common/buy");
+		// Each cat is charged as its data says.
+		foreach (string slot in new[] { "legend", "rare", "common" })
+		{
+			Click("ShopRoot/CatShop/" + char.ToUpper(slot[0]) + slot.Substring(1) + "/buy");
+			ShopItemProperty data = GameModel.Instance.GetItemFeatureShop("meow_" + slot);
+			Assert.Equal(data.Cost.ToString(), details.UIPrice.text);
+			Assert.Same(data.Currency == "gold" ? details.UISpriteCoin : details.UISpriteDiamonds, details.UIIconCurrency.sprite);
+		}
 		Assert.Equal("1000", details.UIPrice.text);
 		Tap(Details, "OnTouchBuy");
 		Assert.Equal(2000, PlayerData.Current.coin);

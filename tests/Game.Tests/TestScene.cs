@@ -2,6 +2,7 @@
 // The save folder is one per test run: the game keeps the phone's files folder once it has asked for it.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -21,7 +22,7 @@ public abstract class TestScene : IDisposable
 	}
 
 	/// Boots the game as the host does: build index 0, then lets it run. The game's static mission state
-	/// start empty, as at a fresh start of the app.
+	/// and its GameModel start empty, as at a fresh start of the app.
 	protected void Boot(float seconds = 3f)
 	{
 		MissionValue.IsFirstTimePlayGame = false;
@@ -34,6 +35,7 @@ public abstract class TestScene : IDisposable
 		GameConsts.NumberOfMissionFinish = 0;
 		GameConsts.WaitingForClaim = false;
 		GameConsts.IsBoardMissionActive = false;
+		typeof(GameModel).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(seconds);
 	}
