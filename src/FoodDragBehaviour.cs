@@ -83,6 +83,8 @@ public class FoodDragBehaviour : MonoBehaviour {
 		pos.z = 5f;
 		foodObj.transform.position = pos;
 		foodObj.GetComponent<FishBowlBehavior>().prop.NumOfFood = numOfFood;
+		// The bowl is kept with the player's data as its fish are taken, not only when the app pauses.
+		foodObj.GetComponent<FishBowlBehavior>().Save();
 		// Stores the already-reduced bowl count, committing the portion removed on pick-up.
 		PlayerData.Current.fish = foodBowl.foods;
 		PlayerData.Current.numOfTimesToFeed++;

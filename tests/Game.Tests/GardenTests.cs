@@ -245,8 +245,16 @@ public class GardenTests : TestScene
 		EngineHost.Wait(20f);
 		Assert.True(cat.meowProperties.stomach > 0);
 		Assert.Equal(30 - cat.meowProperties.stomach, food.prop.NumOfFood);
-		Sim.saveFishBowl();
-		Assert.Equal(food.prop.NumOfFood, Data.fishBowls.Single().NumOfFood);
+		// The player takes the bus and quits the match: back in the garden the bowl is there again.
+		Tap("Gardens/BusStop/Bus0", "enable");
+		EngineHost.Wait(8f);
+		Tap("Menu/InGameMenu", "OnQuitButtonClick");
+		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		EngineHost.Wait(8f);
+		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+		Assert.True(Dialog<FishBowlBehavior>().prop.NumOfFood > 0);
+		Assert.Same(Data.fishBowls.Single(), Dialog<FishBowlBehavior>().prop);
+		bowl = Sim.foodBowl;
 
 		// A drop back on the bowl returns the portion; an empty bowl offers more food.
 		Tap("MainCamera/FoodBowl", "OnMouseDown");
