@@ -122,6 +122,12 @@ public class CatItemBehaviour : Item, IPointerDownHandler
     /// </summary>
     protected override void endDragOnGround()
     {
+        // At the bus stop and the world gate there is no garden: the cat goes back to the panel.
+        if (SimulationInstanceBehaviour.Instance.currentGarden == null)
+        {
+            endDragOnPanel();
+            return;
+        }
         if (SimulationInstanceBehaviour.Instance.currentGarden.IsFull())
         {
             endDragOnPanel();

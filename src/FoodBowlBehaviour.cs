@@ -35,7 +35,8 @@ public class FoodBowlBehaviour : MonoBehaviour {
 		if(PanelItemBehaviour.Instance.state == Panel.State.APPEAR){
 			return;
 		}
-		if(MonoSingleton<SimulationInstanceBehaviour>.Instance.isStartMoving){
+		// At the bus stop and the world gate there is no garden to put food in.
+		if(MonoSingleton<SimulationInstanceBehaviour>.Instance.isStartMoving || MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden == null){
 			return;
 		}
 

@@ -183,10 +183,28 @@ public class GardenTests : TestScene
 	public void Job17_PlaceACatItLivesAndADirtyCatGetsItsBath()
 	{
 		BootPlayer();
+		// At the bus stop (a swipe right, no garden) the bowl gives no food and a cat goes back to the panel.
+		GroundMove ground = EngineHost.Find("MainCamera/Ground").GetComponent<GroundMove>();
+		Finger(new Vector3(-3, 0, 0), true);
+		ground.OnMouseDown();
+		Finger(new Vector3(6, 0, 0), true);
+		ground.OnMouseDrag();
+		ground.OnMouseUp();
+		EngineHost.Wait(1f);
+		Assert.Null(Sim.currentGarden);
+		Tap("MainCamera/FoodBowl", "OnMouseDown");
+		Assert.True(Sim.foodBowl.col.enabled);
 		Sim.openPanelItem();
 		EngineHost.Wait(1f);
 		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
 		int id = item.meowProp.id;
+		DragFromPanel(item, Camera.main.transform.position + new Vector3(1, -1, 10));
+		Assert.Contains(Data.cats, c => c.id == id);
+		Sim.MoveToGarden(0);
+		EngineHost.Wait(1f);
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		item = PanelItem<CatItemBehaviour>();
 		DragFromPanel(item, Sim.currentGarden.transform.position + new Vector3(1, -1, 0));
 		Assert.True(Data.gardens[0].catList.ContainsKey(id));
 		Assert.DoesNotContain(Data.cats, c => c.id == id);
