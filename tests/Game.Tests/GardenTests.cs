@@ -296,6 +296,8 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 		PanelItemBehaviour.Instance.OpenTabToy();
 
+		// Dropped on the cat at the screen's centre, the item finds the cat.
+		cat.transform.position = new Vector3(Camera.main.transform.position.x, -0.5f, cat.transform.position.z);
 		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), new Vector3(0, 0.5f, 0), cat.transform);
 		Assert.Equal(MeowState.ChiliRun, cat.meowState);
 		Assert.Equal(1, Data.effects["Chili"]);
