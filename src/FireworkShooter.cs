@@ -130,10 +130,11 @@ public class FireworkShooter : MonoBehaviour
     {
         try
         {
-            // Picks one of the three pooled systems at random and lifts it two units above the
-            // shooter.
+            // Picks one of the three pooled systems at random, lifts it two units above the
+            // shooter and shows it (they are taken hidden from the pool).
             ParticleSystem ParticleSystem = FireworkSystem[Random.Range(0, FireworkSystem.Count)];
             ParticleSystem.transform.position = (transform.position + Vector3.up * 2);
+            ParticleSystem.gameObject.SetActive(true);
             ParticleSystem.Play();
             if (GameSetting.Instance.SoundEnable)
             {

@@ -326,7 +326,7 @@ public class GardenTests : TestScene
 		Assert.True(Vector3.Distance(new Vector3(-2, 1, 0), shooter.transform.position) < 0.01f);
 		Assert.True(Sim.fadeNight.gameObject.activeSelf);
 		Assert.Contains(new[] { "Firework_A(Clone)", "Firework_B(Clone)", "Firework_C(Clone)" },
-			n => Vector3.Distance(EngineHost.Find(n).transform.position, new Vector3(-2, 3, 0)) < 0.01f);
+			n => EngineHost.Find(n).activeInHierarchy && Vector3.Distance(EngineHost.Find(n).transform.position, new Vector3(-2, 3, 0)) < 0.01f);
 		Assert.Equal(1, Data.effects["BeachBall"]);
 		Assert.Equal(1, Data.effects["Firework"]);
 	}
