@@ -289,7 +289,7 @@ public class GardenTests : TestScene
 	{
 		BootPlayer(edit: p =>
 		{
-			foreach (string id in new[] { "Chili", "CakeRoll", "BeachBall", "Firework" }) { p.effects[id] = 2; p.effectsList.Add(id); }
+			foreach (string id in new[] { "Chili", "CakeRoll", "BeachBall", "Firework", "MusicBox" }) { p.effects[id] = 2; p.effectsList.Add(id); }
 		});
 		MeowBehaviour cat = Sim.currentGarden.meowList[0];
 		Sim.openPanelItem();
@@ -329,6 +329,14 @@ public class GardenTests : TestScene
 			n => EngineHost.Find(n).activeInHierarchy && Vector3.Distance(EngineHost.Find(n).transform.position, new Vector3(-2, 3, 0)) < 0.01f);
 		Assert.Equal(1, Data.effects["BeachBall"]);
 		Assert.Equal(1, Data.effects["Firework"]);
+
+		// The music box is used up on the lawn and counts for the toy missions.
+		MissionValue.ToyType used = MissionValue.ToyType.None;
+		EventDispatcher.Instance.RegisterListener(EventID.OnToy, (sender, param) => used = (MissionValue.ToyType)param);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("MusicBox"), new Vector3(1, 1, 0));
+		Assert.Equal(MissionValue.ToyType.MusicBox, used);
+		Assert.Equal(1, Data.effects["MusicBox"]);
+		Assert.Null(EngineHost.Find("MusicBox(Clone)(Clone)"));
 	}
 
 	// ---- Job 20: inventory ----
