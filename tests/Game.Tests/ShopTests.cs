@@ -286,6 +286,8 @@ public class ShopTests : TestScene
 		Tap("ShopRoot/DialogMoreCoin", "Accept");
 		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
 		Assert.Equal(500 + small[PlayerData.Current.Level], PlayerData.Current.coin);
+		EngineHost.Wait(1f);
+		Assert.Equal(PlayerData.Current.coin.ToString(), shop.UITextCoins.text);
 
 		// The chest costs more diamonds than held: nothing changes, the alert leads to the diamond shop.
 		int coin = PlayerData.Current.coin;
