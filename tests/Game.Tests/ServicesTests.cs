@@ -1,5 +1,6 @@
 using System.Linq;
 using DeltaDNA;
+using Newtonsoft.Json.Linq;
 using Unity.Notifications.Android;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -60,6 +61,26 @@ public class ServicesTests : TestScene
 	}
 
 	[Fact]
+	public void QuittingKeepsWhatFriendsSeeOfThePlayerInTheDatabaseUnderOneIdAcrossRuns()
+	{
+		BootReturningPlayer();
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		JProperty user = ((JObject)Database()["users"]).Properties().Single();
+		Assert.Equal(user.Name, (string)user.Value["getSocialId"]);
+		Assert.Equal(PlayerData.Current.Level, (int)user.Value["level"]);
+		Assert.Equal(PlayerData.Current.gardens.Count, ((JArray)user.Value["gardens"]).Count);
+
+		// The next run is the same user: the entry is replaced, not added.
+		Restart();
+		PlayerData.Current.totalcats = 7;
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		user = ((JObject)Database()["users"]).Properties().Single();
+		Assert.Equal(7, (int)user.Value["totalCat"]);
+	}
+
+	[Fact]
 	public void PauseSchedulesRemindersAndResumeCancelsThemAndClearsTheBadge()
 	{
 		BootReturningPlayer();
@@ -112,7 +133,7 @@ public class ServicesTests : TestScene
 		BootReturningPlayer();
 		int coins = PlayerData.Current.coin;
 
-		// The engagement an unlocked garden makes answers with no offer here: nothing opens.
+		// With no entry in engage.json the engagement an unlocked garden makes brings no offer: nothing opens.
 		Singleton<AnalyticManager>.Instance.EngageOffer("OfferUnlockGardenDecisionPoint", null, "Fall");
 		EngineHost.Wait(1f);
 		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Single().Parameters["gardenName"]);

@@ -1,7 +1,9 @@
 // Shops, dressing room, unbox, daily reward, photo album and the garden's other dialogs (jobs 21-24, 26, 27),
 // played as the player does from the garden, and the rules they rest on.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -117,6 +119,16 @@ public class ShopTests : TestScene
 		Assert.False(Shown("DialogDailyReward(Clone)/Dialog"));
 	}
 
+	// In Arabic the day labels are filled in after the text is laid out for display (it crashed on a {0}
+	// whose digit the layout had turned into a Hindu one).
+	[Fact]
+	public void DailyRewardLabelsItsDaysInArabic()
+	{
+		Boot();
+		Tap("Languages/Language3", "OnChangeLanguage");
+		Assert.Equal(GameText.Instance.TEXT_DAY_DAILYREWARD.Replace("{0}", "7"), Get<Text>("DialogDailyReward(Clone)/Dialog/Frame/Slots/Day7/Day").text);
+	}
+
 	// ---------- 21: dressing room ----------
 
 	[Fact]
@@ -136,6 +148,7 @@ public class ShopTests : TestScene
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.ShowShop, room.state);
 		room.listPanelLoader[0].listClothSlot.First(s => s.mChild.mID == "RedBow").OnClick();
 		Assert.Equal("RedBow", room.GetCurrentCloth()[1].value);
+		Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("ShopHead.RedBow"), room.listPanelLoader[0].itemName.text);
 		Assert.Equal(300, room.coinCost);
 		Assert.True(room.slots[0].priceTag.activeSelf);
 		Tap(Room, "OnTouchBuy");
@@ -374,7 +387,7 @@ public class ShopTests : TestScene
 	{
 		Garden(coin: 1000, diamond: 0);
 		// A coin roll left by an unbox that was never collected.
-		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.COIN);
+		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.Coin);
 		PlayerPrefs.Save();
 		PlayerData.Current.rewardAcquired = new List<int> { 7, 7 };
 		PlayerData.Save();
@@ -443,6 +456,34 @@ public class ShopTests : TestScene
 		Assert.False(album.isActiveAndEnabled);
 		Assert.True(MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.activeSelf);
 		Assert.Equal(CameraBehaviour.BATTERY_MAX, PlayerData.Current.battery);
+	}
+
+	[Fact]
+	public void AlbumPostIsKeptUnderTheGivenNameAndUsesABatteryAndAtNoneTheOutOfBatteryDialogOpens()
+	{
+		Garden();
+		PlayerData.Current.battery = 1;
+		PlayerData.Current.timerefreshbattery = GameUtils.getCurrentTimeSecond() + 600;
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		EngineHost.Wait(1f);
+		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Wait(3f);
+		Tap("DialogAlbum(Clone)/Dialog", "OnTouchYeahButton");
+		EngineHost.Wait(1f);
+		// The first post asks for a nickname first.
+		Get<DialogChangeNickName>("DialogChangeNickName(Clone)/Dialog").mInputField.text = "Whiskers";
+		Tap("DialogChangeNickName(Clone)/Dialog", "OnTouchYesButton");
+		EngineHost.Wait(1f);
+
+		JObject social = JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ServerFolder, "getsocial.json")));
+		JToken post = social["activities"].Single();
+		Assert.Equal("Whiskers", (string)social["user"]["displayName"]);
+		Assert.Equal((string)social["user"]["id"], (string)post["author"]);
+		Assert.True(File.Exists(Path.Combine(EngineHost.ServerFolder, (string)post["image"])));
+		Assert.Equal(0, PlayerData.Current.battery);
+
+		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		Assert.NotNull(Get<DialogOutOfBattery>("DialogOutOfBattery(Clone)/Dialog"));
 	}
 
 	[Fact]

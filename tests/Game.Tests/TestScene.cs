@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,6 +46,13 @@ public abstract class TestScene : IDisposable
 	{
 		EngineHost.Reset(SaveDir);
 		Boot();
+	}
+
+	/// The backend database the game wrote: database.json in the server folder (empty when nothing was written).
+	protected static JObject Database()
+	{
+		string file = Path.Combine(EngineHost.ServerFolder, "database.json");
+		return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
 	}
 
 	public virtual void Dispose()
