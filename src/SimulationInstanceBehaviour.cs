@@ -537,6 +537,10 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 
 	public void UpdateCoinAndDiamond(bool withAnim = false)
 	{
+		if (ShopManager.Instance != null)
+		{
+			ShopManager.Instance.UpdateCoinsAndDiamonds(withAnim);
+		}
 		updateCoin(withAnim);
 		updateDiamond(withAnim);
 	}
@@ -1039,6 +1043,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	public void FinishFirstTimeTutorialPart()
 	{
 		GameModel.Instance.FirstTimesTutorialPhaseNumber++;
+		PlayerData.Save();
 		Singleton<AnalyticManager>.Instance.SetTutorialEvent(string.Empty, GameModel.Instance.FirstTimesTutorialPhaseNumber);
 		ShowFirstTimesTutorial();
 	}

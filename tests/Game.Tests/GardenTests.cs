@@ -183,10 +183,28 @@ public class GardenTests : TestScene
 	public void Job17_PlaceACatItLivesAndADirtyCatGetsItsBath()
 	{
 		BootPlayer();
+		// At the bus stop (a swipe right, no garden) the bowl gives no food and a cat goes back to the panel.
+		GroundMove ground = EngineHost.Find("MainCamera/Ground").GetComponent<GroundMove>();
+		Finger(new Vector3(-3, 0, 0), true);
+		ground.OnMouseDown();
+		Finger(new Vector3(6, 0, 0), true);
+		ground.OnMouseDrag();
+		ground.OnMouseUp();
+		EngineHost.Wait(1f);
+		Assert.Null(Sim.currentGarden);
+		Tap("MainCamera/FoodBowl", "OnMouseDown");
+		Assert.True(Sim.foodBowl.col.enabled);
 		Sim.openPanelItem();
 		EngineHost.Wait(1f);
 		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
 		int id = item.meowProp.id;
+		DragFromPanel(item, Camera.main.transform.position + new Vector3(1, -1, 10));
+		Assert.Contains(Data.cats, c => c.id == id);
+		Sim.MoveToGarden(0);
+		EngineHost.Wait(1f);
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		item = PanelItem<CatItemBehaviour>();
 		DragFromPanel(item, Sim.currentGarden.transform.position + new Vector3(1, -1, 0));
 		Assert.True(Data.gardens[0].catList.ContainsKey(id));
 		Assert.DoesNotContain(Data.cats, c => c.id == id);
@@ -245,8 +263,16 @@ public class GardenTests : TestScene
 		EngineHost.Wait(20f);
 		Assert.True(cat.meowProperties.stomach > 0);
 		Assert.Equal(30 - cat.meowProperties.stomach, food.prop.NumOfFood);
-		Sim.saveFishBowl();
-		Assert.Equal(food.prop.NumOfFood, Data.fishBowls.Single().NumOfFood);
+		// The player takes the bus and quits the match: back in the garden the bowl is there again.
+		Tap("Gardens/BusStop/Bus0", "enable");
+		EngineHost.Wait(8f);
+		Tap("Menu/InGameMenu", "OnQuitButtonClick");
+		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		EngineHost.Wait(8f);
+		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
+		Assert.True(Dialog<FishBowlBehavior>().prop.NumOfFood > 0);
+		Assert.Same(Data.fishBowls.Single(), Dialog<FishBowlBehavior>().prop);
+		bowl = Sim.foodBowl;
 
 		// A drop back on the bowl returns the portion; an empty bowl offers more food.
 		Tap("MainCamera/FoodBowl", "OnMouseDown");
@@ -263,13 +289,15 @@ public class GardenTests : TestScene
 	{
 		BootPlayer(edit: p =>
 		{
-			foreach (string id in new[] { "Chili", "CakeRoll", "BeachBall", "Firework" }) { p.effects[id] = 2; p.effectsList.Add(id); }
+			foreach (string id in new[] { "Chili", "CakeRoll", "BeachBall", "Firework", "MusicBox" }) { p.effects[id] = 2; p.effectsList.Add(id); }
 		});
 		MeowBehaviour cat = Sim.currentGarden.meowList[0];
 		Sim.openPanelItem();
 		EngineHost.Wait(1f);
 		PanelItemBehaviour.Instance.OpenTabToy();
 
+		// Dropped on the cat at the screen's centre, the item finds the cat.
+		cat.transform.position = new Vector3(Camera.main.transform.position.x, -0.5f, cat.transform.position.z);
 		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), new Vector3(0, 0.5f, 0), cat.transform);
 		Assert.Equal(MeowState.ChiliRun, cat.meowState);
 		Assert.Equal(1, Data.effects["Chili"]);
@@ -298,9 +326,17 @@ public class GardenTests : TestScene
 		Assert.True(Vector3.Distance(new Vector3(-2, 1, 0), shooter.transform.position) < 0.01f);
 		Assert.True(Sim.fadeNight.gameObject.activeSelf);
 		Assert.Contains(new[] { "Firework_A(Clone)", "Firework_B(Clone)", "Firework_C(Clone)" },
-			n => Vector3.Distance(EngineHost.Find(n).transform.position, new Vector3(-2, 3, 0)) < 0.01f);
+			n => EngineHost.Find(n).activeInHierarchy && Vector3.Distance(EngineHost.Find(n).transform.position, new Vector3(-2, 3, 0)) < 0.01f);
 		Assert.Equal(1, Data.effects["BeachBall"]);
 		Assert.Equal(1, Data.effects["Firework"]);
+
+		// The music box is used up on the lawn and counts for the toy missions.
+		MissionValue.ToyType used = MissionValue.ToyType.None;
+		EventDispatcher.Instance.RegisterListener(EventID.OnToy, (sender, param) => used = (MissionValue.ToyType)param);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("MusicBox"), new Vector3(1, 1, 0));
+		Assert.Equal(MissionValue.ToyType.MusicBox, used);
+		Assert.Equal(1, Data.effects["MusicBox"]);
+		Assert.Null(EngineHost.Find("MusicBox(Clone)(Clone)"));
 	}
 
 	// ---- Job 20: inventory ----

@@ -2,6 +2,7 @@
 // The save folder is one per test run: the game keeps the phone's files folder once it has asked for it.
 using System;
 using System.IO;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,7 +23,7 @@ public abstract class TestScene : IDisposable
 	}
 
 	/// Boots the game as the host does: build index 0, then lets it run. The game's static mission state
-	/// and tutorial step start empty, as at a fresh start of the app.
+	/// and its GameModel start empty, as at a fresh start of the app.
 	protected void Boot(float seconds = 3f)
 	{
 		MissionValue.IsFirstTimePlayGame = false;
@@ -35,7 +36,7 @@ public abstract class TestScene : IDisposable
 		GameConsts.NumberOfMissionFinish = 0;
 		GameConsts.WaitingForClaim = false;
 		GameConsts.IsBoardMissionActive = false;
-		GameModel.Instance.FirstTimesTutorialPhaseNumber = 0;
+		typeof(GameModel).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		SceneManager.LoadScene(0);
 		EngineHost.Wait(seconds);
 	}
