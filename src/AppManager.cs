@@ -1046,6 +1046,7 @@ public class AppManager : MonoSingleton<AppManager>
 			
 			//record start time
 			Singleton<AnalyticManager>.Instance.startTime = GameUtils.getCurrentTimeSecond();
+			Singleton<AnalyticManager>.Instance.CheckUpdateOnResume();
 			
 			//if setting is not allow push, return
 			if(GameSetting.Instance.AllowPush == false)

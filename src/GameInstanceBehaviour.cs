@@ -952,6 +952,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
         if (islevelup)
         {
             AnalyticManager.Instance.SetLevelUpEvent(level);
+            if (level == 2) AnalyticManager.Instance.EngageLevel2UserABTesting();
             PlayerData.Current.currentmaplocket = 0;
             PlayerData.Current.currentmapgift = 0;
             PlayerData.Current.currentmapfeed = 0;

@@ -36,5 +36,10 @@ public class InitInstanceBehaviour : MonoBehaviour
         AppManager.Instance.ChangeState("State_Splash", string.Empty);
         GameConsts.TimeOffer = GameUtils.LoadOffer("TimeOffer");
         GameUtils.LoadUsedOffer();
+        // Analytics started in its Awake; the A/B campaigns may switch the configs just loaded to path B.
+        Singleton<AnalyticManager>.Instance.EngageUnboxGiftABTesting();
+        Singleton<AnalyticManager>.Instance.EngageShopItemABTesting();
+        Singleton<AnalyticManager>.Instance.EngageFeatureShopABTesting();
+        Singleton<AnalyticManager>.Instance.EngageCatGiftRateABTesting();
     }
 }

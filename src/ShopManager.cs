@@ -32,6 +32,10 @@ public class ShopManager : Dialog
     public GameObject powerUpPawShop;
     public GameObject powerUpGallopShop;
 
+    [Header("Tabs")]
+    public Button[] tabs;
+    public OpenShopTo[] tabShops;
+
     [Header("Sale")]
     public SaleOFFItems[] saleOffItems;
     public int saleOffPercent = 30;
@@ -50,10 +54,16 @@ public class ShopManager : Dialog
 
     /// <summary>
     /// The shop neither scales its parent nor slides in as a dialog does, so it may be a scene root.
+    /// Each tab shows its part of the shop.
     /// </summary>
     protected override void Awake()
     {
         Instance = this;
+        for (int i = 0; i < tabs.Length; i++)
+        {
+            OpenShopTo shop = tabShops[i];
+            tabs[i].onClick.AddListener(() => OnTouchTab(shop));
+        }
     }
 
     /// <summary>
@@ -143,6 +153,15 @@ public class ShopManager : Dialog
             return;
         }
         OnTouchCloseButton();
+    }
+
+    /// <summary>
+    /// A tab of the shop: the part it names (tabShops, one a tab) is shown.
+    /// </summary>
+    public void OnTouchTab(OpenShopTo shop)
+    {
+        Singleton<SoundController>.Instance.playButtonSound();
+        MovingToShop(shop);
     }
 
     /// <summary>

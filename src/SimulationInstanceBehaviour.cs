@@ -145,6 +145,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		UpdateLevelUI();
 		UpdateBatteryUI();
 		updateTimeDailyReward();
+		InvokeRepeating("updateTimeDailyReward", 1f, 1f);
 		if (PlayerPrefs.GetInt(GameConsts.DEFAULT_NEW_ITEM_QUANTITY, 0) > 0)
 		{
 			turnOnNotifyNewItem();
@@ -200,6 +201,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 			}
 		}
 		Singleton<SoundController>.Instance.playBackgroundMusic(GameConsts.DEFAULT_SOUND_SIMULATION_BACKGROUND_MUSIC);
+		Singleton<AnalyticManager>.Instance.CheckUpdateOnLauch();
 	}
 
 	/// <summary>
@@ -638,6 +640,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		{
 			GameConsts.IsJustLevelUp = true;
 			Singleton<AnalyticManager>.Instance.SetLevelUpEvent(currentLevel);
+			if (currentLevel == 2) Singleton<AnalyticManager>.Instance.EngageLevel2UserABTesting();
 			PlayerData.Current.levelReachInWeek = currentLevel;
 			PlayerData.Current.numofnewitemunlocked = GameModel.Instance.GetNumOfItemUnlockAtLevel(currentLevel);
 			GameModel.Instance.loadUserPack(currentLevel);
@@ -710,7 +713,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 
 	/// <summary>
 	/// After a claim the calendar moves to the next day (a week is 7 days) and the next reward
-	/// comes a day later; the HUD shows the time left.
+	/// comes a day later; the HUD shows the time left (each second, from Start).
 	/// </summary>
 	public void updateTimeDailyReward()
 	{
@@ -734,9 +737,24 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 	}
 
 	/// <summary>
-	/// Opens the daily reward of the current week and day (datasA/dailyreward: one entry a week).
+	/// The HUD's daily reward: the calendar with the time to the next reward, claimable once it is
+	/// due; nothing once the last week is over.
 	/// </summary>
-	public void ShowDailyReward(bool tutorial)
+	public void OnTouchDailyRewardButton()
+	{
+		if (PlayerData.Current.DailyRewardWeek >= DialogDailyReward.MAX_WEEK)
+		{
+			return;
+		}
+		Singleton<SoundController>.Instance.playButtonSound();
+		ShowDailyReward(false, true);
+	}
+
+	/// <summary>
+	/// Opens the daily reward of the current week and day (datasA/dailyreward: one entry a week);
+	/// with countdown, the calendar that waits for the next reward.
+	/// </summary>
+	public void ShowDailyReward(bool tutorial, bool countdown = false)
 	{
 		TextAsset text = Resources.Load<TextAsset>(GameModel.Instance.DataPathA + "dailyreward");
 		List<object> weeks = text == null ? null : Json.Deserialize(text.text) as List<object>;
@@ -751,8 +769,13 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		{
 			return;
 		}
-		dialog.Show(PlayerData.Current.DailyRewardWeek, PlayerData.Current.DailyRewardDay,
-			weeks[PlayerData.Current.DailyRewardWeek % weeks.Count], tutorial);
+		object week = weeks[PlayerData.Current.DailyRewardWeek % weeks.Count];
+		if (countdown)
+		{
+			dialog.Show(week);
+			return;
+		}
+		dialog.Show(PlayerData.Current.DailyRewardWeek, PlayerData.Current.DailyRewardDay, week, tutorial);
 	}
 
 	#endregion

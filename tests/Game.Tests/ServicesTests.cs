@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using DeltaDNA;
 using Newtonsoft.Json.Linq;
@@ -58,6 +59,35 @@ public class ServicesTests : TestScene
 		int recorded = DDNA.Instance.RecordedEvents.Count;
 		EngineHost.Pause(true);
 		Assert.Equal(recorded, DDNA.Instance.RecordedEvents.Count);
+	}
+
+	// The operator's campaigns: an announcement at launch and at resume, the A/B switches at launch and at level 2.
+	[Fact]
+	public void LaunchResumeAndLevelTwoAskAnalyticsForTheirCampaigns()
+	{
+		BootReturningPlayer();
+		PlayerData.Save();
+		File.WriteAllText(Path.Combine(EngineHost.ServerFolder, "engage.json"), JObject.Parse(@"{
+			checkForNewAnnouncementOnGameLaunch: {heading: 'New version', message: 'M', parameters: {announcementType: 'GAMEUPDATE', url: 'market://details?id=garden'}},
+			checkForNewAnnouncementOnGameResume: {heading: 'Sale', message: 'M', parameters: {announcementType: 'INFO', url: ''}},
+			CatGiftRateDecisionPoint: {parameters: {ab_catGiftRate: 'B_OPTION'}},
+			Level2UserUnboxDecisionPoint: {parameters: {ab_unbox: 'B_OPTION'}}}").ToString());
+		Restart();
+		Assert.Equal(new[] { 70, 25 }, GameModel.Instance.catGiftRate[0]);
+		Assert.Equal("New version", Object.FindObjectOfType<DialogForceUpdate>().mTitle.text);
+		EngineHost.Send("DialogForceUpdate(Clone)/Dialog", "OnTouchOkButton");
+		EngineHost.Wait(1f);
+		Assert.Equal("market://details?id=garden", EngineHost.OpenedUrls.Last());
+		Assert.Null(Object.FindObjectOfType<DialogForceUpdate>());
+
+		EngineHost.Pause(true);
+		EngineHost.Pause(false);
+		EngineHost.Wait(1f);
+		Assert.Equal("Sale", Object.FindObjectOfType<DialogForceUpdate>().mTitle.text);
+
+		MonoSingleton<SimulationInstanceBehaviour>.Instance.calculateLevelUp(1, 0, GameModel.Instance.levelConfig[0]);
+		EngineHost.Wait(1f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Level2UserUnbox"));
 	}
 
 	[Fact]
@@ -136,7 +166,7 @@ public class ServicesTests : TestScene
 		// With no entry in engage.json the engagement an unlocked garden makes brings no offer: nothing opens.
 		Singleton<AnalyticManager>.Instance.EngageOffer("OfferUnlockGardenDecisionPoint", null, "Fall");
 		EngineHost.Wait(1f);
-		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Single().Parameters["gardenName"]);
+		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Last().Parameters["gardenName"]);
 		Assert.Null(Object.FindObjectOfType<DialogDDNAOffer>());
 
 		EngineHost.Tap(MonoSingleton<SimulationInstanceBehaviour>.Instance.offerButton);

@@ -93,23 +93,26 @@ public class ShopTests : TestScene
 		Assert.Equal(2, PlayerData.Current.DailyRewardDay);
 	}
 
+	// The HUD counts down to the next reward; a tap on it opens the calendar that waits for it and closes giving nothing.
 	[Fact]
-	public void DailyRewardCountdownViewClosesWithoutGivingAnything()
+	public void DailyRewardCountdownFromTheHudClosesWithoutGivingAnything()
 	{
 		Garden();
 		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 90;
-		var weeks = MiniJSON.Json.Deserialize(Resources.Load<TextAsset>(GameModel.Instance.DataPathA + "dailyreward").text) as List<object>;
-		DialogDailyReward dialog = AppManager.ShowDialog<DialogDailyReward>(GameConsts.DEFAULT_PREFAB_DIALOG_DAILY_REWARD);
-		dialog.Show(weeks[0]);
 		EngineHost.Wait(1f);
+		Assert.StartsWith("00:01:", MonoSingleton<SimulationInstanceBehaviour>.Instance.txtDailyReward.text);
+		Click("UICanvas/HUD/DailyReward");
+		DialogDailyReward dialog = Get<DialogDailyReward>("DialogDailyReward(Clone)/Dialog");
 		Assert.True(dialog.nextTime.activeSelf);
 		Assert.Equal("01", dialog.txtMin.text);
+		Assert.Equal(GameText.Instance.TEXT_DAILY_REWARD_CLOSE, dialog.txtButton.text);
 		int coin = PlayerData.Current.coin, day = PlayerData.Current.DailyRewardDay;
 		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
 		EngineHost.Wait(2f);
 		Assert.Equal(coin, PlayerData.Current.coin);
 		Assert.Equal(day, PlayerData.Current.DailyRewardDay);
 		Assert.False(Shown("DialogDailyReward(Clone)/Dialog"));
+		Assert.True(MonoSingleton<SimulationInstanceBehaviour>.Instance.botUI.gameObject.activeInHierarchy);
 	}
 
 	// In Arabic the day labels are filled in after the text is laid out for display (it crashed on a {0}
@@ -223,7 +226,7 @@ public class ShopTests : TestScene
 		Assert.Single(PlayerData.Current.cats);
 		Assert.Equal("2000", shop.UITextCoins.text);
 
-		Tap("ShopCanvas/Shop", "MovingToShop", "Toy");
+		Click("ShopRoot/Tabs/Toy");
 		Click("ToyShop/panelGrid/ToySlot(Clone)/buy");
 		int toyPrice = int.Parse(details.UIPrice.text);
 		string toy = details.UIName.text;
@@ -232,7 +235,7 @@ public class ShopTests : TestScene
 		Assert.Equal(1, PlayerData.Current.effects[toy]);
 
 		// The sale shows the cloth's full price beside the sale price; the promoted hat is above level 1, so diamonds.
-		Tap("ShopCanvas/Shop", "MovingToShop", "SaleOff");
+		Click("ShopRoot/Tabs/Sale");
 		Tap("ShopRoot/SaleOffShop/Sale1", "DoBuy");
 		int salePrice = int.Parse(details.UIPrice.text);
 		Assert.True(int.Parse(details.UIOldPrice.text) > salePrice);
@@ -241,7 +244,7 @@ public class ShopTests : TestScene
 		Assert.Equal(200 - salePrice, PlayerData.Current.diamond);
 		Assert.Equal(1, PlayerData.Current.cloths[cloth.mType][cloth.mID]);
 
-		Tap("ShopCanvas/Shop", "MovingToShop", "Gift");
+		Click("ShopRoot/Tabs/Gift");
 		Click("ShopRoot/GiftShop/Common/buy");
 		Tap(Details, "OnTouchBuy");
 		Assert.Equal(1500 - toyPrice, PlayerData.Current.coin);
@@ -328,7 +331,7 @@ public class ShopTests : TestScene
 	{
 		Garden(coin: 3000, diamond: 200);
 		OpenShopFromPanel();
-		Tap("ShopCanvas/Shop", "MovingToShop", "Gift");
+		Click("ShopRoot/Tabs/Gift");
 		Click("ShopRoot/GiftShop/Rare/buy");
 		Tap(Details, "OnTouchBuy");
 		EngineHost.Wait(1f);
