@@ -146,6 +146,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 		UpdateBatteryUI();
 		updateTimeDailyReward();
 		InvokeRepeating("updateTimeDailyReward", 1f, 1f);
+		InvokeRepeating("UpdateBatteryUI", 1f, 1f);
 		if (PlayerPrefs.GetInt(GameConsts.DEFAULT_NEW_ITEM_QUANTITY, 0) > 0)
 		{
 			turnOnNotifyNewItem();

@@ -42,17 +42,16 @@ public class GardenTests : TestScene
 		return new PointerEventData(EventSystem.current);
 	}
 
-	// The player presses an item of the open panel, drags it out of the list to a world point and lets go.
-	// Drags a panel item to a point, or to a point beside a moving target (a walking cat).
-	static void DragFromPanel(Item item, Vector3 world, Transform onto = null)
+	// The player drags an item out of the open panel to a world point, or onto an object.
+	static void DragFromPanel(Item item, Vector3 world)
 	{
-		Finger(item.transform.position, true);
-		((IPointerDownHandler)item).OnPointerDown(Pointer());
-		Panel.OnBeginDrag(Pointer());
+		EngineHost.Drag(item.gameObject, null, Camera.main.WorldToScreenPoint(world));
 		EngineHost.Step(2);
-		Finger(onto != null ? onto.position + world : world, true);
-		EngineHost.Step(2);
-		Finger(onto != null ? onto.position + world : world, false);
+	}
+
+	static void DragFromPanel(Item item, Component onto)
+	{
+		EngineHost.Drag(item.gameObject, onto.gameObject, Vector3.zero);
 		EngineHost.Step(2);
 	}
 
@@ -298,13 +297,13 @@ public class GardenTests : TestScene
 
 		// Dropped on the cat at the screen's centre, the item finds the cat.
 		cat.transform.position = new Vector3(Camera.main.transform.position.x, -0.5f, cat.transform.position.z);
-		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), new Vector3(0, 0.5f, 0), cat.transform);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), cat);
 		Assert.Equal(MeowState.ChiliRun, cat.meowState);
 		Assert.Equal(1, Data.effects["Chili"]);
 
 		// A cake makes the cat give a gift: the reward joins the rewards to unbox and the unbox opens.
 		EngineHost.Wait(8f);
-		DragFromPanel(PanelItem<EffectItemBehaviour>("CakeRoll"), new Vector3(0, 0.5f, 0), cat.transform);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("CakeRoll"), cat);
 		Assert.Equal(MeowState.GiveGift, cat.meowState);
 		EngineHost.Wait(3f);
 		Assert.Single(Data.rewardAcquired);
@@ -313,7 +312,7 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 
 		// Missing the cat, the item goes back unused.
-		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), new Vector3(4, 4, 0), cat.transform);
+		DragFromPanel(PanelItem<EffectItemBehaviour>("Chili"), cat.transform.position + new Vector3(4, 4, 0));
 		Assert.Equal(1, Data.effects["Chili"]);
 
 		// A beach ball lands where it is dropped; fireworks shoot under a night sky.
