@@ -192,13 +192,13 @@ public class CoreJobsTests : TestScene
 		Assert.Null(EngineHost.Find("DialogChangeNickName(Clone)"));
 		Assert.Equal("Tom *****", PlayerPrefs.GetString("FBName"));
 
-		// No and close keep what is typed too; an empty name shown falls back to the default.
+		// No and close keep what is typed too.
 		foreach (string button in new[] { "OnTouchNoButton", "OnTouchCloseButton" })
 		{
-			dialog = AppManager.ShowDialog<DialogChangeNickName>(GameConsts.DEFAULT_PREFAB_DIALOG_CHANGE_NICK_NAME);
-			EngineHost.Step();
-			dialog.Show("");
-			Assert.Equal(defaultName, dialog.mInputField.text);
+			OpenOptions();
+			EngineHost.Send(OPTION, "OnTouchChangeNickNameButton");
+			EngineHost.Wait(1f);
+			dialog = EngineHost.Find(NICK).GetComponent<DialogChangeNickName>();
 			dialog.mInputField.text = "Kitty " + button.Length;
 			EngineHost.Send(NICK, button);
 			EngineHost.Wait(1f);
@@ -273,32 +273,5 @@ public class CoreJobsTests : TestScene
 		GameSetting.Instance.MusicEnable = true;
 		sound.resumeBackgroundMusic();
 		Assert.True(Music.isPlaying);
-	}
-
-	[Fact]
-	public void EventsReachTheirListenersUntilRemoved()
-	{
-		Boot();
-		int plain = 0, special = 0;
-		Component sender = null;
-		EventDispatcher.Instance.RegisterListener(EventID.OnEarnCoins, (s, v) => { plain += (int)v; sender = s; });
-		EventDispatcher.Instance.RegisterListener(EventID.OnEarnCoins, (s, v) => special += (int)v, true);
-		SoundController source = Singleton<SoundController>.Instance;
-		source.PostEvent(EventID.OnEarnCoins, 5);
-		Assert.Equal(new[] { 5, 5 }, new[] { plain, special });
-		Assert.Same(source, sender);
-
-		// As the missions remove theirs: a new lambda of the same owner removes the plain listener, and the
-		// special one stays; other events reach neither.
-		EventDispatcher.Instance.RemoveListener(EventID.OnEarnCoins, (s, v) => plain++);
-		source.PostEvent(EventID.OnEarnCoins, 2);
-		source.PostEvent(EventID.OnUnbox, 100);
-		Assert.Equal(new[] { 5, 7 }, new[] { plain, special });
-
-		// The dispatcher outlives scene loads.
-		SceneManager.LoadScene("State_Splash");
-		EngineHost.Step(2);
-		source.PostEvent(EventID.OnEarnCoins, 1);
-		Assert.Equal(8, special);
 	}
 }

@@ -223,7 +223,7 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal(diamond + 5, PlayerData.Current.diamond);
 		Assert.Equal(fish + 3, PlayerData.Current.fish);
 		Assert.True(GameConsts.TimeOffer.IsBought);
-		Assert.NotNull(EngineHost.Find("DialogThankYou(Clone)"));
+		Assert.NotEqual(string.Empty, Find<Text>("DialogThankYou(Clone)/Dialog/Frame/Desc/Text").text);
 		EngineHost.Wait(1.5f);
 		Assert.False(SimulationInstanceBehaviour.Instance.offerButton.activeSelf);
 		Assert.True(GameUtils.LoadOffer("TimeOffer").IsBought);
@@ -272,16 +272,15 @@ public class FriendEditorOfferTests : TestScene
 		Assert.ThrowsAny<Exception>(() => DialogDDNAOffer.DeSerializeOffer("COIN/5_NoHours_FF0000_x_soon_0", out name, out color, out end, out duration, out items));
 
 		// A one-time offer from engagement is kept as used; a cash id the store does not sell ends the dialog.
-		Boot();
-		DDNAOffer once = new DDNAOffer { OfferString = "COIN/10_Once_FF0000_x_0_1_FISH/1", Image = new Texture2D(4, 4) };
-		DialogDDNAOffer dialog = AppManager.ShowDialog<DialogDDNAOffer>("prefabs/simulation/DialogDDNAOffer");
-		dialog.SetDialogData(once);
+		Player(0);
+		Campaign("COIN/10_Once_FF0000_x_0_1_FISH/1");
+		DialogDDNAOffer dialog = OfferAfterMissionBoard();
 		Assert.True(dialog.IsOneTimeOffer());
 		Assert.False(dialog.AvailTime.gameObject.activeSelf);
-		Assert.Contains(once.OfferString, File.ReadAllLines(Path.Combine(Application.persistentDataPath, "offer.dat")));
-		dialog.SetDialogData(new DDNAOffer { OfferString = "nosuchpack_Bad_FF0000_x_2_0", Image = new Texture2D(4, 4) });
-		EngineHost.Step();
-		Assert.True(dialog == null);
+		Assert.Contains("COIN/10_Once_FF0000_x_0_1_FISH/1", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "offer.dat")));
+		EngineHost.Send(OFFER, "OnTouchCloseButton");
+		Campaign("nosuchpack_Bad_FF0000_x_2_0");
+		Assert.Null(OfferAfterMissionBoard());
 	}
 
 	[Fact]

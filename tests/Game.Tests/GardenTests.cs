@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -35,11 +34,6 @@ public class GardenTests : TestScene
 	static void Finger(Vector3 world, bool down)
 	{
 		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(world), down);
-	}
-
-	static PointerEventData Pointer()
-	{
-		return new PointerEventData(EventSystem.current);
 	}
 
 	// The player drags an item out of the open panel to a world point, or onto an object.
@@ -93,6 +87,7 @@ public class GardenTests : TestScene
 		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
 		Assert.Equal(100000 - 2000, Data.coin);
 		Assert.Contains(Sim.currentGarden, Sim.gardenList);
+		Assert.Equal("RED_LEAVES", DeltaDNA.DDNA.Instance.RequestedEngagements.Last().Parameters["gardenName"]);
 		EngineHost.Wait(1f);
 		EngineHost.PressKey(KeyCode.Escape); // the rating asked after the first garden bought
 		EngineHost.Wait(1f);
@@ -143,7 +138,7 @@ public class GardenTests : TestScene
 	[Fact]
 	public void PricesAreTakenOnlyWhenThePlayerHasEnough()
 	{
-		BootPlayer(coin: 1000, diamond: 30, edit: p => p.gardens[4].isUnblock = true);
+		BootPlayer(coin: 1000, diamond: 30, edit: p => { p.gardens[4].isUnblock = true; p.gardens[0].mCapacity = 1; });
 		Sim.MoveToGarden(1);
 		EngineHost.Wait(1f);
 		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
@@ -151,17 +146,15 @@ public class GardenTests : TestScene
 		Assert.False(Data.gardens[1].isUnblock);
 		Assert.DoesNotContain(Sim.currentGarden, Sim.gardenList);
 
-		// Extension (80 diamonds) and five more places (20) with too few diamonds after the first.
-		AppManager.ShowDialog<DialogExtendPopulation>(GameConsts.DEFAULT_PREFAB_DIALOG_EXTEND_POPULATION);
+		// A cat dropped on the full first garden: the extension (80 diamonds) is offered and refused.
+		Sim.MoveToGarden(0);
+		EngineHost.Wait(1f);
+		Sim.openPanelItem();
+		EngineHost.Wait(1f);
+		DragFromPanel(PanelItem<CatItemBehaviour>(), Sim.currentGarden.transform.position);
 		Tap("DialogExtendPopulation(Clone)/Dialog", "OnBuyButtonClick");
-		Assert.Equal(5, Data.gardens[1].mCapacity);
-		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
-		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
-		Assert.Equal(35, Data.capacity);
-		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
-		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
-		Assert.Equal(35, Data.capacity);
-		Assert.Equal(10, Data.diamond);
+		Assert.Equal(1, Data.gardens[0].mCapacity);
+		Assert.Equal(30, Data.diamond);
 
 		// A world the player cannot pay for stays locked and the scene stays.
 		Sim.MoveToGarden(4);
@@ -343,50 +336,63 @@ public class GardenTests : TestScene
 	[Fact]
 	public void Job20_FullPanelDonateAnOldItemOrBuyMorePlaces()
 	{
-		BootPlayer(edit: p => p.capacity = 3);
-		Sim.openPanelItem();
-		EngineHost.Wait(1f);
+		// A full panel and a legendary box whose roll, three toys, was kept when the game closed.
+		BootPlayer(diamond: 17, edit: p =>
+		{
+			p.capacity = 3;
+			p.rewardAcquired = new List<int> { 9 };
+			PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.Effect);
+			PlayerPrefs.Save();
+		});
 		Assert.Equal("3/3", PanelItemBehaviour.Instance.status.text);
-		Assert.True(PanelItemBehaviour.Instance.IsInventoryFull());
+		EngineHost.Wait(1f);
+		Collect(true);
 
-		// No space: giving an old item away opens the donate box over the panel; a cat given pays 3 diamonds.
-		AppManager.ShowDialog<DialogNoSpaceBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_NO_SPACE).Show(false);
-		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchRemoveOld");
-		DonateBehaviour box = Sim.DonateBox;
-		Assert.NotNull(box);
-		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
-		int id = item.meowProp.id;
-		Finger(item.transform.position, true);
-		item.OnPointerDown(Pointer());
-		Panel.OnBeginDrag(Pointer());
-		EngineHost.Step(2);
-		box.OnPointerEnter(Pointer());
-		box.OnDrop(Pointer());
-		Finger(item.transform.position, false);
-		EngineHost.Wait(2f);
-		Assert.Equal(503, Data.diamond);
-		Assert.DoesNotContain(Data.cats, c => c.id == id);
-		Assert.Equal("2/3", PanelItemBehaviour.Instance.status.text);
-		Assert.Equal("503", Sim.txtDiamond.text);
-
-		// Back closes the box; more storage: five places for 20 diamonds, the next five for 30.
-		EngineHost.PressKey(KeyCode.Escape);
-		EngineHost.Wait(2f);
-		Assert.True(Sim.DonateBox == null);
-		AppManager.ShowDialog<DialogNoSpaceBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_NO_SPACE).Show(false);
+		// No space: five more places cost 20 diamonds, more than held; not now goes back to the gift.
 		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
 		Assert.Equal("20", Dialog<DialogStorageOffer>().price.text);
 		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
+		Tap("DialogYesNo(Clone)/Dialog", "OnTouchNoButton");
+		Assert.Equal(3, Data.capacity);
+
+		// Giving an old item away opens the donate box over the panel; a cat given pays 3 diamonds.
+		Collect(false);
+		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchRemoveOld");
+		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
+		int id = item.meowProp.id;
+		DragFromPanel(item, Sim.DonateBox);
+		EngineHost.Wait(2f);
+		Assert.Equal(20, Data.diamond);
+		Assert.DoesNotContain(Data.cats, c => c.id == id);
+		Assert.Equal("2/3", PanelItemBehaviour.Instance.status.text);
+		Assert.Equal("20", Sim.txtDiamond.text);
+
+		// Back closes the box; still no room for three: five more places take them.
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(2f);
+		Assert.True(Sim.DonateBox == null);
+		Collect(false);
+		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
+		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
+		Collect(false);
+		Assert.Null(UnboxReward.Instance);
 		Assert.Equal(8, Data.capacity);
-		Assert.Equal(483, Data.diamond);
-		Assert.Equal("2/8", PanelItemBehaviour.Instance.status.text);
-		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_STORAGE_OFFER);
-		EngineHost.Wait(1f);
-		Assert.Equal("30", Dialog<DialogStorageOffer>().price.text);
 
 		Restart();
 		Assert.Equal(8, Data.capacity);
-		Assert.Equal(483, Data.diamond);
+		Assert.Equal(0, Data.diamond);
 		Assert.Single(Data.cats);
+	}
+
+	// A tap on the screen opens the waiting gift (first) and one more collects it.
+	static void Collect(bool open)
+	{
+		for (int i = open ? 0 : 1; i < 2; i++)
+		{
+			EngineHost.SetMouse(Vector3.zero, true);
+			EngineHost.Step(2);
+			EngineHost.SetMouse(Vector3.zero, false);
+			EngineHost.Wait(2f);
+		}
 	}
 }

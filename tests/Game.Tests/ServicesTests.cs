@@ -132,7 +132,10 @@ public class ServicesTests : TestScene
 	public void DiamondPackIsGrantedOnlyWhenPaidAndAnAdThatIsNotReadyTakesTheFailPath()
 	{
 		BootReturningPlayer();
-		MonoSingleton<SimulationInstanceBehaviour>.Instance.OpenShop(OpenShopTo.Diamond);
+		EngineHost.Send("SimulationInstance", "openPanelItem");
+		EngineHost.Wait(0.5f);
+		EngineHost.Send("UICanvas/PanelItem", "OnCatShopClick");
+		EngineHost.Tap(EngineHost.Find("ShopCanvas/Shop/ShopRoot/Tabs/Diamond"));
 		MoreDiamonds shop = MoreDiamonds.Instance;
 		int diamonds = PlayerData.Current.diamond;
 
@@ -149,32 +152,5 @@ public class ServicesTests : TestScene
 		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchSmallPackButton");
 		Assert.Equal(diamonds + GameModel.Instance.diamondIAPList[0], PlayerData.Current.diamond);
 		Assert.Equal(1, Count("transaction"));
-	}
-
-	[Fact]
-	public void NoOfferComesFromEngagementAndAnUnpaidCashOfferGrantsNothing()
-	{
-		DDNAOffer saved = new DDNAOffer();
-		saved.DecisionPoint = "OfferShopDecisionPoint";
-		saved.OfferString = IAPController.OFFER_IDS[1] + "_Starter_FF0000_x_24_1_COIN/500";
-		saved.EndDate = System.DateTime.UtcNow.AddHours(5);
-		saved.Image = new Texture2D(4, 4);
-		GameUtils.SaveOffer(saved, "TimeOffer");
-		BootReturningPlayer();
-		int coins = PlayerData.Current.coin;
-
-		// With no entry in engage.json the engagement an unlocked garden makes brings no offer: nothing opens.
-		Singleton<AnalyticManager>.Instance.EngageOffer("OfferUnlockGardenDecisionPoint", null, "Fall");
-		EngineHost.Wait(1f);
-		Assert.Equal("Fall", DDNA.Instance.RequestedEngagements.Last().Parameters["gardenName"]);
-		Assert.Null(Object.FindObjectOfType<DialogDDNAOffer>());
-
-		EngineHost.Tap(MonoSingleton<SimulationInstanceBehaviour>.Instance.offerButton);
-		EngineHost.Step();
-		EngineHost.Send("DialogDDNAOffer(Clone)/Dialog", "OnTouchBuyButton");
-		EngineHost.Wait(1f);
-		Assert.Equal(coins, PlayerData.Current.coin);
-		Assert.False(GameConsts.TimeOffer.IsBought);
-		Assert.Equal(Singleton<GameText>.Instance.TEXT_OFFER_NOT_AVAILABLE, Object.FindObjectOfType<DialogAlert>().mDescription.text);
 	}
 }

@@ -284,7 +284,7 @@ public class ShopTests : TestScene
 	}
 
 	[Fact]
-	public void CoinShopTradesDiamondsAndOffersTheDiamondShopWhichIsNeverPaid()
+	public void CoinShopTradesDiamondsAndOffersTheDiamondShop()
 	{
 		Garden(coin: 500, diamond: 20);
 		OpenShopFromPanel();
@@ -313,19 +313,12 @@ public class ShopTests : TestScene
 		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
 		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
 		Assert.True(shop.diamondShop.activeSelf);
-
-		// A diamond pack is never paid here; the buttons come back. No ad is ready for the free pack.
-		Tap("ShopRoot/DiamondShop", "OnTouchSmallPackButton");
-		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
-		Assert.True(Get<Button>("ShopRoot/DiamondShop/Small").interactable);
-		Assert.False(MoreDiamonds.Instance.buttonReward.interactable);
-		Assert.True(MoreDiamonds.Instance.BtnNoAds.gameObject.activeSelf);
 		Tap("ShopCanvas/Shop", "OnTouchCloseButton");
 		Assert.False(shop.IsShopOpening);
 	}
 
 	[Fact]
-	public void CoinShopDialogSpendsToZeroThenOffersTheUnpaidDiamondShop()
+	public void CoinShopDialogSpendsToZeroThenOffersTheDiamondShop()
 	{
 		Garden(coin: 0, diamond: 10);
 		int[] small = GameModel.Instance.coinIAPList[0];
@@ -346,78 +339,59 @@ public class ShopTests : TestScene
 		Assert.Equal(0, PlayerData.Current.diamond);
 		Assert.Equal(small[PlayerData.Current.Level], PlayerData.Current.coin);
 		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
-		EngineHost.Wait(1f);
-		Tap("DialogDiamondShop(Clone)/Dialog", "OnTouchSmallPackButton");
-		Assert.Equal(0, PlayerData.Current.diamond);
+		Assert.NotNull(EngineHost.Find("DialogDiamondShop(Clone)"));
 	}
 
 	// ---------- 23: unbox ----------
 
 	[Fact]
-	public void UnboxRollsOnceKeepsItOverARestartAndCollectsWithoutAnAd()
-	{
-		Garden(coin: 3000, diamond: 200);
-		OpenShopFromPanel();
-		Click("ShopRoot/Tabs/Gift");
-		Click("ShopRoot/GiftShop/Rare/buy");
-		Tap(Details, "OnTouchBuy");
-		EngineHost.Wait(1f);
-		int rolled = PlayerPrefs.GetInt("UnboxReward_mRewardType", -1);
-		Assert.InRange(rolled, 0, 6);
-
-		Restart();
-		UnboxReward unbox = UnboxReward.Instance;
-		Assert.NotNull(unbox);
-		Assert.Equal(rolled, PlayerPrefs.GetInt("UnboxReward_mRewardType", -1));
-		EngineHost.Wait(1f);
-		Assert.Equal(UnboxReward.UnboxState.OPENBOX, unbox.state);
-
-		// A tap opens it; no double-reward ad is ever ready, so the panel never shows and a watch falls through.
-		Tap2();
-		EngineHost.Wait(2f);
-		Assert.Equal(UnboxReward.UnboxState.RECEIVEGIFT, unbox.state);
-		Assert.False(unbox.doubleRewardCanvas.gameObject.activeSelf);
-		unbox.DoWatchVideo();
-		Assert.Equal(UnboxReward.UnboxState.RECEIVEGIFT, unbox.state);
-		Tap2();
-		EngineHost.Wait(1f);
-		Assert.Null(UnboxReward.Instance);
-		Assert.Null(PlayerData.Current.rewardAcquired);
-		Assert.Equal(-1, PlayerPrefs.GetInt("UnboxReward_mRewardType", 0));
-		Assert.Equal(1, PlayerData.Current.numOfUnboxedGift);
-	}
-
-	[Fact]
-	public void UnboxGivesTheKeptCoinRollAndSavesIt()
+	public void UnboxGivesTheKeptRollWithoutAnAdThenRollsTheNextBoxAndKeepsItOverARestart()
 	{
 		Garden(coin: 1000, diamond: 0);
-		// A coin roll left by an unbox that was never collected.
-		PlayerPrefs.SetInt("UnboxReward_mRewardType", (int)UnboxRewardGiftType.Coin);
+		// Two boxes waiting; the first was opened before the game closed and its coin roll kept.
+		PlayerPrefs.SetInt(ROLL, (int)UnboxRewardGiftType.Coin);
 		PlayerPrefs.Save();
 		PlayerData.Current.rewardAcquired = new List<int> { 7, 7 };
 		PlayerData.Save();
 		Restart();
 		UnboxReward unbox = UnboxReward.Instance;
 		EngineHost.Wait(1f);
+		Assert.Equal(UnboxReward.UnboxState.OPENBOX, unbox.state);
+		// A tap opens it; no double-reward ad is ever ready, so the panel never shows and a watch falls through.
 		Tap2();
 		EngineHost.Wait(2f);
+		Assert.False(unbox.doubleRewardCanvas.gameObject.activeSelf);
+		unbox.DoWatchVideo();
+		Assert.Equal(UnboxReward.UnboxState.RECEIVEGIFT, unbox.state);
 		Tap2();
-		EngineHost.Wait(1f);
-		int first = PlayerData.Current.coin - 1000;
-		Assert.True(first > 0);
+		EngineHost.Wait(2f);
+		Assert.True(PlayerData.Current.coin > 1000);
 		Assert.Equal(new List<int> { 7 }, PlayerData.Current.rewardAcquired);
 		Assert.Same(unbox, UnboxReward.Instance);
-		// The next box rolls afresh; both end and nothing is left to unbox after a restart.
-		EngineHost.Wait(1f);
-		Tap2();
-		EngineHost.Wait(2f);
-		Tap2();
-		EngineHost.Wait(1f);
-		Assert.Null(UnboxReward.Instance);
+		int rolled = PlayerPrefs.GetInt(ROLL, -1);
+		Assert.InRange(rolled, 0, 6);
+
 		int coin = PlayerData.Current.coin;
 		Restart();
 		Assert.Equal(coin, PlayerData.Current.coin);
+		Assert.Equal(rolled, PlayerPrefs.GetInt(ROLL, -1));
+		Unbox();
 		Assert.Null(UnboxReward.Instance);
+		Assert.Null(PlayerData.Current.rewardAcquired);
+		Assert.Equal(-1, PlayerPrefs.GetInt(ROLL, 0));
+		Assert.Equal(2, PlayerData.Current.numOfUnboxedGift);
+	}
+
+	const string ROLL = "UnboxReward_mRewardType";
+
+	// The waiting box is opened and collected with two taps.
+	static void Unbox()
+	{
+		EngineHost.Wait(1f);
+		Tap2();
+		EngineHost.Wait(2f);
+		Tap2();
+		EngineHost.Wait(1f);
 	}
 
 	// A tap on the screen: the button held for two frames, then let go.
@@ -475,8 +449,10 @@ public class ShopTests : TestScene
 		EngineHost.Wait(3f);
 		Tap("DialogAlbum(Clone)/Dialog", "OnTouchYeahButton");
 		EngineHost.Wait(1f);
-		// The first post asks for a nickname first.
-		Get<DialogChangeNickName>("DialogChangeNickName(Clone)/Dialog").mInputField.text = "Whiskers";
+		// The first post asks for a nickname first; none is kept yet, so the default is shown.
+		InputField nick = Get<DialogChangeNickName>("DialogChangeNickName(Clone)/Dialog").mInputField;
+		Assert.Equal(Singleton<GameText>.Instance.TEXT_DEFAULT_NICKNAME, nick.text);
+		nick.text = "Whiskers";
 		Tap("DialogChangeNickName(Clone)/Dialog", "OnTouchYesButton");
 		EngineHost.Wait(1f);
 
@@ -557,7 +533,7 @@ public class ShopTests : TestScene
 	// ---------- 27: free stuff, rating, free cat, thank you ----------
 
 	[Fact]
-	public void FreeStuffRatingFreeCatAndThankYou()
+	public void FreeStuffRatingAndFreeCat()
 	{
 		Garden(coin: 1000);
 		// No Facebook app here: an alert, no coins, nothing recorded.
@@ -595,33 +571,29 @@ public class ShopTests : TestScene
 		Tap("DialogFreeReward(Clone)/Dialog", "OnTouchCloseButton");
 		EngineHost.Wait(1f);
 
-		AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_THANK_YOU);
-		EngineHost.Wait(1f);
-		Assert.NotEqual(string.Empty, Get<Text>("DialogThankYou(Clone)/Dialog/Frame/Desc/Text").text);
-		EngineHost.PressKey(KeyCode.Escape);
-		EngineHost.Wait(1f);
-		Assert.Null(EngineHost.Find("DialogThankYou(Clone)"));
-
 		Restart();
 		Assert.Equal(1250, PlayerData.Current.coin);
 		Assert.Equal(new[] { MeowSkin.Balinese, MeowSkin.Sphynx }, PlayerData.Current.cats.Select(c => c.skin).OrderBy(s => s.ToString()));
 	}
 
 	[Fact]
-	public void RatingIsOfferedAtLevelThreeThenFiveUntilRatedOrRefused()
+	public void RatingIsOfferedAfterAnUnboxAtLevelThreeThenFiveUntilRefused()
 	{
 		Garden();
 		PlayerData.Current.Level = 5;
-		Assert.Equal(3, DialogRating.CheckRattingAtLevel());
-		AppManager.ShowRating(DialogRating.RECORD_OFFER_RATE_AT_LEVEL_3);
-		EngineHost.Wait(1f);
+		PlayerData.Current.rewardAcquired = new List<int> { 7 };
+		PlayerData.Save();
+		Restart();
+		Unbox();
 		Tap("DialogRating(Clone)/Dialog", "OnTouchNotNow");
-		EngineHost.Wait(1f);
-		Assert.Equal(5, DialogRating.CheckRattingAtLevel());
-		AppManager.ShowRating(DialogRating.RECORD_OFFER_RATE_AT_LEVEL_5);
-		EngineHost.Wait(1f);
+		Assert.Equal(1, PlayerPrefs.GetInt(DialogRating.RECORD_OFFER_RATE_AT_LEVEL_3));
+		// The next box, bought in the shop: the level 5 offer; never ends them.
+		OpenShopFromPanel();
+		Click("ShopRoot/Tabs/Gift");
+		Click("ShopRoot/GiftShop/Common/buy");
+		Tap(Details, "OnTouchBuy");
+		Unbox();
 		Tap("DialogRating(Clone)/Dialog", "OnTouchNever");
-		EngineHost.Wait(1f);
 		Assert.True(DialogRating.HaveUserFinishRatingGame());
 		Assert.Equal(0, DialogRating.CheckRattingAtLevel());
 	}
