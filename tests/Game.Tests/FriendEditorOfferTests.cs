@@ -16,11 +16,17 @@ public class FriendEditorOfferTests : TestScene
 {
 	const string EDITOR = "Editor", OFFER = "DialogDDNAOffer(Clone)/Dialog", ALERT = "DialogAlert(Clone)/Dialog";
 
-	void Load(string scene)
+	// The editor opens from the menu of a match; from the garden, the bus takes the player to one.
+	void OpenEditor()
 	{
-		Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene(scene, 50);
+		if (SceneManager.GetActiveScene().name != "State_Game")
+		{
+			EngineHost.Send("Gardens/BusStop/Bus0", "enable");
+			EngineHost.Wait(8f);
+		}
+		Assert.True(EngineHost.Send("Menu/InGameMenu", "EditorMode"));
 		EngineHost.Wait(3f);
-		Assert.Equal(scene, SceneManager.GetActiveScene().name);
+		Assert.Equal("State_Editor", SceneManager.GetActiveScene().name);
 	}
 
 	static T Find<T>(string path) where T : Component
@@ -37,10 +43,10 @@ public class FriendEditorOfferTests : TestScene
 
 	// ---- 15: level editor ----
 
-	// Opens the editor as the in-match menu does, draws a 5x5 map of normal tiles with a hole, saves and merges it.
+	// Opens the editor from a match's menu, draws a 5x5 map of normal tiles with a hole, saves and merges it.
 	MapsEditor MakeMap(string id)
 	{
-		Load("State_Editor");
+		OpenEditor();
 		MapsEditor editor = Find<MapsEditor>(EDITOR);
 		EngineHost.Send(EDITOR, "DoNew");
 		editor.UIID.text = id;
@@ -64,7 +70,7 @@ public class FriendEditorOfferTests : TestScene
 	[Fact]
 	public void EditorMakesAMapMergesItIntoMapJsonAndPlaysIt()
 	{
-		Boot();
+		Player(0);
 		MapsEditor editor = MakeMap("9001");
 		Assert.Equal("Merge Completed", AlertText());
 		EngineHost.Send(ALERT, "OnTouchOkButton");
@@ -82,13 +88,15 @@ public class FriendEditorOfferTests : TestScene
 	[Fact]
 	public void EditorReadsItsSavedMapBackAndAnExistingIdAsksBeforeOverwriting()
 	{
-		Boot();
+		Player(0);
 		MakeMap("9002");
 		EngineHost.Send(ALERT, "OnTouchOkButton");
 		EngineHost.Wait(0.5f);
 
-		// A new editor restores the last Save; Edit finds the merged map in map.json by its id.
-		Load("State_Editor");
+		// Opened again from the match it plays, the editor restores the last Save; Edit finds the merged map by its id.
+		EngineHost.Send(EDITOR, "DoPlay");
+		EngineHost.Wait(4f);
+		OpenEditor();
 		MapsEditor editor = Find<MapsEditor>(EDITOR);
 		Assert.Equal("9002", editor.UIID.text);
 		Assert.Equal("20", editor.UIMove.text);
@@ -120,8 +128,8 @@ public class FriendEditorOfferTests : TestScene
 	[Fact]
 	public void EditedBakingMapKeepsItsGoals_ALocketMapIsEditedAfterIt()
 	{
-		Boot();
-		Load("State_Editor");
+		Player(0);
+		OpenEditor();
 		Find<MapsEditor>(EDITOR).UIID.text = "B3";
 		EngineHost.Send(EDITOR, "DoEdit");
 		EngineHost.Send(EDITOR, "DoPlay");
@@ -130,7 +138,7 @@ public class FriendEditorOfferTests : TestScene
 		BakingModel baking = GameModel.Instance.bakingModel;
 		Assert.Equal(new object[] { 3, 1, "Legendary" }, new object[] { (int)baking.Cream.SpawnNum, (int)baking.Cookie.CollectNum, baking.Reward });
 
-		Load("State_Editor");
+		OpenEditor();
 		Find<MapsEditor>(EDITOR).UIID.text = "L3";
 		EngineHost.Send(EDITOR, "DoEdit");
 		EngineHost.Send(EDITOR, "DoPlay");
@@ -323,62 +331,6 @@ public class FriendEditorOfferTests : TestScene
 
 	// ---- 29: friend visit ----
 
-	[Fact]
-	public void FriendVisitShowsGardensSwipesAndSendsTheReviewOnTheWayHome()
-	{
-		Boot();
-		FriendData friend = new FriendData();
-		friend.displayName = "Mia";
-		friend.level = 7;
-		friend.totalCat = 4;
-		friend.getSocialId = "friend-1";
-		friend.gardens = Enumerable.Range(0, 11).Select(i => new GardenInfo(i, GameModel.Instance.gardenConfigs[i], null, i < 2, null, 5)).ToList();
-		FirebaseManager.Instance.FriendData = friend;
-		Load("State_FriendZone1");
-		FriendZoneController zone = FriendZoneController.Instance;
-		Assert.Equal("Mia", zone.friendInfo.nameText.text);
-		Assert.Equal("7", zone.friendInfo.levelText.text);
-		Assert.Equal(2, zone.gardenList.Count);
-		Assert.Single(zone.gardenObjects[4].mInfo.catList);
-
-		// Drag the ground to the left: the camera moves on to the next garden.
-		GameObject ground = EngineHost.Find("Ground");
-		Camera cam = zone.mainCamera;
-		EngineHost.SetMouse(cam.WorldToScreenPoint(new Vector3(5, 0, 0)), true);
-		EngineHost.Step();
-		Core(ground, "OnMouseDown");
-		EngineHost.SetMouse(cam.WorldToScreenPoint(new Vector3(-1, 0, 0)), true);
-		EngineHost.Step();
-		Core(ground, "OnMouseDrag");
-		Core(ground, "OnMouseUp");
-		EngineHost.SetMouse(Vector3.zero, false);
-		EngineHost.Wait(1f);
-		Assert.Equal(1, zone.currentScreenIndex);
-		Assert.Equal(20f, zone.cameraHolder.position.x, 2);
-
-		// A tap on the garden plays the pooled touch effect there.
-		Vector3 tap = cam.WorldToScreenPoint(new Vector3(21, 1, 0));
-		EngineHost.SetMouse(tap, true);
-		EngineHost.Step();
-		EngineHost.SetMouse(tap, false);
-		EngineHost.Step();
-		Assert.Contains(EngineHost.Find("Effects/touch pool").GetComponentsInChildren<Transform>(true), t => t.gameObject.activeSelf && t.name.StartsWith("touch"));
-
-		EngineHost.Send("UI/Review", "OnTouchStar", "4");
-		DialogReviewController.Instance.commentInput.text = "lovely cats";
-		EngineHost.Send("FriendZone", "OnTouchHome");
-		JToken review = ((JObject)Database()["reviews"]["friend-1"]).Properties().Single().Value;
-		Assert.Equal(4, (int)review["rating"]);
-		Assert.Equal("lovely cats", (string)review["comment"]);
-		EngineHost.Wait(3f);
-		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
-	}
-
-	static void Core(GameObject go, string message)
-	{
-		go.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
-	}
-
 	// A player of the shared server folder, past the first garden tutorial and today's reward, with a nickname,
 	// starts the game.
 	void StartPlayer(string name)
@@ -430,6 +382,9 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Send("UI/Review", "OnTouchStar", "4");
 		EngineHost.Set(EngineHost.Find("UI/Review/commentInput"), "lovely cats");
 		EngineHost.Send("FriendZone", "OnTouchHome");
+		JToken review = Database().SelectToken("reviews.*.*");
+		Assert.Equal(4, (int)review["rating"]);
+		Assert.Equal("lovely cats", (string)review["comment"]);
 		EngineHost.Wait(3f);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
 		EngineHost.Pause(true);
