@@ -149,17 +149,6 @@ public class FriendEditorOfferTests : TestScene
 
 	// ---- 28: offers ----
 
-	// A timed offer kept from an earlier engagement, as the boot loads it.
-	static void SaveTimeOffer(string offerString)
-	{
-		DDNAOffer offer = new DDNAOffer();
-		offer.DecisionPoint = GameConsts.EVENT_OFFER_DECISION_POINT;
-		offer.OfferString = offerString;
-		offer.EndDate = DateTime.UtcNow.AddHours(1);
-		offer.Image = new Texture2D(400, 600);
-		GameUtils.SaveOffer(offer, "TimeOffer");
-	}
-
 	DialogDDNAOffer TapOfferButton()
 	{
 		GameObject button = SimulationInstanceBehaviour.Instance.offerButton;
@@ -240,8 +229,11 @@ public class FriendEditorOfferTests : TestScene
 	[Fact]
 	public void OfferWithTooFewDiamondsOrForCashIsNotGranted()
 	{
-		SaveTimeOffer("DIAMOND/999_Big_00FF00_x_2_1_COIN/5000");
+		// An offer from an earlier run is kept: the offer button of the next run opens it.
 		Player(500);
+		Campaign("DIAMOND/999_Big_00FF00_x_2_1_COIN/5000");
+		OfferAfterMissionBoard();
+		Restart();
 		int diamond = PlayerData.Current.diamond;
 		DialogDDNAOffer dialog = TapOfferButton();
 		EngineHost.Send(OFFER, "OnTouchBuyButton");
