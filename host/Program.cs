@@ -70,7 +70,7 @@ public static class Program
 						float x, y;
 						if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
 							&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-							EngineHost.Drag(EngineHost.Find(words[1]), null, Camera.main != null ? Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f)) : new Vector3(x, y, 0f));
+							EngineHost.Drag(EngineHost.Find(words[1]), null, new Vector3(x, y, 0f));
 						else if (Found(words[2]))
 							EngineHost.Drag(EngineHost.Find(words[1]), EngineHost.Find(words[2]), Vector3.zero);
 					}

@@ -126,8 +126,12 @@ namespace UnityEngine
 			Canvas canvas = go.GetComponentInParent<Canvas>();
 			Camera camera = canvas != null && canvas.rootCanvas.worldCamera != null ? canvas.rootCanvas.worldCamera : Camera.main;
 			Collider2D shape = go.GetComponent<Collider2D>();
-			Vector3 p = shape != null ? go.transform.TransformPoint(shape.offset) : go.transform.position;
-			return camera == null ? new Vector3(p.x, p.y, 0f) : camera.WorldToScreenPoint(p);
+			return ToScreen(shape != null ? go.transform.TransformPoint(shape.offset) : go.transform.position, camera);
+		}
+
+		static Vector3 ToScreen(Vector3 world, Camera camera)
+		{
+			return camera == null ? new Vector3(world.x, world.y, 0f) : camera.WorldToScreenPoint(world);
 		}
 
 		// The object or its nearest parent that has an active handler of that kind, as the event system finds it.
@@ -210,12 +214,12 @@ namespace UnityEngine
 		}
 
 		// The player presses the object, moves over a few frames to the other object (or, with none, to the
-		// screen point) and lifts there: begin drag past the drag threshold, drag, the press given up to the
+		// world point, seen through the main camera) and lifts there: begin drag past the drag threshold, drag, the press given up to the
 		// drag, drop on what is under the finger, end drag, and the OnMouse* messages.
-		public static void Drag(GameObject go, GameObject onto, Vector3 to)
+		public static void Drag(GameObject go, GameObject onto, Vector3 world)
 		{
 			if (go == null || !go.activeInHierarchy) { Debug.LogWarning("drag: object missing or inactive"); return; }
-			if (onto != null) to = ScreenPoint(onto);
+			Vector3 to = onto != null ? ScreenPoint(onto) : ToScreen(world, Camera.main);
 			Vector3 at = ScreenPoint(go);
 			PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
 			GameObject press = null, drag = null, mouse = MouseTarget(go, at);

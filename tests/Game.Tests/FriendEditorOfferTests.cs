@@ -368,7 +368,7 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal("{\"levelOfUser\":3,\"levelOfHouseOwner\":1,\"visitSource\":\"FRIEND\"}", MiniJSON.Json.Serialize(visit.Parameters));
 
 		FriendZoneController zone = FriendZoneController.Instance;
-		EngineHost.Drag(EngineHost.Find("Ground"), null, zone.mainCamera.WorldToScreenPoint(new Vector3(-6, 0, 0)));
+		EngineHost.Drag(EngineHost.Find("Ground"), null, new Vector3(-6, 0, 0));
 		EngineHost.Wait(1f);
 		Assert.Equal(1, zone.currentScreenIndex);
 		EngineHost.Send("UI/Review", "OnTouchStar", "4");

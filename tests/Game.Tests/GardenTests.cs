@@ -39,7 +39,7 @@ public class GardenTests : TestScene
 	// The player drags an item out of the open panel to a world point, or onto an object.
 	static void DragFromPanel(Item item, Vector3 world)
 	{
-		EngineHost.Drag(item.gameObject, null, Camera.main.WorldToScreenPoint(world));
+		EngineHost.Drag(item.gameObject, null, world);
 		EngineHost.Step(2);
 	}
 
