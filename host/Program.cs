@@ -4,11 +4,12 @@
 // player's input:
 //   send <object path> <message> [argument]   a tap on a button wired to that message
 //   tap <object path> [seconds]               the finger presses the object (that long) and lifts
-//   drag <object path> <object path | x,y>    the finger presses the object, moves to the other one
-//                                             (or the world point x,y) and lifts there
+//   drag <object path> <object path | x,y> [seconds]
+//                                             the finger presses the object (held that long first),
+//                                             moves to the other one (or the world point x,y) and lifts there
 //   set <object path> [text]                  types into an InputField, picks a Dropdown option,
 //                                             slides a Slider or ticks a Toggle
-//   show [object path]                        the active roots, or the texts shown under the object
+//   show [object path]                        the active roots, or the texts and pictures shown under the object
 //   (an object path is A/B/C; Name[n] picks the n-th of siblings that share a name)
 //   key <KeyCode>                             a key press (Escape is the back key)
 //   wait <seconds>                            let the game run
@@ -63,16 +64,18 @@ public static class Program
 					break;
 				case "drag":
 					if (words.Length < 3)
-						Console.WriteLine("usage: drag <object path> <object path | x,y>");
+						Console.WriteLine("usage: drag <object path> <object path | x,y> [seconds]");
 					else if (Found(words[1]))
 					{
 						string[] xy = words[2].Split(',');
-						float x, y;
+						float x, y, hold;
+						if (words.Length < 4 || !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out hold))
+							hold = 0f;
 						if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
 							&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-							EngineHost.Drag(EngineHost.Find(words[1]), null, new Vector3(x, y, 0f));
+							EngineHost.Drag(EngineHost.Find(words[1]), null, new Vector3(x, y, 0f), hold);
 						else if (Found(words[2]))
-							EngineHost.Drag(EngineHost.Find(words[1]), EngineHost.Find(words[2]), Vector3.zero);
+							EngineHost.Drag(EngineHost.Find(words[1]), EngineHost.Find(words[2]), Vector3.zero, hold);
 					}
 					EngineHost.Wait(0.5f);
 					break;
@@ -106,7 +109,7 @@ public static class Program
 					Quit();
 					return 0;
 				default:
-					Console.WriteLine("commands: send <path> <message> [argument] | tap <path> [seconds] | drag <path> <path | x,y> | set <path> [text] | show [path] | key <KeyCode> | wait <seconds> | quit");
+					Console.WriteLine("commands: send <path> <message> [argument] | tap <path> [seconds] | drag <path> <path | x,y> [seconds] | set <path> [text] | show [path] | key <KeyCode> | wait <seconds> | quit");
 					break;
 			}
 			if (scene != SceneManager.GetActiveScene().name)

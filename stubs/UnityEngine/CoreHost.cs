@@ -213,10 +213,10 @@ namespace UnityEngine
 			Frame(at, false, () => Up(mouse, true, go, press, data));
 		}
 
-		// The player presses the object, moves over a few frames to the other object (or, with none, to the
-		// world point, seen through the main camera) and lifts there: begin drag past the drag threshold, drag, the press given up to the
+		// The player presses the object (holds it that long first, when given), moves over a few frames to the
+		// other object (or, with none, to the world point, seen through the main camera) and lifts there: begin drag past the drag threshold, drag, the press given up to the
 		// drag, drop on what is under the finger, end drag, and the OnMouse* messages.
-		public static void Drag(GameObject go, GameObject onto, Vector3 world)
+		public static void Drag(GameObject go, GameObject onto, Vector3 world, float seconds = 0f)
 		{
 			if (go == null || !go.activeInHierarchy) { Debug.LogWarning("drag: object missing or inactive"); return; }
 			Vector3 to = onto != null ? ScreenPoint(onto) : ToScreen(world, Camera.main);
@@ -225,6 +225,8 @@ namespace UnityEngine
 			GameObject press = null, drag = null, mouse = MouseTarget(go, at);
 			bool dragging = false;
 			Frame(at, true, () => { press = Down(go, mouse, data); drag = Handler<IDragHandler>(go); });
+			for (int i = seconds > 0f ? Frames(seconds) : 1; i > 1; i--)
+				Frame(at, true, () => Mouse(mouse, "OnMouseDrag"));
 			const int steps = 5;
 			for (int i = 1; i <= steps; i++)
 			{
@@ -256,7 +258,8 @@ namespace UnityEngine
 
 		// What the player types into an InputField (focus, text, end of edit), picks in a Dropdown (option
 		// index), slides a Slider to or ticks in a Toggle, with the events the control raises. False (and a
-		// log line) when the object has no such control, it takes no input, or the value doesn't fit it.
+		// log line) when the object has no such control, it takes no input, or the value doesn't fit it. A
+		// listener that throws is logged and the game goes on, as Unity's UI does.
 		public static bool Set(GameObject go, string text)
 		{
 			Selectable control = go == null ? null : go.GetComponent<Selectable>();
@@ -265,22 +268,28 @@ namespace UnityEngine
 			int index;
 			float number;
 			bool on;
-			if (control is InputField)
+			try
 			{
-				InputField field = (InputField)control;
-				field.ActivateInputField();
-				field.text = text;
-				field.DeactivateInputField();
+				if (control is InputField)
+				{
+					InputField field = (InputField)control;
+					field.ActivateInputField();
+					field.text = text;
+					field.DeactivateInputField();
+				}
+				else if (control is Dropdown && int.TryParse(text, out index)) ((Dropdown)control).value = index;
+				else if (control is Slider && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) ((Slider)control).value = number;
+				else if (control is Toggle && bool.TryParse(text, out on)) ((Toggle)control).isOn = on;
+				else { Debug.LogWarning("set: '" + text + "' does not fit " + control.GetType().Name); return false; }
 			}
-			else if (control is Dropdown && int.TryParse(text, out index)) ((Dropdown)control).value = index;
-			else if (control is Slider && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) ((Slider)control).value = number;
-			else if (control is Toggle && bool.TryParse(text, out on)) ((Toggle)control).isOn = on;
-			else { Debug.LogWarning("set: '" + text + "' does not fit " + control.GetType().Name); return false; }
+			catch (Exception e) { Debug.LogException(e, control); }
 			return true;
 		}
 
 		// The screen as text: with no path, the active root objects; with a path, each active object under it
-		// (itself included) that shows a text, as "path: text".
+		// (itself included) that shows a text, as "path: text", and each that shows only a picture, as
+		// "path: " and the name of its sprite, skeleton skin or material, with "at x,y" (its world point, as
+		// drag takes it) when it stands in the world rather than on a canvas.
 		public static List<string> Show(string objectPath)
 		{
 			List<string> lines = new List<string>();
@@ -305,8 +314,22 @@ namespace UnityEngine
 			Dropdown dropdown = t.GetComponent<Dropdown>();
 			string shown = text != null && text.enabled ? text.text : mesh != null ? mesh.text : field != null ? field.text
 				: dropdown != null && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : null;
+			if (shown == null && (shown = Picture(t)) != null && t.GetComponentInParent<Canvas>() == null)
+				shown += string.Format(System.Globalization.CultureInfo.InvariantCulture, " at {0:0.##},{1:0.##}", t.position.x, t.position.y);
 			if (shown != null) lines.Add(Core.PathOf(t) + ": " + shown);
 			foreach (Transform child in t.m_Children) ShowTexts(child, lines);
+		}
+
+		static string Picture(Transform t)
+		{
+			Image image = t.GetComponent<Image>();
+			SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
+			Spine.Unity.SkeletonRenderer skeleton = t.GetComponent<Spine.Unity.SkeletonRenderer>();
+			Renderer renderer = t.GetComponent<Renderer>();
+			Object shown = image != null && image.enabled ? image.sprite : sprite != null && sprite.enabled ? sprite.sprite : null;
+			if (shown != null) return shown.name;
+			if (skeleton != null && skeleton.enabled && skeleton.skeleton != null && skeleton.skeleton.skin != null) return skeleton.skeleton.skin.Name;
+			return renderer != null && renderer.enabled && renderer.sharedMaterial != null ? renderer.sharedMaterial.name : null;
 		}
 
 		// The app goes to the background (true) or comes back (false): OnApplicationPause on every live behaviour.
