@@ -125,8 +125,8 @@ public class CoreJobsTests : TestScene
 		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
 		InGameMenuBehaviour menu = EngineHost.Find("Menu/InGameMenu").GetComponent<InGameMenuBehaviour>();
 		Assert.Same(menu.sprSoundOff, menu.rdSound.sprite);
-		EngineHost.Send("Menu/InGameMenu", "OnSoundButtonClick");
-		EngineHost.Send("Menu/InGameMenu", "OnMusicButtonClick");
+		EngineHost.Tap(EngineHost.Find("Menu/InGameMenu/Sound"));
+		EngineHost.Tap(EngineHost.Find("Menu/InGameMenu/Music"));
 		Assert.True(s.SoundEnable && s.MusicEnable);
 		Assert.Same(menu.sprSoundOn, menu.rdSound.sprite);
 		Assert.True(Music.isPlaying);

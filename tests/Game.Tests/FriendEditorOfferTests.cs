@@ -24,9 +24,20 @@ public class FriendEditorOfferTests : TestScene
 			EngineHost.Send("Gardens/BusStop/Bus0", "enable");
 			EngineHost.Wait(8f);
 		}
-		Assert.True(EngineHost.Send("Menu/InGameMenu", "EditorMode"));
+		Tap("Menu/InGameMenu/Editor");
 		EngineHost.Wait(3f);
 		Assert.Equal("State_Editor", SceneManager.GetActiveScene().name);
+	}
+
+	// The player taps the control at that path, or types into it.
+	static void Tap(string path)
+	{
+		EngineHost.Tap(EngineHost.Find(path));
+	}
+
+	static void Set(string path, string text)
+	{
+		Assert.True(EngineHost.Set(EngineHost.Find(path), text));
 	}
 
 	static T Find<T>(string path) where T : Component
@@ -48,19 +59,19 @@ public class FriendEditorOfferTests : TestScene
 	{
 		OpenEditor();
 		MapsEditor editor = Find<MapsEditor>(EDITOR);
-		EngineHost.Send(EDITOR, "DoNew");
-		editor.UIID.text = id;
-		editor.UIMove.text = "20";
-		editor.UINumberOfCandyType.text = "5";
-		editor.UITypeDropdown.value = 1;
-		EngineHost.Send(EDITOR, "DoAdd");
+		Tap(EDITOR + "/New");
+		Set(EDITOR + "/UIID", id);
+		Set(EDITOR + "/UIMove", "20");
+		Set(EDITOR + "/UINumberOfCandyType", "5");
+		Set(EDITOR + "/UITypeDropdown", "1");
+		Tap(EDITOR + "/Add");
 		for (int r = 0; r < 5; r++)
 			for (int c = 0; c < 5; c++)
 				EngineHost.Tap(EngineHost.Find(EDITOR + "/Grid/Grid_" + r + "_" + c));
-		EngineHost.Send(EDITOR, "DoSub");
+		Tap(EDITOR + "/Sub");
 		EngineHost.Tap(EngineHost.Find(EDITOR + "/Grid/Grid_2_2"));
-		EngineHost.Send(EDITOR, "Save");
-		EngineHost.Send(EDITOR, "Merge");
+		Tap(EDITOR + "/Save");
+		Tap(EDITOR + "/Merge");
 		EngineHost.Wait(0.5f);
 		EngineHost.Send(ALERT, "OnTouchOkButton");
 		EngineHost.Wait(0.5f);
@@ -77,7 +88,7 @@ public class FriendEditorOfferTests : TestScene
 		string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json"));
 		Assert.Contains("\"ID\":\"9001\",\"lvl\":0,\"tiles\":[[1,1,1,1,1],[1,1,1,1,1],[1,1,0,1,1],[1,1,1,1,1],[1,1,1,1,1]]", saved);
 
-		EngineHost.Send(EDITOR, "DoPlay");
+		Tap(EDITOR + "/Play");
 		EngineHost.Wait(4f);
 		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
 		Assert.Equal("9001", GameModel.Instance.mapId);
@@ -94,20 +105,20 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Wait(0.5f);
 
 		// Opened again from the match it plays, the editor restores the last Save; Edit finds the merged map by its id.
-		EngineHost.Send(EDITOR, "DoPlay");
+		Tap(EDITOR + "/Play");
 		EngineHost.Wait(4f);
 		OpenEditor();
 		MapsEditor editor = Find<MapsEditor>(EDITOR);
 		Assert.Equal("9002", editor.UIID.text);
 		Assert.Equal("20", editor.UIMove.text);
-		EngineHost.Send(EDITOR, "DoEdit");
+		Tap(EDITOR + "/Edit");
 		Assert.Equal(5, editor.row);
 		Assert.Equal("tile0", EngineHost.Find(EDITOR + "/Grid/Grid_2_2").GetComponent<Image>().sprite.name);
 		Assert.Equal("tile1", EngineHost.Find(EDITOR + "/Grid/Grid_0_0").GetComponent<Image>().sprite.name);
 
 		// Merging the same id again asks first; declining leaves map.json as it was.
 		string before = File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json"));
-		EngineHost.Send(EDITOR, "Merge");
+		Tap(EDITOR + "/Merge");
 		EngineHost.Wait(0.5f);
 		EngineHost.Send(ALERT, "OnTouchOkButton");
 		EngineHost.Wait(0.5f);
@@ -117,8 +128,8 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal(before, File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json")));
 
 		// Edit with no id only asks for one.
-		editor.UIID.text = "";
-		EngineHost.Send(EDITOR, "DoEdit");
+		Set(EDITOR + "/UIID", "");
+		Tap(EDITOR + "/Edit");
 		EngineHost.Wait(0.5f);
 		Assert.Equal("Vui lòng nhập Map ID", AlertText());
 	}
@@ -130,18 +141,18 @@ public class FriendEditorOfferTests : TestScene
 	{
 		Player(0);
 		OpenEditor();
-		Find<MapsEditor>(EDITOR).UIID.text = "B3";
-		EngineHost.Send(EDITOR, "DoEdit");
-		EngineHost.Send(EDITOR, "DoPlay");
+		Set(EDITOR + "/UIID", "B3");
+		Tap(EDITOR + "/Edit");
+		Tap(EDITOR + "/Play");
 		EngineHost.Wait(4f);
 		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
 		BakingModel baking = GameModel.Instance.bakingModel;
 		Assert.Equal(new object[] { 3, 1, "Legendary" }, new object[] { (int)baking.Cream.SpawnNum, (int)baking.Cookie.CollectNum, baking.Reward });
 
 		OpenEditor();
-		Find<MapsEditor>(EDITOR).UIID.text = "L3";
-		EngineHost.Send(EDITOR, "DoEdit");
-		EngineHost.Send(EDITOR, "DoPlay");
+		Set(EDITOR + "/UIID", "L3");
+		Tap(EDITOR + "/Edit");
+		Tap(EDITOR + "/Play");
 		EngineHost.Wait(4f);
 		Assert.Equal("L3", GameModel.Instance.mapId);
 		Assert.Equal("[{\"Type\":1,\"Col\":0,\"Row\":6,\"HP\":2},{\"Type\":3,\"Col\":2,\"Row\":4,\"HP\":6}]", MiniJSON.Json.Serialize(GameModel.Instance.LOCKET_LIST));
