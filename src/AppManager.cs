@@ -113,7 +113,7 @@ public class AppManager : MonoSingleton<AppManager>
 			}
 			
 			string scenename = SceneManager.GetActiveScene().name;
-			if(scenename == "State_Simulation" || scenename == "State_Simulation_Sky")
+			if(scenename == "State_Simulation" || scenename == "State_Simulation_Sky" || scenename == "State_Simulation_WonderLand")
 				SimulationInstanceBehaviour.Instance.OnTouchBackKey();
 			else if(scenename == "State_Game")
 				GameInstanceBehaviour.Instance.OnTouchBackKey();

@@ -205,9 +205,9 @@ public class DialogUnblockGardenBehaviour : Dialog
 
         if (!DialogRating.HaveUserFinishRatingGame())
         {
-            // The first-garden rating prompt is tried before the second. A key that was never
-            // stored reads as 0, not -1, so it still counts as pending.
-            if (PlayerPrefs.GetInt("record_rate_first_garden") != -1)
+            // The first-garden rating prompt is tried before the second; ShowRating stores 1 for
+            // one that was shown.
+            if (PlayerPrefs.GetInt("record_rate_first_garden") != 1)
             {
                 MonoSingleton<AppManager>.Instance.SafeRunAction(() =>
                 {
@@ -215,7 +215,7 @@ public class DialogUnblockGardenBehaviour : Dialog
                     AppManager.ShowRating("record_rate_first_garden");
                 });
             }
-            else if (PlayerPrefs.GetInt("record_rate_second_garden") != -1)
+            else if (PlayerPrefs.GetInt("record_rate_second_garden") != 1)
             {
                 MonoSingleton<AppManager>.Instance.SafeRunAction(() =>
                 {

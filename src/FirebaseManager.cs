@@ -35,7 +35,15 @@ public class FirebaseManager : Singleton<FirebaseManager>
 		data.totalCat = PlayerData.Current.totalcats;
 		data.getSocialId = id;
 		data.lastGarden = GameUtils.GetLastGarden();
-		Write(FirebaseDatabase.DefaultInstance.RootReference.Child("users").Child(id), JsonUtility.ToJson(data));
+		// The rating friends see is the sum of the stars of the reviews left to the player.
+		Read("reviews/" + id, snapshot =>
+		{
+			foreach (DataSnapshot review in snapshot.Children)
+			{
+				data.totalRating += JsonUtility.FromJson<VisitorReview>(review.GetRawJsonValue()).rating;
+			}
+			Write(FirebaseDatabase.DefaultInstance.RootReference.Child("users").Child(id), JsonUtility.ToJson(data));
+		});
 	}
 
 	/// <summary>

@@ -19,7 +19,9 @@ public class Item_Slot : MonoBehaviour
     public void Init(ItemProperties item, string imagePath)
     {
         this.item = item;
-        price.text = item.Cost.ToString();
+        // Below the toy's level the price gives way to the level lock, as in the cloth shop.
+        price.text = PlayerData.Current.Level >= item.Level ? item.Cost.ToString() : "Lv." + item.Level;
+        buy.interactable = PlayerData.Current.Level >= item.Level;
         icon.sprite = Resources.Load<Sprite>(imagePath);
         buy.onClick.AddListener(DoBuyItem);
     }

@@ -109,6 +109,15 @@ public class ShopDetails : MonoBehaviour
     {
         Singleton<SoundController>.Instance.playButtonSound();
 
+        // What takes a place in the item panel is refused when the panel is full, as the unbox does.
+        if (typeItem != TypeItems.Gift && PanelItemBehaviour.Instance.IsMaxInventory(PanelItemBehaviour.Instance.returnTotal() + 1))
+        {
+            ShopManager.Instance.CloseShop();
+            MonoSingleton<SimulationInstanceBehaviour>.Instance.hideUI(true, true);
+            AppManager.ShowDialog<DialogNoSpaceBehaviour>(GameConsts.DEFAULT_PREFAB_DIALOG_NO_SPACE).Show(false);
+            return;
+        }
+
         if (currency == Currency.Coins)
         {
             if (PlayerData.Current.coin < price)

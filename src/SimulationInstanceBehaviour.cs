@@ -1098,13 +1098,14 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 			case TUTORIAL_PHASE_FIRST_MATCH:
 				showUI(true);
 				MoveToStop(0, true);
-				PointHandAt(buses[0].transform.position);
+				PointHandAt((Array.Find(buses, bus => bus.body.activeSelf) ?? buses[0]).transform.position);
 				break;
 			case TUTORIAL_PHASE_PLACE_CAT:
 				openPanelItem();
 				PointHandAt(PanelItemBehaviour.Instance.tutorialPos.position);
 				break;
 			case TUTORIAL_PHASE_DRESS_CAT:
+				openPanelItem();
 				PanelItemBehaviour.Instance.OpenTabCloth();
 				PointHandAt(PanelItemBehaviour.Instance.tutorialPos.position);
 				break;
