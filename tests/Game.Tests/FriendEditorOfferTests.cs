@@ -346,7 +346,8 @@ public class FriendEditorOfferTests : TestScene
 	}
 
 	// Two players on one server: the first plays and quits; the second opens the visit button's dialog, chooses
-	// the first, swipes the first's gardens, reviews and goes home; the first's next start lists the visitor.
+	// the first, swipes the first's gardens, reviews and goes home; the first's next start lists the visitor, and
+	// the first's rating, saved with the stars of the review, shows on the second's next visit.
 	[Fact]
 	public void VisitButtonVisitsAPlayerOfTheServerWhoThenSeesTheVisitor()
 	{
@@ -389,6 +390,16 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Tap(EngineHost.Find(VISIT + "/Close"));
 		EngineHost.Wait(1f);
 		Assert.Null(EngineHost.Find(VISIT));
+
+		// Whiskers' save carries the stars of the reviews: Mittens' next visit shows them in the header.
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		StartPlayer("Mittens");
+		EngineHost.Tap(EngineHost.Find("UICanvas/TopUI/VisitButton"));
+		EngineHost.Wait(1f);
+		EngineHost.Tap(EngineHost.Find(VISIT + "/Friends/List/Row"));
+		EngineHost.Wait(3f);
+		Assert.Equal("4", EngineHost.Find("UI/FriendInfo/Rating").GetComponent<Text>().text);
 	}
 
 	// ---- 30: transfer and upload ----

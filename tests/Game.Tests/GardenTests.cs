@@ -106,6 +106,85 @@ public class GardenTests : TestScene
 		Assert.Equal("Cat Town", Sim.GardenName.text);
 	}
 
+	// The rating is asked after the first garden bought and after the second, not after later ones.
+	[Fact]
+	public void Job16_RatingAfterTheFirstAndSecondGardenBoughtOnly()
+	{
+		BootPlayer();
+		for (int bought = 1; bought <= 3; bought++)
+		{
+			EngineHost.Drag(EngineHost.Find("MainCamera/Ground"), null, new Vector3(-6, 0, 0));
+			EngineHost.Wait(1f);
+			Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
+			EngineHost.Wait(1f);
+			Assert.Equal(bought < 3, EngineHost.Find("DialogRating(Clone)") != null);
+			if (bought < 3) EngineHost.PressKey(KeyCode.Escape);
+			EngineHost.Wait(1f);
+		}
+		Assert.Equal(4, Sim.gardenList.Count);
+		Assert.Equal(1, PlayerPrefs.GetInt(DialogRating.RECORD_OFFER_RATE_AT_SECOND_GARDEN));
+	}
+
+	// In the WonderLand world the back key closes the item panel, as in the other worlds.
+	[Fact]
+	public void Job16_BackKeyClosesTheItemPanelInWonderLand()
+	{
+		BootPlayer(edit: p =>
+		{
+			p.GardenTypeId = (int)WorldType.WonderLand;
+			p.GardernUnlock.Add((int)WorldType.WonderLand);
+			p.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 3600;
+		});
+		Assert.Equal("State_Simulation_WonderLand", SceneManager.GetActiveScene().name);
+		Tap("SimulationInstance", "openPanelItem");
+		Assert.True(PanelItemBehaviour.Instance.IsOpening());
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(1f);
+		Assert.False(PanelItemBehaviour.Instance.IsOpening());
+	}
+
+	// A new player chooses the language and claims the first day's cat: the tutorial's bus step.
+	void FirstRunToTheBus()
+	{
+		Boot();
+		EngineHost.Tap(EngineHost.Find("Languages/Language1"));
+		EngineHost.Wait(0.5f);
+		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		EngineHost.Wait(2f);
+	}
+
+	// A restart in the tutorial's match: the hand shows a bus that is still there, which takes the player to it.
+	[Fact]
+	public void TutorialAfterARestartInItsMatchPointsAtABusThatIsThere()
+	{
+		FirstRunToTheBus();
+		EngineHost.Tap(EngineHost.Find("Gardens/BusStop/Bus0"));
+		EngineHost.Wait(8f);
+		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
+		Restart();
+		Vector3 hand = Sim.tutorialHand.transform.position;
+		BusBehaviour bus = Sim.buses.Single(b => b.transform.position.x == hand.x && b.transform.position.y == hand.y);
+		EngineHost.Tap(bus.gameObject);
+		EngineHost.Wait(8f);
+		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
+	}
+
+	// A restart at the tutorial's dressing step opens the item panel on the gift's scarf, which dresses the cat.
+	[Fact]
+	public void TutorialAfterARestartAtTheDressingStepOpensTheItemPanel()
+	{
+		FirstRunToTheBus();
+		Data.FirstTimesTutorialPhaseNumber = 4;
+		Data.cloths["Neck"]["BlueScarf"] = 1;
+		Data.clothsList.Add(new[] { "Neck", "BlueScarf" });
+		PlayerData.Save();
+		Restart();
+		Assert.True(PanelItemBehaviour.Instance.IsOpening());
+		DragFromPanel(PanelItem<ClothItemBehaviour>(), Sim.currentGarden.meowList[0]);
+		EngineHost.Wait(2f);
+		Assert.Equal(5, Data.FirstTimesTutorialPhaseNumber);
+	}
+
 	[Fact]
 	public void Job16_ExtendPopulationAndBuyTheSkyWorld()
 	{

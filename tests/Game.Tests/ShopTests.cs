@@ -283,6 +283,63 @@ public class ShopTests : TestScene
 		Assert.NotNull(UnboxReward.Instance);
 	}
 
+	// The toy shop's slot of a toy, found by its picture.
+	static Transform ToySlot(string toy)
+	{
+		return ToyShop.Instance.itemsSlot.Select(s => s.transform).Single(s => s.Find("icon").GetComponent<Image>().sprite.name == toy);
+	}
+
+	[Fact]
+	public void ToyShopLocksAToyBelowItsLevel()
+	{
+		Garden(coin: 3000);
+		OpenShopFromPanel();
+		Click("ShopRoot/Tabs/Toy");
+		Transform chili = ToySlot("Chili");
+		Assert.Equal("Lv.2", chili.Find("price").GetComponent<Text>().text);
+		EngineHost.Tap(chili.Find("buy").gameObject);
+		EngineHost.Wait(0.5f);
+		Assert.False(Shown(Details));
+		Assert.Equal(3000, PlayerData.Current.coin);
+	}
+
+	// The exotic pudding, kept out of the gift boxes, is sold in the toy shop from level 6.
+	[Fact]
+	public void ToyShopSellsTheExoticPuddingAtLevelSix()
+	{
+		Garden(coin: 3000);
+		PlayerData.Current.Level = 6;
+		PlayerData.Save();
+		Restart();
+		OpenShopFromPanel();
+		Click("ShopRoot/Tabs/Toy");
+		EngineHost.Tap(ToySlot("ChocolatePudding").Find("buy").gameObject);
+		EngineHost.Wait(0.5f);
+		Tap(Details, "OnTouchBuy");
+		Assert.Equal(1, PlayerData.Current.effects["ChocolatePudding"]);
+		Assert.Single(PanelItemBehaviour.Instance.scrollRect.itemList.OfType<EffectExoticItemBehaviour>());
+	}
+
+	// A full item panel takes nothing more from the shop: the no-space dialog opens and nothing is paid.
+	[Fact]
+	public void ShopRefusesWhatTheFullItemPanelCannotHold()
+	{
+		Garden(coin: 3000);
+		OpenShopFromPanel();
+		PlayerData.Current.capacity = PanelItemBehaviour.Instance.returnTotal() + 1;
+		Click("ShopRoot/Tabs/Toy");
+		foreach (string toy in new[] { "Bone", "RobotMouse" })
+		{
+			EngineHost.Tap(ToySlot(toy).Find("buy").gameObject);
+			EngineHost.Wait(0.5f);
+			Tap(Details, "OnTouchBuy");
+		}
+		Assert.False(PlayerData.Current.effects.ContainsKey("RobotMouse"));
+		Assert.Equal(3000 - GameModel.Instance.GetItemFeatureShop("Bone").Cost, PlayerData.Current.coin);
+		Assert.False(ShopManager.Instance.IsShopOpening);
+		Assert.True(Shown("DialogNoSpace(Clone)/Dialog"));
+	}
+
 	[Fact]
 	public void CoinShopTradesDiamondsAndOffersTheDiamondShop()
 	{
