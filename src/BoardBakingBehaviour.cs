@@ -1,17 +1,21 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
 /// The board of the baking mode: the level asks for up to three kinds of pieces (BakingModel's
-/// CollectPieces: candy colours, cream 13, cupcakes 14, jam jars 15, cookies 17). A piece of a kind
-/// still wanted flies to its counter when it is cleared; the level is won, and its reward box
-/// earned, when every counter reaches zero. Jam jars come in waves: the next wave drops in from
-/// the top once no jar is left on the board.
+/// CollectPieces: candy colours, cream 13, cupcakes 14, jam jars 15, chocolate cats 16, cookies 17).
+/// A piece of a kind still wanted flies to its counter when it is cleared; the level is won, and its
+/// reward box earned, when every counter reaches zero. Jam jars come in waves: the next wave drops
+/// in from the top once no jar is left on the board. Chocolate cats lie under jelly: a match on a
+/// jelly cell clears its jelly, and a cat whose cells are all clear is collected.
 /// </summary>
 public class BoardBakingBehaviour : BoardBehaviours {
 
 	private const string JAMJAR_SKIN = "jamjar";
+
+	private const string JELLY_SPRITE = "sprites/baking/jelly";
 
 	// sprites of bakingSpriteList, in this order: candy colours 0 to 5, then these collect ids
 	private static readonly int[] SPECIAL_COLLECT_IDS = new int[] {
@@ -35,6 +39,12 @@ public class BoardBakingBehaviour : BoardBehaviours {
 
 	// columns where a jar of the current wave still has to drop in
 	private List<int> jamjarToDrop = new List<int> ();
+
+	// the jelly on each cell [col][row], null where there is none
+	private GameObject[][] jellies;
+
+	// the chocolate cats of ChocolateCat.CatPositions, null once collected
+	private GameObject[] chocolateCats;
 
 	/// <summary>
 	/// Cream is the fish candy of this mode, so its spawn count and rate drive the fish spawn.
@@ -93,6 +103,131 @@ public class BoardBakingBehaviour : BoardBehaviours {
 		jamjar.InitGen (GameConsts.DEFAULT_CANDY_JAMJAR_ID, col, row, JAMJAR_SKIN, getBoardPositionWithColRow (col, row));
 
 		listCandies[col][row] = obj;
+	}
+
+	//=========JELLY AND CHOCOLATE CATS============//
+
+	// jelly and cats are laid once, when the board is first built
+	public override void loadBoard(bool withoutReLoadTiles = false) {
+		base.loadBoard (withoutReLoadTiles);
+
+		if (!withoutReLoadTiles && bakingModel.ChocolateCat != null) {
+			loadJellies ();
+			loadChocolateCats ();
+		}
+	}
+
+	// a jelly on each cell whose JellyTiles value (rows from the top, each of columns) is not 0
+	private void loadJellies() {
+		int[][] tiles = bakingModel.ChocolateCat.JellyTiles;
+		jellies = new GameObject[boardColumn][];
+		for (int col = 0; col < boardColumn; col++) {
+			jellies[col] = new GameObject[boardRow];
+			for (int row = 0; row < boardRow; row++) {
+				if (tiles[row][col] != 0) {
+					jellies[col][row] = createBoardSprite ("jelly", Resources.Load<Sprite> (JELLY_SPRITE), getBoardPositionWithColRow (col, row), 0f, 2);
+				}
+			}
+		}
+	}
+
+	// each cat centred on its cells, turned by its direction, under the jelly
+	private void loadChocolateCats() {
+		ChocolateCatCollect cats = bakingModel.ChocolateCat;
+		chocolateCats = new GameObject[cats.CatPositions.Length];
+		for (int i = 0; i < chocolateCats.Length; i++) {
+			int[] cells = getCatCells (i);
+			Vector3 position = (getBoardPositionWithColRow (cells[0], cells[1]) + getBoardPositionWithColRow (cells[2] - 1, cells[3] - 1)) / 2;
+			float angle = 0f;
+			switch (cats.CatDirection[i]) {
+			case ChocolateCatCollect.Direction.DOWN:
+				angle = 180f;
+				break;
+			case ChocolateCatCollect.Direction.LEFT:
+				angle = 90f;
+				break;
+			case ChocolateCatCollect.Direction.RIGHT:
+				angle = -90f;
+				break;
+			}
+			chocolateCats[i] = createBoardSprite ("chocolatecat", GetCollectSprite (GameConsts.DEFAULT_CHOCOLATE_CAT_ID), position, angle, 1);
+		}
+	}
+
+	// the cells of a cat as { first col, first row, end col, end row }: from its cell to the right
+	// and down, type 1, 2 or 3 (the editor's options) is type columns by 2 * type rows, turned a
+	// quarter when it faces left or right, as MapsEditor.JellyEdit draws it
+	private int[] getCatCells(int index) {
+		ChocolateCatCollect cats = bakingModel.ChocolateCat;
+		int col = (int) cats.CatPositions[index].x;
+		int row = (int) cats.CatPositions[index].y;
+		int width = cats.CatTypes[index];
+		int height = 2 * cats.CatTypes[index];
+		if (cats.CatDirection[index] == ChocolateCatCollect.Direction.LEFT || cats.CatDirection[index] == ChocolateCatCollect.Direction.RIGHT) {
+			int turned = width;
+			width = height;
+			height = turned;
+		}
+		return new int[] { col, row, col + width, row + height };
+	}
+
+	private GameObject createBoardSprite(string name, Sprite sprite, Vector3 position, float angle, int order) {
+		GameObject obj = new GameObject (name);
+		obj.transform.SetParent (transform);
+		obj.transform.localScale = Vector3.one;
+		obj.transform.localPosition = position;
+		obj.transform.localEulerAngles = Vector3.forward * angle;
+		SpriteRenderer renderer = obj.AddComponent<SpriteRenderer> ();
+		renderer.sprite = sprite;
+		renderer.sortingOrder = order;
+		return obj;
+	}
+
+	// a match on a cell clears its jelly
+	public override void hitObject(IHitable hitable, int col, int row) {
+		clearJelly (col, row);
+		base.hitObject (hitable, col, row);
+	}
+
+	// a match of four or more clears the jelly under each of its candies
+	protected override void deployUnifyList(ArrayList list, CandyBehaviour candy, int index, int score, int specialtype) {
+		for (int i = 1; i < list.Count; i++) {
+			CandyBehaviour matched = (CandyBehaviour) list[i];
+			if (matched != null) {
+				clearJelly (matched.mCol, matched.mRow);
+			}
+		}
+		base.deployUnifyList (list, candy, index, score, specialtype);
+	}
+
+	// a cat is collected once no jelly is left on its cells
+	private void clearJelly(int col, int row) {
+		if (jellies == null || jellies[col][row] == null) {
+			return;
+		}
+		Destroy (jellies[col][row]);
+		jellies[col][row] = null;
+
+		for (int i = 0; i < chocolateCats.Length; i++) {
+			if (chocolateCats[i] != null && isCatClear (i)) {
+				collectReward (GameConsts.DEFAULT_CHOCOLATE_CAT_ID);
+				updateRewardText ();
+				Destroy (chocolateCats[i]);
+				chocolateCats[i] = null;
+			}
+		}
+	}
+
+	private bool isCatClear(int index) {
+		int[] cells = getCatCells (index);
+		for (int col = cells[0]; col < cells[2]; col++) {
+			for (int row = cells[1]; row < cells[3]; row++) {
+				if (jellies[col][row] != null) {
+					return false;
+				}
+			}
+		}
+		return true;
 	}
 
 	//=========COLLECT============//
