@@ -85,6 +85,19 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal(5, GameModel.Instance.mapTile.Count);
 	}
 
+	// A letter typed into one of the editor's number fields makes its listener throw: that is logged, and the
+	// editor goes on taking input.
+	[Fact]
+	public void AMistypedNumberFieldIsLoggedAndTheEditorGoesOn()
+	{
+		Player(0);
+		OpenEditor();
+		Assert.True(EngineHost.Set(EngineHost.Find(EDITOR + "/UIMove"), "abc"));
+		Assert.True(EngineHost.Set(EngineHost.Find(EDITOR + "/UIMove"), "25"));
+		Assert.Equal("25", Find<MapsEditor>(EDITOR).UIMove.text);
+		Assert.Equal("State_Editor", SceneManager.GetActiveScene().name);
+	}
+
 	[Fact]
 	public void EditorReadsItsSavedMapBackAndAnExistingIdAsksBeforeOverwriting()
 	{
