@@ -327,7 +327,8 @@ namespace UnityEngine
 			Spine.Unity.SkeletonRenderer skeleton = t.GetComponent<Spine.Unity.SkeletonRenderer>();
 			Renderer renderer = t.GetComponent<Renderer>();
 			Object shown = image != null && image.enabled ? image.sprite : sprite != null && sprite.enabled ? sprite.sprite : null;
-			if (shown != null) return shown.name;
+			// An Image its file gives no sprite holds the blank placeholder named after the field: a plain colour.
+			if (shown != null && shown.name != "m_Sprite") return shown.name;
 			if (skeleton != null && skeleton.enabled && skeleton.skeleton != null && skeleton.skeleton.skin != null) return skeleton.skeleton.skin.Name;
 			return renderer != null && renderer.enabled && renderer.sharedMaterial != null ? renderer.sharedMaterial.name : null;
 		}
