@@ -169,6 +169,7 @@ public class CameraBehaviour : MonoBehaviour
 			return;
 
 		OnDrag = false;
+		Singleton<DialogVisitorAndFriendController>.Instance.EnableOpen();
 		
 		// A release before the grow-in finishes takes no photo and shows the how-to hint instead.
 		if(!IsQualifiedForTakePhoto)

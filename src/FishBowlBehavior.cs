@@ -45,9 +45,10 @@ public class FishBowlBehavior : MonoBehaviour
         prop.PosY = transform.position.y;
         prop.PosZ = transform.position.z;
         canDestroy = true;
-        if (MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden != null)
+        GardenBehaviour garden = GetComponentInParent<GardenBehaviour>();
+        if (garden != null)
         {
-            prop.GardenIndex = MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.mIndex;
+            prop.GardenIndex = garden.mIndex;
         }
         collision.enabled = true;
     }

@@ -209,6 +209,11 @@ public class IAPController : MonoSingleton<IAPController>, IStoreListener
 				break;
 			case "FISH":
 				PlayerData.Current.fish += amount;
+				// The garden's bowl keeps the count that its next drag saves, so it is given the fish too.
+				if (SimulationInstanceBehaviour.Instance != null)
+				{
+					SimulationInstanceBehaviour.Instance.foodBowl.UpdateFoodNumber(PlayerData.Current.fish);
+				}
 				break;
 			case "BREAK":
 				PlayerData.Current.powerupbreak += amount;

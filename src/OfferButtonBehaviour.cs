@@ -63,7 +63,7 @@ public class OfferButtonBehaviour : MonoBehaviour
             SimulationInstanceBehaviour.Instance.hideUI(false, true);
             DialogDDNAOffer aDialog = AppManager.ShowDialog<DialogDDNAOffer>("prefabs/simulation/DialogDDNAOffer");
             aDialog.transform.parent.SetParent(Camera.main.transform);
-            aDialog.SetDialogData(GameConsts.TimeOffer);
+            aDialog.SetDialogData(GameConsts.TimeOffer, false);
             IsEngaging = true;
         }
     }

@@ -258,8 +258,8 @@ public class UnboxReward : MonoBehaviour {
 				// hide reward left text
 				this.mRewardCount.gameObject.SetActive(false);
 
-				// hide unbox reward ui
-				this.transform.parent.gameObject.SetActive(false);
+				// close unbox reward ui
+				Destroy(this.transform.parent.gameObject);
 
 				// In the tutorial mRewardData holds only the cat id added by OpenBoxTutorial.
 				string name = (string)mRewardData[0];

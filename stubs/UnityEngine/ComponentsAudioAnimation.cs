@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine (engine stand-in): AudioSource, Animator and ParticleSystem: state only, they play nothing, and blank art ends on the next frame.
+// Stand-in for UnityEngine (engine stand-in): AudioSource, Animator, Animation and ParticleSystem: state only, they play nothing, and blank art ends on the next frame
+// (a clip's events are sent then).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -97,6 +98,42 @@ namespace UnityEngine
 		{
 			bools[name] = value;
 		}
+	}
+
+	// The legacy animation: its clip is blank art, so it ends on the next frame after the object comes alive (or
+	// is shown again) and its events are sent to the object then, as Unity sends a clip's events by name.
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		private bool played;
+
+		internal static void Step()
+		{
+			foreach (GameObject go in Core.Objects.ToArray())
+			{
+				Animation a = go.m_Destroyed ? null : go.GetComponent<Animation>();
+				if (a == null) continue;
+				if (!a.enabled || !go.activeInHierarchy) { a.played = false; continue; }
+				if (a.played || !a.playAutomatically || a.clip == null) continue;
+				a.played = true;
+				foreach (AnimationEvent e in a.clip.events)
+				{
+					if (a != null && a.gameObject.activeInHierarchy) Core.SendMessage(go, e.functionName, null, false, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
+	}
+
+	public class AnimationClip : Object
+	{
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
+
+	[System.Serializable]
+	public class AnimationEvent
+	{
+		public string functionName;
 	}
 
 	public class ParticleSystem : Component

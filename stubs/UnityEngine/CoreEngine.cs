@@ -520,6 +520,7 @@ namespace UnityEngine
 				RunAll("Update");
 				RunInvokes();
 				RunCoroutines(false);
+				Animation.Step();
 				RunAll("LateUpdate");
 				s_InEndOfFrame = true;
 				RunCoroutines(true);
