@@ -211,14 +211,18 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Wait(1.5f);
 		Assert.Null(EngineHost.Find(OFFER));
 
+		// The offer button opens the kept offer again: its end stays.
 		PlayerData.Current.coin = 500;
 		int diamond = PlayerData.Current.diamond, fish = PlayerData.Current.fish;
+		System.DateTime end = GameConsts.TimeOffer.EndDate;
 		TapOfferButton();
+		Assert.Equal(end, GameConsts.TimeOffer.EndDate);
 		EngineHost.Send(OFFER, "OnTouchBuyButton");
 		EngineHost.Wait(1f);
 		Assert.Equal(400, PlayerData.Current.coin);
 		Assert.Equal(diamond + 5, PlayerData.Current.diamond);
 		Assert.Equal(fish + 3, PlayerData.Current.fish);
+		Assert.Equal(fish + 3, SimulationInstanceBehaviour.Instance.foodBowl.foods);
 		Assert.True(GameConsts.TimeOffer.IsBought);
 		Assert.NotEqual(string.Empty, Find<Text>("DialogThankYou(Clone)/Dialog/Frame/Desc/Text").text);
 		EngineHost.Wait(1.5f);

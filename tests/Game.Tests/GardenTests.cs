@@ -274,6 +274,24 @@ public class GardenTests : TestScene
 		Assert.NotNull(Dialog<DialogMoreFoodBehaviour>());
 	}
 
+	[Fact]
+	public void Job18_FoodPutDownInTheSecondGardenIsThereAfterARestart()
+	{
+		BootPlayer(edit: p => { p.fish = 45; p.gardens[1].isUnblock = true; });
+		EngineHost.Drag(EngineHost.Find("MainCamera/Ground"), null, new Vector3(-6, 0, 0));
+		EngineHost.Wait(1f);
+		Assert.Equal("GardenFall", Sim.currentGarden.mInfo.mID);
+		EngineHost.Drag(Sim.foodBowl.gameObject, null, new Vector3(14, 0, 0));
+		EngineHost.Wait(1f);
+		Assert.Equal(1, Data.fishBowls.Single().GardenIndex);
+
+		EngineHost.Pause(true);
+		Restart();
+		FishBowlBehavior food = Dialog<FishBowlBehavior>();
+		Assert.Equal("GardenFall", food.transform.parent.name);
+		Assert.Equal(1, food.prop.GardenIndex);
+	}
+
 	// ---- Job 19: items on cats and toys ----
 
 	[Fact]

@@ -87,6 +87,21 @@ public class MissionTests : TestScene
 		Assert.All(PlayerData.Current.buspro, bus => Assert.NotNull(bus));
 	}
 
+	// A photo held over a sleeping cat counts for "Take a photo of a sleeping cat"; the flash goes when it ends.
+	[Fact]
+	public void HeldPhotoOverASleepingCatCountsForThePhotoMission()
+	{
+		BootPlayer(p => { p.Level = 2; p.missionComplete.AddRange(new[] { 1, 2, 3, 4 }); });
+		Assert.Contains(5, Active);
+		MeowBehaviour cat = SimulationInstanceBehaviour.Instance.currentGarden.meowList.Single();
+		for (int i = 0; i < 240 && cat.meowState != MeowState.Sleep; i++) EngineHost.Wait(0.5f);
+		EngineHost.Drag(EngineHost.Find("MainCamera/PhotoCamera"), cat.gameObject, Vector3.zero, 1f);
+		EngineHost.Wait(1f);
+		Assert.DoesNotContain(5, Active);
+		Assert.Contains(5, PlayerData.Current.waitingForClaimMission);
+		Assert.Null(EngineHost.Find("Flash(Clone)"));
+	}
+
 	[Fact]
 	public void SpecialMissionEventEndsAtItsDateAndCountsNothingAfter()
 	{

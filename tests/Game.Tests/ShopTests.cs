@@ -409,12 +409,11 @@ public class ShopTests : TestScene
 	public void PhotoNeedsAHeldPressThenOpensTheAlbumThatThrowsItAway()
 	{
 		Garden();
-		// Let go at once: no photo, the how-to hint instead.
-		EngineHost.Send("MainCamera/PhotoCamera", "OnMouseDown");
-		EngineHost.Send("MainCamera/PhotoCamera", "OnMouseUp");
-		EngineHost.Wait(0.5f);
+		// Let go at once: no photo, the how-to hint instead; the visit button works again.
+		Click("MainCamera/PhotoCamera");
 		Assert.Equal(0, PlayerData.Current.numOfTimesToTakePhoto);
 		Assert.True(CameraBehaviour.IsShowTutorial);
+		Assert.True(Get<Button>("UICanvas/TopUI/VisitButton").interactable);
 
 		Tap("MainCamera/PhotoCamera", "OnMouseDown");
 		EngineHost.Wait(1f);
@@ -574,6 +573,14 @@ public class ShopTests : TestScene
 		Restart();
 		Assert.Equal(1250, PlayerData.Current.coin);
 		Assert.Equal(new[] { MeowSkin.Balinese, MeowSkin.Sphynx }, PlayerData.Current.cats.Select(c => c.skin).OrderBy(s => s.ToString()));
+
+		// The free cat is dropped out of the item panel onto the lawn.
+		Tap("SimulationInstance", "openPanelItem");
+		CatItemBehaviour balinese = PanelItemBehaviour.Instance.scrollRect.itemList.OfType<CatItemBehaviour>().Single(c => c.meowProp.skin == MeowSkin.Balinese);
+		EngineHost.Drag(balinese.gameObject, null, new Vector3(2, -2, 0));
+		EngineHost.Wait(1f);
+		Assert.Contains(PlayerData.Current.gardens[0].catList.Values, c => c.skin == MeowSkin.Balinese);
+		Assert.Equal(MeowSkin.Sphynx, PlayerData.Current.cats.Single().skin);
 	}
 
 	[Fact]
