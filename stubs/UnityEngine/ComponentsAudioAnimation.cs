@@ -119,7 +119,7 @@ namespace UnityEngine
 				a.played = true;
 				foreach (AnimationEvent e in a.clip.events)
 				{
-					if (a != null && a.gameObject.activeInHierarchy) Core.SendMessage(go, e.functionName, null, false, SendMessageOptions.DontRequireReceiver);
+					if (go.activeInHierarchy) Core.SendMessage(go, e.functionName, null, false, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
