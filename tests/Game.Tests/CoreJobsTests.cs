@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // Jobs 2-7 (save and restore, settings, language, nickname, dialog framework, sound) from the game's start,
@@ -31,9 +32,17 @@ public class CoreJobsTests : TestScene
 	// The garden's settings button.
 	DialogOptionBehaviour OpenOptions()
 	{
-		Assert.True(EngineHost.Send("SimulationInstance", "OnTouchOptionButton"));
+		EngineHost.Tap(EngineHost.Find("UICanvas/TopUI/OptionButton"));
 		EngineHost.Wait(0.6f);
 		return EngineHost.Find(OPTION).GetComponent<DialogOptionBehaviour>();
+	}
+
+	// The nickname button of the settings.
+	void OpenNickname()
+	{
+		OpenOptions();
+		EngineHost.Tap(EngineHost.Find(OPTION + "/Nickname"));
+		EngineHost.Wait(1f);
 	}
 
 	static AudioSource Music { get { return Singleton<SoundController>.Instance.GetComponents<AudioSource>()[0]; } }
@@ -93,15 +102,15 @@ public class CoreJobsTests : TestScene
 		Assert.True(Music.isPlaying);
 		DialogOptionBehaviour options = OpenOptions();
 		Assert.True(options.musicCheck.activeSelf);
-		foreach (string toggle in new[] { "OnMusicClick", "OnSoundClick", "OnNotificationClick", "OnAnalyticClick" })
-			Assert.True(EngineHost.Send(OPTION, toggle));
+		foreach (string toggle in new[] { "Music", "Sound", "Notification", "Analytic" })
+			EngineHost.Tap(EngineHost.Find(OPTION + "/Menu/" + toggle));
 		EngineHost.Wait(1.5f);
 		Assert.False(Music.isPlaying);
 		Assert.False(options.musicCheck.activeSelf || options.sfxCheck.activeSelf || options.notificationCheck.activeSelf || options.analyticCheck.activeSelf);
 
-		EngineHost.Send(OPTION, "OnReportClick");
+		EngineHost.Tap(EngineHost.Find(OPTION + "/Report"));
 		Assert.StartsWith("mailto:", EngineHost.OpenedUrls.Last());
-		EngineHost.Send(OPTION, "OnCreditClick");
+		EngineHost.Tap(EngineHost.Find(OPTION + "/Menu/Credit"));
 		EngineHost.Wait(1f);
 		Assert.Null(EngineHost.Find("DialogOption(Clone)"));
 		CreditBehaviour credits = EngineHost.Find("Credits(Clone)/Dialog").GetComponent<CreditBehaviour>();
@@ -116,7 +125,7 @@ public class CoreJobsTests : TestScene
 		Assert.False(Music.isPlaying);
 		options = OpenOptions();
 		Assert.False(options.musicCheck.activeSelf);
-		EngineHost.Send(OPTION, "OnTouchCloseButton");
+		EngineHost.Tap(EngineHost.Find(OPTION + "/Close"));
 		EngineHost.Wait(1f);
 
 		// In a match (the player takes a bus), the menu turns sound and music back on.
@@ -139,7 +148,6 @@ public class CoreJobsTests : TestScene
 		const string LANGUAGES = "DialogLanguageSelection(Clone)/Dialog/Languages/";
 		string ok = GameText.Instance.TEXT_DIALOG_OK;
 		Assert.Equal("vi", EngineHost.Find(LANGUAGES + "Language2").GetComponent<ButtonLanguageBehaviour>().langInfo.languageCode);
-		Assert.True(EngineHost.Send(LANGUAGES + "Language2", "OnChangeLanguage"));
 		EngineHost.Tap(EngineHost.Find(LANGUAGES + "Language2"));
 		EngineHost.Wait(1f);
 		Assert.Equal("vi", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
@@ -155,10 +163,9 @@ public class CoreJobsTests : TestScene
 		// Later, from the settings: the current language can't be picked again; a right-to-left one is
 		// laid out for display, and closing goes back to the settings.
 		OpenOptions();
-		EngineHost.Send(OPTION, "OnShowLanguageSelectScreen");
+		EngineHost.Tap(EngineHost.Find(OPTION + "/Menu/Language"));
 		EngineHost.Wait(1f);
 		Assert.False(EngineHost.Find(LANGUAGES + "Language2").GetComponent<UnityEngine.UI.Button>().interactable);
-		EngineHost.Send(LANGUAGES + "Language3", "OnChangeLanguage");
 		EngineHost.Tap(EngineHost.Find(LANGUAGES + "Language3"));
 		EngineHost.Wait(1f);
 		Assert.Equal("ar", PlayerPrefs.GetString("LANG_CODE"));
@@ -171,36 +178,28 @@ public class CoreJobsTests : TestScene
 	public void NicknameIsFilteredKeptAndFallsBackWhenEmptyOrShort()
 	{
 		BootReturningPlayer();
-		OpenOptions();
-		EngineHost.Send(OPTION, "OnTouchChangeNickNameButton");
-		EngineHost.Wait(1f);
 		const string NICK = "DialogChangeNickName(Clone)/Dialog";
-		DialogChangeNickName dialog = EngineHost.Find(NICK).GetComponent<DialogChangeNickName>();
 		string defaultName = GameText.Instance.TEXT_DEFAULT_NICKNAME;
-		Assert.Equal(defaultName, dialog.mInputField.text);
+		OpenNickname();
+		InputField field = EngineHost.Find(NICK + "/mInputField").GetComponent<InputField>();
+		Assert.Equal(defaultName, field.text);
 
-		dialog.mInputField.text = "Shitty ";
-		EngineHost.Send(NICK, "OnEditText");
-		Assert.Equal("****** ", dialog.mInputField.text);
-		dialog.mInputField.text = "abc";
-		EngineHost.Send(NICK, "OnFinishEditText");
-		Assert.Equal(defaultName, dialog.mInputField.text);
-		dialog.mInputField.text = "Tom bitch";
-		EngineHost.Send(NICK, "OnFinishEditText");
-		EngineHost.Send(NICK, "OnTouchYesButton");
+		EngineHost.Set(field.gameObject, "Shitty ");
+		Assert.Equal("****** ", field.text);
+		EngineHost.Set(field.gameObject, "abc");
+		Assert.Equal(defaultName, field.text);
+		EngineHost.Set(field.gameObject, "Tom bitch");
+		EngineHost.Tap(EngineHost.Find(NICK + "/Yes"));
 		EngineHost.Wait(1f);
 		Assert.Null(EngineHost.Find("DialogChangeNickName(Clone)"));
 		Assert.Equal("Tom *****", PlayerPrefs.GetString("FBName"));
 
 		// No and close keep what is typed too.
-		foreach (string button in new[] { "OnTouchNoButton", "OnTouchCloseButton" })
+		foreach (string button in new[] { "No", "Close" })
 		{
-			OpenOptions();
-			EngineHost.Send(OPTION, "OnTouchChangeNickNameButton");
-			EngineHost.Wait(1f);
-			dialog = EngineHost.Find(NICK).GetComponent<DialogChangeNickName>();
-			dialog.mInputField.text = "Kitty " + button.Length;
-			EngineHost.Send(NICK, button);
+			OpenNickname();
+			EngineHost.Set(EngineHost.Find(NICK + "/mInputField"), "Kitty " + button.Length);
+			EngineHost.Tap(EngineHost.Find(NICK + "/" + button));
 			EngineHost.Wait(1f);
 			Assert.Equal("Kitty " + button.Length, PlayerPrefs.GetString("FBName"));
 		}
@@ -216,7 +215,7 @@ public class CoreJobsTests : TestScene
 		AppManager.ShowAlert("Title", "Text", () => log += "ok ", () => log += "alert-close ");
 		EngineHost.Step();
 		Assert.Equal("Title", EngineHost.Find("DialogAlert(Clone)/Dialog").GetComponent<DialogAlert>().mTitle.text);
-		EngineHost.Send("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+		EngineHost.Tap(EngineHost.Find("DialogAlert(Clone)/Dialog/Ok"));
 		EngineHost.Wait(1f);
 		Assert.Null(EngineHost.Find("DialogAlert(Clone)"));
 
@@ -229,11 +228,11 @@ public class CoreJobsTests : TestScene
 		Assert.Null(AppManager.mCurrentActiveDialog);
 
 		AppManager.ShowYesNoSmall("Q", "D", () => log += "yes ", () => log += "no ");
-		EngineHost.Send("DialogYesNoSmall(Clone)/Dialog", "OnTouchNoButton");
+		EngineHost.Tap(EngineHost.Find("DialogYesNoSmall(Clone)/Dialog/No"));
 		EngineHost.Wait(1f);
 		// Any announcement other than an update or a link: OK runs the close action.
 		AppManager.ShowForceUpdate("News", "D", "INFO", () => log += "update ", () => log += "news-close ");
-		EngineHost.Send("DialogForceUpdate(Clone)/Dialog", "OnTouchOkButton");
+		EngineHost.Tap(EngineHost.Find("DialogForceUpdate(Clone)/Dialog/Ok"));
 		EngineHost.Wait(1f);
 		Assert.Equal("ok close no news-close ", log);
 

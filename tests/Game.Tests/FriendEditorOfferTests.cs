@@ -185,7 +185,7 @@ public class FriendEditorOfferTests : TestScene
 	{
 		EngineHost.Tap(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));
 		EngineHost.Wait(1f);
-		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
+		EngineHost.Tap(EngineHost.Find("MissionBoard/Dialog/Cancel"));
 		EngineHost.Wait(2f);
 		return Find<DialogDDNAOffer>(OFFER);
 	}
@@ -203,18 +203,18 @@ public class FriendEditorOfferTests : TestScene
 		Assert.True(SimulationInstanceBehaviour.Instance.offerButton.activeSelf);
 
 		// 50 coins are too few: refused, and the alert's close closes the offer too.
-		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Tap(EngineHost.Find(OFFER + "/BuyByCoin"));
 		EngineHost.Wait(1f);
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_DIALOG_NOT_ENOUGH_COIN_DESC, AlertText());
 		Assert.Equal(50, PlayerData.Current.coin);
-		EngineHost.Send(ALERT, "OnTouchCloseButton");
+		EngineHost.Tap(EngineHost.Find(ALERT + "/Close"));
 		EngineHost.Wait(1.5f);
 		Assert.Null(EngineHost.Find(OFFER));
 
 		PlayerData.Current.coin = 500;
 		int diamond = PlayerData.Current.diamond, fish = PlayerData.Current.fish;
 		TapOfferButton();
-		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Tap(EngineHost.Find(OFFER + "/BuyByCoin"));
 		EngineHost.Wait(1f);
 		Assert.Equal(400, PlayerData.Current.coin);
 		Assert.Equal(diamond + 5, PlayerData.Current.diamond);
@@ -236,12 +236,12 @@ public class FriendEditorOfferTests : TestScene
 		Restart();
 		int diamond = PlayerData.Current.diamond;
 		DialogDDNAOffer dialog = TapOfferButton();
-		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Tap(EngineHost.Find(OFFER + "/BuyByDiamond"));
 		EngineHost.Wait(1f);
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_DIALOG_NOT_ENOUGH_DIAMOND_DESC, AlertText());
 		Assert.False(dialog.BuyByDiamond.interactable);
 		Assert.Equal(diamond, PlayerData.Current.diamond);
-		EngineHost.Send(ALERT, "OnTouchCloseButton");
+		EngineHost.Tap(EngineHost.Find(ALERT + "/Close"));
 		EngineHost.Wait(1.5f);
 		Assert.Null(EngineHost.Find(OFFER));
 
@@ -249,7 +249,7 @@ public class FriendEditorOfferTests : TestScene
 		Campaign(IAPController.OFFER_IDS[1] + "_Cash_FFFFFF_x_2_1_COIN/5000");
 		dialog = OfferAfterMissionBoard();
 		Assert.Equal("$0.01", dialog.BuyByCash.GetComponentInChildren<Text>().text);
-		EngineHost.Send(OFFER, "OnTouchBuyButton");
+		EngineHost.Tap(EngineHost.Find(OFFER + "/BuyByCash"));
 		EngineHost.Wait(1.5f);
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_OFFER_NOT_AVAILABLE, AlertText());
 		Assert.Equal(500, PlayerData.Current.coin);
@@ -278,7 +278,7 @@ public class FriendEditorOfferTests : TestScene
 		Assert.True(dialog.IsOneTimeOffer());
 		Assert.False(dialog.AvailTime.gameObject.activeSelf);
 		Assert.Contains("COIN/10_Once_FF0000_x_0_1_FISH/1", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "offer.dat")));
-		EngineHost.Send(OFFER, "OnTouchCloseButton");
+		EngineHost.Tap(EngineHost.Find(OFFER + "/CloseButton"));
 		Campaign("nosuchpack_Bad_FF0000_x_2_0");
 		Assert.Null(OfferAfterMissionBoard());
 	}
@@ -299,7 +299,7 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_IAP_HALLOWEEN_PACK_2, Find<Text>(PACK + "/Title").text);
 
 		// The store declines: nothing is granted and the pack stays open.
-		EngineHost.Send(PACK, "OnBtnBuyClick");
+		EngineHost.Tap(EngineHost.Find(PACK + "/Buy"));
 		EngineHost.Wait(0.5f);
 		Assert.False(PlayerData.Current.listClothNotice["Wings"].ContainsKey("witch"));
 		Assert.NotNull(EngineHost.Find(PACK));
@@ -307,7 +307,7 @@ public class FriendEditorOfferTests : TestScene
 		try
 		{
 			StandardPurchasingModule.PurchasesPaid = true;
-			EngineHost.Send(PACK, "OnBtnBuyClick");
+			EngineHost.Tap(EngineHost.Find(PACK + "/Buy"));
 			EngineHost.Wait(1f);
 		}
 		finally
@@ -373,7 +373,7 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal(1, zone.currentScreenIndex);
 		EngineHost.Send("UI/Review", "OnTouchStar", "4");
 		EngineHost.Set(EngineHost.Find("UI/Review/commentInput"), "lovely cats");
-		EngineHost.Send("FriendZone", "OnTouchHome");
+		EngineHost.Tap(EngineHost.Find("UI/Home"));
 		JToken review = Database().SelectToken("reviews.*.*");
 		Assert.Equal(4, (int)review["rating"]);
 		Assert.Equal("lovely cats", (string)review["comment"]);
@@ -402,11 +402,11 @@ public class FriendEditorOfferTests : TestScene
 		Assert.True(transfer.PanelUpFailed.gameObject.activeSelf);
 		Assert.False(transfer.PanelOld.gameObject.activeSelf);
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_TRANSFER_UP_FAILED, transfer.UpFailed.text);
-		EngineHost.Send("DialogTransferData(Clone)/Dialog", "RetryUp");
+		EngineHost.Tap(EngineHost.Find("DialogTransferData(Clone)/Dialog/PanelUpFailed/BtnRetryUp"));
 		Assert.True(transfer.BtnRetryUp.interactable);
 		EngineHost.Send("DialogTransferData(Clone)/Dialog", "OnTouchApply");
 		Assert.True(transfer.PanelDownFailed.gameObject.activeSelf);
-		EngineHost.Send("DialogTransferData(Clone)/Dialog", "OnTouchCloseButton");
+		EngineHost.Tap(EngineHost.Find("DialogTransferData(Clone)/Dialog/Close"));
 		EngineHost.Wait(1f);
 		Assert.Null(EngineHost.Find("DialogTransferData(Clone)"));
 
@@ -414,7 +414,7 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Wait(1f);
 		DialogUploadData upload = Find<DialogUploadData>("DialogUploadData(Clone)/Dialog");
 		Assert.Equal("Switch", upload.UploadButtonText.text);
-		EngineHost.Send("DialogUploadData(Clone)/Dialog", "OnTouchUploadButton");
+		EngineHost.Tap(EngineHost.Find("DialogUploadData(Clone)/Dialog/UploadButton"));
 		EngineHost.Wait(2f);
 		Assert.Equal("Uploading current game data, please wait a moment...", upload.MessageText.text);
 		Assert.False(upload.UploadButton.interactable);

@@ -13,13 +13,14 @@ public class GardenTests : TestScene
 	static PlayerData Data { get { return PlayerData.Current; } }
 	static ScrollRectBehaviour Panel { get { return PanelItemBehaviour.Instance.scrollRect; } }
 
-	// A player past the first-time tutorial, with two cats in the item panel and one in the first garden,
-	// starts the game again.
+	// A player past the first-time tutorial, with two cats in the item panel and one in the first garden and no
+	// daily reward due, starts the game again.
 	void BootPlayer(int coin = 100000, int diamond = 500, Action<PlayerData> edit = null)
 	{
 		Boot();
 		Data.HaveShowFirstTimesSimulationTutorial = true;
 		Data.HaveSelectLanguage = true;
+		Data.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
 		Data.coin = coin;
 		Data.diamond = diamond;
 		Data.cats.Add(new MeowProperties(MeowSkin.Bengal, MeowRate.COMMON, false, 0));
@@ -65,6 +66,12 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 	}
 
+	static void Click(string path)
+	{
+		EngineHost.Tap(EngineHost.Find(path));
+		EngineHost.Wait(1f);
+	}
+
 	// ---- Job 16: the garden scene ----
 
 	[Fact]
@@ -84,7 +91,7 @@ public class GardenTests : TestScene
 		ground.OnMouseUp();
 		EngineHost.Wait(1f);
 		Assert.Equal("GardenFall", Sim.currentGarden.mInfo.mID);
-		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
+		Click("DialogUnblockGarden(Clone)/Dialog/BuyCoin");
 		Assert.Equal(100000 - 2000, Data.coin);
 		Assert.Contains(Sim.currentGarden, Sim.gardenList);
 		Assert.Equal("RED_LEAVES", DeltaDNA.DDNA.Instance.RequestedEngagements.Last().Parameters["gardenName"]);
@@ -111,11 +118,11 @@ public class GardenTests : TestScene
 	{
 		BootPlayer(edit: p => { p.gardens[4].isUnblock = true; p.gardens[0].mCapacity = 1; });
 		// The first garden is full: a cat dropped on it goes back and the extension is offered.
-		Sim.openPanelItem();
+		Click("UICanvas/BotUI/ItemButton");
 		EngineHost.Wait(1f);
 		DragFromPanel(PanelItem<CatItemBehaviour>(), Sim.currentGarden.transform.position);
 		Assert.Equal(2, Data.cats.Count);
-		Tap("DialogExtendPopulation(Clone)/Dialog", "OnBuyButtonClick");
+		Click("DialogExtendPopulation(Clone)/Dialog/Buy");
 		Assert.Equal(2, Data.gardens[0].mCapacity);
 		Assert.Equal(500 - 80, Data.diamond);
 
@@ -125,7 +132,7 @@ public class GardenTests : TestScene
 		Sim.move(new Vector3(-3, 0, 0));
 		Sim.release();
 		EngineHost.Wait(1f);
-		Tap("Gardens/WorldGate/Sign", "DoChange");
+		Click("Gardens/WorldGate/Sign");
 		EngineHost.Tap(EngineHost.Find("DialogGarden(Clone)/Dialog/Sky/Action"));
 		EngineHost.Wait(3f);
 		Assert.Equal("State_Simulation_Sky", SceneManager.GetActiveScene().name);
@@ -141,18 +148,18 @@ public class GardenTests : TestScene
 		BootPlayer(coin: 1000, diamond: 30, edit: p => { p.gardens[4].isUnblock = true; p.gardens[0].mCapacity = 1; });
 		Sim.MoveToGarden(1);
 		EngineHost.Wait(1f);
-		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
-		Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchDiamondButton");
+		Click("DialogUnblockGarden(Clone)/Dialog/BuyCoin");
+		Click("DialogUnblockGarden(Clone)/Dialog/BuyDiamond");
 		Assert.False(Data.gardens[1].isUnblock);
 		Assert.DoesNotContain(Sim.currentGarden, Sim.gardenList);
 
 		// A cat dropped on the full first garden: the extension (80 diamonds) is offered and refused.
 		Sim.MoveToGarden(0);
 		EngineHost.Wait(1f);
-		Sim.openPanelItem();
+		Click("UICanvas/BotUI/ItemButton");
 		EngineHost.Wait(1f);
 		DragFromPanel(PanelItem<CatItemBehaviour>(), Sim.currentGarden.transform.position);
-		Tap("DialogExtendPopulation(Clone)/Dialog", "OnBuyButtonClick");
+		Click("DialogExtendPopulation(Clone)/Dialog/Buy");
 		Assert.Equal(1, Data.gardens[0].mCapacity);
 		Assert.Equal(30, Data.diamond);
 
@@ -162,7 +169,7 @@ public class GardenTests : TestScene
 		Sim.move(new Vector3(-3, 0, 0));
 		Sim.release();
 		EngineHost.Wait(1f);
-		Tap("Gardens/WorldGate/Sign", "DoChange");
+		Click("Gardens/WorldGate/Sign");
 		Assert.False(EngineHost.Find("DialogGarden(Clone)/Dialog/Sky/Action").GetComponent<Button>().interactable);
 		Assert.Equal(1000, Data.coin);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
@@ -186,7 +193,7 @@ public class GardenTests : TestScene
 		Assert.Null(Sim.currentGarden);
 		Tap("MainCamera/FoodBowl", "OnMouseDown");
 		Assert.True(Sim.foodBowl.col.enabled);
-		Sim.openPanelItem();
+		Click("UICanvas/BotUI/ItemButton");
 		EngineHost.Wait(1f);
 		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
 		int id = item.meowProp.id;
@@ -194,7 +201,7 @@ public class GardenTests : TestScene
 		Assert.Contains(Data.cats, c => c.id == id);
 		Sim.MoveToGarden(0);
 		EngineHost.Wait(1f);
-		Sim.openPanelItem();
+		Click("UICanvas/BotUI/ItemButton");
 		EngineHost.Wait(1f);
 		item = PanelItem<CatItemBehaviour>();
 		DragFromPanel(item, Sim.currentGarden.transform.position + new Vector3(1, -1, 0));
@@ -259,7 +266,7 @@ public class GardenTests : TestScene
 		Tap("Gardens/BusStop/Bus0", "enable");
 		EngineHost.Wait(8f);
 		Tap("Menu/InGameMenu", "OnQuitButtonClick");
-		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		Click("DialogYesNo(Clone)/Dialog/Yes");
 		EngineHost.Wait(8f);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
 		Assert.True(Dialog<FishBowlBehavior>().prop.NumOfFood > 0);
@@ -284,7 +291,7 @@ public class GardenTests : TestScene
 			foreach (string id in new[] { "Chili", "CakeRoll", "BeachBall", "Firework", "MusicBox" }) { p.effects[id] = 2; p.effectsList.Add(id); }
 		});
 		MeowBehaviour cat = Sim.currentGarden.meowList[0];
-		Sim.openPanelItem();
+		Click("UICanvas/BotUI/ItemButton");
 		EngineHost.Wait(1f);
 		PanelItemBehaviour.Instance.OpenTabToy();
 
@@ -349,15 +356,15 @@ public class GardenTests : TestScene
 		Collect(true);
 
 		// No space: five more places cost 20 diamonds, more than held; not now goes back to the gift.
-		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
+		Click("DialogNoSpace(Clone)/Dialog/Upgrade");
 		Assert.Equal("20", Dialog<DialogStorageOffer>().price.text);
-		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
-		Tap("DialogYesNo(Clone)/Dialog", "OnTouchNoButton");
+		Click("DialogStorageOffer(Clone)/Dialog/Slots/Ok");
+		Click("DialogYesNo(Clone)/Dialog/No");
 		Assert.Equal(3, Data.capacity);
 
 		// Giving an old item away opens the donate box over the panel; a cat given pays 3 diamonds.
 		Collect(false);
-		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchRemoveOld");
+		Click("DialogNoSpace(Clone)/Dialog/RemoveOld");
 		CatItemBehaviour item = PanelItem<CatItemBehaviour>();
 		int id = item.meowProp.id;
 		DragFromPanel(item, Sim.DonateBox);
@@ -372,8 +379,8 @@ public class GardenTests : TestScene
 		EngineHost.Wait(2f);
 		Assert.True(Sim.DonateBox == null);
 		Collect(false);
-		Tap("DialogNoSpace(Clone)/Dialog", "OnTouchUpgradeInventory");
-		Tap("DialogStorageOffer(Clone)/Dialog", "OnTouchOk");
+		Click("DialogNoSpace(Clone)/Dialog/Upgrade");
+		Click("DialogStorageOffer(Clone)/Dialog/Slots/Ok");
 		Collect(false);
 		Assert.Null(UnboxReward.Instance);
 		Assert.Equal(8, Data.capacity);

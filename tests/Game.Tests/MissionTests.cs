@@ -49,7 +49,7 @@ public class MissionTests : TestScene
 		Assert.True(GameConsts.IsBoardMissionActive);
 		Assert.Equal(new[] { 1, 2, 3 }, Active);
 		Assert.Equal("Tap your cats 5 times", Card(1).transform.Find("description").GetComponent<Text>().text);
-		EngineHost.Send("MissionBoard/Dialog", "OnCancel");
+		EngineHost.Tap(EngineHost.Find("MissionBoard/Dialog/Cancel"));
 		EngineHost.Wait(1f);
 
 		MeowBehaviour cat = SimulationInstanceBehaviour.Instance.currentGarden.meowList.Single();
@@ -81,7 +81,7 @@ public class MissionTests : TestScene
 		EngineHost.Wait(1f);
 		DialogMoreMissionBehaviour more = UnityEngine.Object.FindObjectOfType<DialogMoreMissionBehaviour>();
 		Assert.False(more.buttonRewardAds.interactable);
-		more.OnBuyClick();
+		EngineHost.Tap(EngineHost.Find("DialogMoreBus(Clone)/Dialog/Offers/Diamonds/Buy"));
 		EngineHost.Wait(1f);
 		Assert.Equal(diamond - GameModel.Instance.PURCHASE_MORE_MISSION_DIAMOND_COST, PlayerData.Current.diamond);
 		Assert.All(PlayerData.Current.buspro, bus => Assert.NotNull(bus));

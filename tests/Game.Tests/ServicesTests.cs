@@ -75,7 +75,7 @@ public class ServicesTests : TestScene
 		Restart();
 		Assert.Equal(new[] { 70, 25 }, GameModel.Instance.catGiftRate[0]);
 		Assert.Equal("New version", Object.FindObjectOfType<DialogForceUpdate>().mTitle.text);
-		EngineHost.Send("DialogForceUpdate(Clone)/Dialog", "OnTouchOkButton");
+		EngineHost.Tap(EngineHost.Find("DialogForceUpdate(Clone)/Dialog/Ok"));
 		EngineHost.Wait(1f);
 		Assert.Equal("market://details?id=garden", EngineHost.OpenedUrls.Last());
 		Assert.Null(Object.FindObjectOfType<DialogForceUpdate>());
@@ -129,27 +129,30 @@ public class ServicesTests : TestScene
 	}
 
 	[Fact]
-	public void DiamondPackIsGrantedOnlyWhenPaidAndAnAdThatIsNotReadyTakesTheFailPath()
+	public void DiamondPackIsGrantedOnlyWhenPaidAndTheFreeOneWaitsForAnAd()
 	{
+		// A player back in the garden, with no dialog on it, opens the shop from the item panel.
 		BootReturningPlayer();
-		EngineHost.Send("SimulationInstance", "openPanelItem");
+		PlayerData.Current.HaveSelectLanguage = true;
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
+		PlayerData.Save();
+		Restart();
+		EngineHost.Tap(EngineHost.Find("UICanvas/BotUI/ItemButton"));
 		EngineHost.Wait(0.5f);
-		EngineHost.Send("UICanvas/PanelItem", "OnCatShopClick");
+		EngineHost.Tap(EngineHost.Find("UICanvas/PanelItem/CatShop"));
 		EngineHost.Tap(EngineHost.Find("ShopCanvas/Shop/ShopRoot/Tabs/Diamond"));
 		MoreDiamonds shop = MoreDiamonds.Instance;
 		int diamonds = PlayerData.Current.diamond;
 
-		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchSmallPackButton");
+		EngineHost.Tap(EngineHost.Find("ShopCanvas/Shop/ShopRoot/DiamondShop/Small"));
 		Assert.Equal(diamonds, PlayerData.Current.diamond);
 		Assert.False(shop.ButtonArr[0].gameObject.activeSelf);
 
-		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchFreePackButton");
-		EngineHost.Wait(1f);
-		Assert.Equal(diamonds, PlayerData.Current.diamond);
-		Assert.Equal(Singleton<GameText>.Instance.TEXT_REWARD_FAILED_TITLE, Object.FindObjectOfType<DialogAlert>().mTitle.text);
+		// The free pack is an ad; none is ready, so its button takes no tap.
+		Assert.False(EngineHost.Find("ShopCanvas/Shop/ShopRoot/DiamondShop/Free").GetComponent<UnityEngine.UI.Button>().interactable);
 
 		StandardPurchasingModule.PurchasesPaid = true;
-		EngineHost.Send("ShopCanvas/Shop/ShopRoot/DiamondShop", "OnTouchSmallPackButton");
+		EngineHost.Tap(EngineHost.Find("ShopCanvas/Shop/ShopRoot/DiamondShop/Small"));
 		Assert.Equal(diamonds + GameModel.Instance.diamondIAPList[0], PlayerData.Current.diamond);
 		Assert.Equal(1, Count("transaction"));
 	}

@@ -14,15 +14,19 @@ public class ShopTests : TestScene
 	const string Room = "DressingRoomCanvas/DressingRoom";
 	const string Details = "ShopRoot/Details";
 
-	static void Tap(string path, string message, string argument = null)
-	{
-		Assert.True(EngineHost.Send(path, message, argument), path + " " + message);
-		EngineHost.Wait(0.5f);
-	}
-
 	static void Click(string path)
 	{
-		EngineHost.Tap(EngineHost.Find(path));
+		Click(EngineHost.Find(path));
+	}
+
+	static void Click(Component control)
+	{
+		Click(control.gameObject);
+	}
+
+	static void Click(GameObject control)
+	{
+		EngineHost.Tap(control);
 		EngineHost.Wait(0.5f);
 	}
 
@@ -42,8 +46,8 @@ public class ShopTests : TestScene
 	void FirstDay()
 	{
 		Boot();
-		Tap("Languages/Language1", "OnChangeLanguage");
-		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		Click("Languages/Language1");
+		Click("DialogDailyReward(Clone)/Dialog/Frame/Claim");
 		EngineHost.Wait(3f);
 	}
 
@@ -60,8 +64,8 @@ public class ShopTests : TestScene
 
 	static void OpenShopFromPanel()
 	{
-		Tap("SimulationInstance", "openPanelItem");
-		Tap("UICanvas/PanelItem", "OnCatShopClick");
+		Click("UICanvas/BotUI/ItemButton");
+		Click("UICanvas/PanelItem/CatShop");
 		Assert.True(ShopManager.Instance.IsShopOpening);
 	}
 
@@ -92,7 +96,7 @@ public class ShopTests : TestScene
 		PlayerData.Save();
 		Restart();
 		int coin = PlayerData.Current.coin;
-		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		Click("DialogDailyReward(Clone)/Dialog/Frame/Claim");
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(2f);
 		Restart();
@@ -114,7 +118,7 @@ public class ShopTests : TestScene
 		Assert.Equal("01", dialog.txtMin.text);
 		Assert.Equal(GameText.Instance.TEXT_DAILY_REWARD_CLOSE, dialog.txtButton.text);
 		int coin = PlayerData.Current.coin, day = PlayerData.Current.DailyRewardDay;
-		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		Click("DialogDailyReward(Clone)/Dialog/Frame/Claim");
 		EngineHost.Wait(2f);
 		Assert.Equal(coin, PlayerData.Current.coin);
 		Assert.Equal(day, PlayerData.Current.DailyRewardDay);
@@ -128,7 +132,7 @@ public class ShopTests : TestScene
 	public void DailyRewardLabelsItsDaysInArabic()
 	{
 		Boot();
-		Tap("Languages/Language3", "OnChangeLanguage");
+		Click("Languages/Language3");
 		Assert.Equal(GameText.Instance.TEXT_DAY_DAILYREWARD.Replace("{0}", "7"), Get<Text>("DialogDailyReward(Clone)/Dialog/Frame/Slots/Day7/Day").text);
 	}
 
@@ -143,27 +147,26 @@ public class ShopTests : TestScene
 		EngineHost.Wait(1f);
 		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.AppearPanel, room.state);
-		Tap(Room + "/CatName", "set_text", "Kitty");
-		Tap(Room, "OnRenameDone");
+		EngineHost.Set(EngineHost.Find(Room + "/CatName"), "Kitty");
 		Assert.Equal("Kitty", cat.meowProperties.name);
 
-		Tap("Slots/Head", "OnTouchSlot");
+		Click("Slots/Head");
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.ShowShop, room.state);
-		room.listPanelLoader[0].listClothSlot.First(s => s.mChild.mID == "RedBow").OnClick();
+		Click(room.listPanelLoader[0].listClothSlot.First(s => s.mChild.mID == "RedBow").button);
 		Assert.Equal("RedBow", room.GetCurrentCloth()[1].value);
 		Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("ShopHead.RedBow"), room.listPanelLoader[0].itemName.text);
 		Assert.Equal(300, room.coinCost);
 		Assert.True(room.slots[0].priceTag.activeSelf);
-		Tap(Room, "OnTouchBuy");
+		Click(Room + "/Buy");
 		Assert.Equal(200, PlayerData.Current.coin);
 		Assert.Equal("RedBow", cat.meowProperties.clothHead);
 		Assert.Equal(0, room.coinCost);
 		Assert.False(room.slots[0].priceTag.activeSelf);
 
-		Tap("Panels/Head", "OnClickUnDress");
+		Click(Room + "/Undress/Head");
 		Assert.Equal(string.Empty, cat.meowProperties.clothHead);
 		Assert.Equal(1, PlayerData.Current.cloths["Head"]["RedBow"]);
-		Tap(Room, "OnTouchClose");
+		Click(Room + "/Close");
 		EngineHost.Wait(1f);
 		Assert.Equal(DressingRoomBehaviour.DressingRoomState.Disappear, room.state);
 
@@ -184,43 +187,42 @@ public class ShopTests : TestScene
 		DressingRoomBehaviour room = Singleton<DressingRoomBehaviour>.Instance;
 		// An emptied name field gives the cat back the name it had.
 		string name = room.currentMeow.meowProperties.name;
-		room.txtCatName.text = string.Empty;
-		room.OnRenameDone();
+		EngineHost.Set(EngineHost.Find(Room + "/CatName"), string.Empty);
 		Assert.NotEqual(string.Empty, name);
 		Assert.Equal(name, room.currentMeow.meowProperties.name);
 
-		Tap("Slots/Head", "OnTouchSlot");
+		Click("Slots/Head");
 		List<ClothShopSlot> head = room.listPanelLoader[0].listClothSlot;
 		// Above the player's level a cloth costs diamonds: the level's price plus 10 a rarity step.
 		ClothShopSlot locked = head.First(s => s.mChild.mUnlockLevel > PlayerData.Current.Level);
-		locked.OnClick();
+		Click(locked.button);
 		Assert.Equal(0, room.coinCost);
 		Assert.Equal(GameModel.Instance.diamondCostByLevel[locked.mChild.mUnlockLevel] + ((int)locked.mChild.mRate - 1) * 10, room.diamondCost);
-		Tap(Room, "OnTouchCancel");
+		Click(Room + "/Cancel");
 		Assert.Equal(0, room.diamondCost + room.coinCost);
 		Assert.Equal(string.Empty, room.GetCurrentCloth()[1].value);
 		// At or above its level a cloth costs coins, as its data says.
 		foreach (ClothShopSlot open in head.Where(s => s.mChild.mUnlockLevel <= PlayerData.Current.Level))
 		{
-			open.OnClick();
+			Click(open.button);
 			Assert.Equal(open.mChild.mCost, room.coinCost);
 			Assert.Equal(ClothShopSlot.CURRENCY_GOLD, open.mChild.mCurrency);
-			Tap(Room, "OnTouchCancel");
+			Click(Room + "/Cancel");
 		}
 
 		// 300 coins with 100 held: refused, nothing taken, the coin shop is offered.
-		head.First(s => s.mChild.mID == "RedBow").OnClick();
-		Tap(Room, "OnTouchBuy");
+		Click(head.First(s => s.mChild.mID == "RedBow").button);
+		Click(Room + "/Buy");
 		Assert.Equal(100, PlayerData.Current.coin);
 		Assert.Equal(string.Empty, room.currentMeow.meowProperties.clothHead);
-		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		Click("DialogYesNo(Clone)/Dialog/Yes");
 		Assert.True(ShopManager.Instance.IsShopOpening);
 		Assert.True(ShopManager.Instance.coinShop.activeSelf);
 		ShopManager.Instance.CloseShop();
 
 		// Exactly enough: the balance goes to zero, never below.
 		PlayerData.Current.coin = 300;
-		Tap(Room, "OnTouchBuy");
+		Click(Room + "/Buy");
 		Assert.Equal(0, PlayerData.Current.coin);
 		Assert.Equal("RedBow", room.currentMeow.meowProperties.clothHead);
 	}
@@ -244,7 +246,7 @@ public class ShopTests : TestScene
 			Assert.Same(data.Currency == "gold" ? details.UISpriteCoin : details.UISpriteDiamonds, details.UIIconCurrency.sprite);
 		}
 		Assert.Equal("1000", details.UIPrice.text);
-		Tap(Details, "OnTouchBuy");
+		Click(Details + "/Buy");
 		Assert.Equal(2000, PlayerData.Current.coin);
 		Assert.Single(PlayerData.Current.cats);
 		Assert.Equal("2000", shop.UITextCoins.text);
@@ -253,23 +255,23 @@ public class ShopTests : TestScene
 		Click("ToyShop/panelGrid/ToySlot(Clone)/buy");
 		int toyPrice = int.Parse(details.UIPrice.text);
 		string toy = details.UIName.text;
-		Tap(Details, "OnTouchBuy");
+		Click(Details + "/Buy");
 		Assert.Equal(2000 - toyPrice, PlayerData.Current.coin);
 		Assert.Equal(1, PlayerData.Current.effects[toy]);
 
 		// The sale shows the cloth's full price beside the sale price; the promoted hat is above level 1, so diamonds.
 		Click("ShopRoot/Tabs/Sale");
-		Tap("ShopRoot/SaleOffShop/Sale1", "DoBuy");
+		Click("ShopRoot/SaleOffShop/Sale1");
 		int salePrice = int.Parse(details.UIPrice.text);
 		Assert.True(int.Parse(details.UIOldPrice.text) > salePrice);
 		ClothShopItem cloth = shop.itemsClothes;
-		Tap(Details, "OnTouchBuy");
+		Click(Details + "/Buy");
 		Assert.Equal(200 - salePrice, PlayerData.Current.diamond);
 		Assert.Equal(1, PlayerData.Current.cloths[cloth.mType][cloth.mID]);
 
 		Click("ShopRoot/Tabs/Gift");
 		Click("ShopRoot/GiftShop/Common/buy");
-		Tap(Details, "OnTouchBuy");
+		Click(Details + "/Buy");
 		Assert.Equal(1500 - toyPrice, PlayerData.Current.coin);
 		Assert.False(shop.IsShopOpening);
 		Assert.NotNull(UnboxReward.Instance);
@@ -291,15 +293,15 @@ public class ShopTests : TestScene
 		ShopManager shop = ShopManager.Instance;
 		// The 1000-coin cat with 500 coins: refused, yes goes to the coin shop.
 		Click("ShopRoot/CatShop/Common/buy");
-		Tap(Details, "OnTouchBuy");
+		Click(Details + "/Buy");
 		Assert.Equal(500, PlayerData.Current.coin);
 		Assert.Empty(PlayerData.Current.cats);
-		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		Click("DialogYesNo(Clone)/Dialog/Yes");
 		Assert.True(shop.coinShop.activeSelf);
 
 		int[] small = GameModel.Instance.coinIAPList[0];
-		Tap("ShopRoot/CoinShop", "OnTouchSmallPackButton");
-		Tap("ShopRoot/DialogMoreCoin", "Accept");
+		Click("ShopRoot/CoinShop/Small");
+		Click("ShopRoot/DialogMoreCoin/Accept");
 		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
 		Assert.Equal(500 + small[PlayerData.Current.Level], PlayerData.Current.coin);
 		EngineHost.Wait(1f);
@@ -307,13 +309,13 @@ public class ShopTests : TestScene
 
 		// The chest costs more diamonds than held: nothing changes, the alert leads to the diamond shop.
 		int coin = PlayerData.Current.coin;
-		Tap("ShopRoot/CoinShop", "OnTouchBigPackButton");
-		Tap("ShopRoot/DialogMoreCoin", "Accept");
+		Click("ShopRoot/CoinShop/Big");
+		Click("ShopRoot/DialogMoreCoin/Accept");
 		Assert.Equal(coin, PlayerData.Current.coin);
 		Assert.Equal(20 - small[0], PlayerData.Current.diamond);
-		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+		Click("DialogAlert(Clone)/Dialog/Ok");
 		Assert.True(shop.diamondShop.activeSelf);
-		Tap("ShopCanvas/Shop", "OnTouchCloseButton");
+		Click("ShopCanvas/Shop/ShopRoot/Close");
 		Assert.False(shop.IsShopOpening);
 	}
 
@@ -327,18 +329,18 @@ public class ShopTests : TestScene
 		Click("UICanvas/HUD/Coin/Add");
 		Assert.False(Shown("UICanvas/TopUI"));
 		Assert.Equal(Singleton<GameText>.Instance.CoinShopPackNames[0], Get<Text>("DialogCoinShop(Clone)/Dialog/Small/Name").text);
-		Tap("DialogCoinShop(Clone)/Dialog", "OnTouchSmallPackButton");
+		Click("DialogCoinShop(Clone)/Dialog/Small");
 		EngineHost.Wait(1f);
 		Assert.Equal(0, PlayerData.Current.diamond);
 		Assert.Equal(small[PlayerData.Current.Level], PlayerData.Current.coin);
 		Assert.True(Shown("UICanvas/TopUI"));
 
 		Click("UICanvas/HUD/Coin/Add");
-		Tap("DialogCoinShop(Clone)/Dialog", "OnTouchSmallPackButton");
+		Click("DialogCoinShop(Clone)/Dialog/Small");
 		EngineHost.Wait(1f);
 		Assert.Equal(0, PlayerData.Current.diamond);
 		Assert.Equal(small[PlayerData.Current.Level], PlayerData.Current.coin);
-		Tap("DialogYesNo(Clone)/Dialog", "OnTouchYesButton");
+		Click("DialogYesNo(Clone)/Dialog/Yes");
 		Assert.NotNull(EngineHost.Find("DialogDiamondShop(Clone)"));
 	}
 
@@ -357,11 +359,10 @@ public class ShopTests : TestScene
 		UnboxReward unbox = UnboxReward.Instance;
 		EngineHost.Wait(1f);
 		Assert.Equal(UnboxReward.UnboxState.OPENBOX, unbox.state);
-		// A tap opens it; no double-reward ad is ever ready, so the panel never shows and a watch falls through.
+		// A tap opens it; no double-reward ad is ever ready, so the panel never shows.
 		Tap2();
 		EngineHost.Wait(2f);
 		Assert.False(unbox.doubleRewardCanvas.gameObject.activeSelf);
-		unbox.DoWatchVideo();
 		Assert.Equal(UnboxReward.UnboxState.RECEIVEGIFT, unbox.state);
 		Tap2();
 		EngineHost.Wait(2f);
@@ -410,15 +411,12 @@ public class ShopTests : TestScene
 	{
 		Garden();
 		// Let go at once: no photo, the how-to hint instead.
-		EngineHost.Send("MainCamera/PhotoCamera", "OnMouseDown");
-		EngineHost.Send("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Tap(EngineHost.Find("MainCamera/PhotoCamera"));
 		EngineHost.Wait(0.5f);
 		Assert.Equal(0, PlayerData.Current.numOfTimesToTakePhoto);
 		Assert.True(CameraBehaviour.IsShowTutorial);
 
-		Tap("MainCamera/PhotoCamera", "OnMouseDown");
-		EngineHost.Wait(1f);
-		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Tap(EngineHost.Find("MainCamera/PhotoCamera"), 1f);
 		EngineHost.Wait(3f);
 		Assert.Equal(1, PlayerData.Current.numOfTimesToTakePhoto);
 		AlbumBehaviour album = Get<AlbumBehaviour>("DialogAlbum(Clone)/Dialog");
@@ -426,11 +424,11 @@ public class ShopTests : TestScene
 		Assert.NotNull(album.pictureImage.sprite);
 		Assert.True(album.ThrowButton.interactable);
 		int shared = NativeShare.Shared.Count;
-		Tap("DialogAlbum(Clone)/Dialog", "OnTouchNativeShareButton");
+		Click("DialogAlbum(Clone)/Dialog/Share");
 		EngineHost.Wait(1f);
 		Assert.Equal(shared + 1, NativeShare.Shared.Count);
 		Assert.True(System.IO.File.Exists(NativeShare.Shared.Last().Files.Single()));
-		Tap("DialogAlbum(Clone)/Dialog", "OnTouchThrowButton");
+		Click("DialogAlbum(Clone)/Dialog/Throw");
 		EngineHost.Wait(1f);
 		Assert.False(album.isActiveAndEnabled);
 		Assert.True(MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.activeSelf);
@@ -443,17 +441,15 @@ public class ShopTests : TestScene
 		Garden();
 		PlayerData.Current.battery = 1;
 		PlayerData.Current.timerefreshbattery = GameUtils.getCurrentTimeSecond() + 600;
-		Tap("MainCamera/PhotoCamera", "OnMouseDown");
-		EngineHost.Wait(1f);
-		Tap("MainCamera/PhotoCamera", "OnMouseUp");
+		EngineHost.Tap(EngineHost.Find("MainCamera/PhotoCamera"), 1f);
 		EngineHost.Wait(3f);
-		Tap("DialogAlbum(Clone)/Dialog", "OnTouchYeahButton");
+		Click("DialogAlbum(Clone)/Dialog/Yeah");
 		EngineHost.Wait(1f);
 		// The first post asks for a nickname first; none is kept yet, so the default is shown.
 		InputField nick = Get<DialogChangeNickName>("DialogChangeNickName(Clone)/Dialog").mInputField;
 		Assert.Equal(Singleton<GameText>.Instance.TEXT_DEFAULT_NICKNAME, nick.text);
-		nick.text = "Whiskers";
-		Tap("DialogChangeNickName(Clone)/Dialog", "OnTouchYesButton");
+		EngineHost.Set(nick.gameObject, "Whiskers");
+		Click("DialogChangeNickName(Clone)/Dialog/Yes");
 		EngineHost.Wait(1f);
 
 		JObject social = JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ServerFolder, "getsocial.json")));
@@ -464,7 +460,7 @@ public class ShopTests : TestScene
 		Assert.True(File.Exists(Path.Combine(EngineHost.ServerFolder, (string)post["image"])));
 		Assert.Equal(0, PlayerData.Current.battery);
 
-		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		Click("MainCamera/PhotoCamera");
 		Assert.NotNull(Get<DialogOutOfBattery>("DialogOutOfBattery(Clone)/Dialog"));
 	}
 
@@ -474,11 +470,11 @@ public class ShopTests : TestScene
 		Garden(diamond: 20);
 		PlayerData.Current.battery = 0;
 		PlayerData.Current.timerefreshbattery = GameUtils.getCurrentTimeSecond() + 600;
-		Tap("MainCamera/PhotoCamera", "OnMouseDown");
+		Click("MainCamera/PhotoCamera");
 		DialogOutOfBattery dialog = Get<DialogOutOfBattery>("DialogOutOfBattery(Clone)/Dialog");
 		Assert.Equal("09", dialog.txtMin.text);
 		Assert.Null(EngineHost.Find("DialogAlbum(Clone)"));
-		Tap("DialogOutOfBattery(Clone)/Dialog", "OnTouchBuyButton");
+		Click("DialogOutOfBattery(Clone)/Dialog/Buy");
 		Assert.Equal(3, PlayerData.Current.battery);
 		Assert.Equal(20 - GameModel.Instance.PURCHASE_MORE_BATTERY_DIAMOND_COST, PlayerData.Current.diamond);
 		Assert.Equal("3/3", MonoSingleton<SimulationInstanceBehaviour>.Instance.txtBattery.text);
@@ -518,7 +514,7 @@ public class ShopTests : TestScene
 		Assert.True(cards.cardShare.gameObject.activeSelf);
 		cards.cardShare.TextInput.text = "Hello";
 		int shared = NativeShare.Shared.Count;
-		Tap("ECards/CardShare", "DOShare");
+		Click("ECards/CardShare/Background/Share");
 		EngineHost.Wait(1f);
 		Assert.Equal("Hello", cards.UIShowText.text);
 		Assert.Equal(shared + 1, NativeShare.Shared.Count);
@@ -538,24 +534,24 @@ public class ShopTests : TestScene
 		Garden(coin: 1000);
 		// No Facebook app here: an alert, no coins, nothing recorded.
 		Click("UICanvas/TopUI/FreeStuff");
-		Tap("DialogFreeCat(Clone)/Dialog", "OnShareFacebookClick");
+		Click("DialogFreeCat(Clone)/Dialog/Facebook");
 		EngineHost.Wait(3f);
 		Assert.Equal(1000, PlayerData.Current.coin);
 		Assert.Equal(0, PlayerPrefs.GetInt("record_free_stuff_fb"));
-		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+		Click("DialogAlert(Clone)/Dialog/Ok");
 
 		// Rating gives the Balinese cat and opens the store; the rate button is dimmed next time.
 		Click("UICanvas/TopUI/FreeStuff");
-		Tap("DialogFreeCat(Clone)/Dialog", "OnRateClick");
+		Click("DialogFreeCat(Clone)/Dialog/Rate");
 		EngineHost.Wait(1f);
 		Assert.Equal(MeowSkin.Balinese, PlayerData.Current.cats.Single().skin);
 		Assert.StartsWith("market://", EngineHost.OpenedUrls.Last());
 		Assert.True(DialogRating.HaveUserFinishRatingGame());
 		EngineHost.Wait(3f);
-		Tap("DialogAlert(Clone)/Dialog", "OnTouchOkButton");
+		Click("DialogAlert(Clone)/Dialog/Ok");
 		Click("UICanvas/TopUI/FreeStuff");
 		Assert.False(Get<DialogFreeStuffBehaviour>("DialogFreeCat(Clone)/Dialog").btnRate.enabled);
-		Tap("DialogFreeCat(Clone)/Dialog", "OnTouchCloseButton");
+		Click("DialogFreeCat(Clone)/Dialog/Close");
 		Assert.True(Shown("UICanvas/TopUI"));
 
 		// Nothing in the game opens the free reward or names its data: opened here with the keys Setup reads.
@@ -563,12 +559,12 @@ public class ShopTests : TestScene
 		free.Setup(new Dictionary<string, string> { { "REWARD_TYPE", "CAT" }, { "CATNAME", "Sphynx" }, { "DESC", "A cat" } });
 		EngineHost.Wait(1f);
 		Assert.Equal(1, free.meowHolder.childCount);
-		Tap("DialogFreeReward(Clone)/Dialog", "OnTouchCloseButton");
+		Click("DialogFreeReward(Clone)/Dialog/Close");
 		free = AppManager.ShowDialog<DialogFreeCatBehaviour>("prefabs/simulation/DialogFreeReward");
 		free.Setup(new Dictionary<string, string> { { "REWARD_TYPE", "COIN" }, { "QUANTITY", "250" }, { "DESC", "Coins" } });
 		EngineHost.Wait(1f);
 		Assert.True(free.coin.activeSelf);
-		Tap("DialogFreeReward(Clone)/Dialog", "OnTouchCloseButton");
+		Click("DialogFreeReward(Clone)/Dialog/Close");
 		EngineHost.Wait(1f);
 
 		Restart();
@@ -585,15 +581,15 @@ public class ShopTests : TestScene
 		PlayerData.Save();
 		Restart();
 		Unbox();
-		Tap("DialogRating(Clone)/Dialog", "OnTouchNotNow");
+		Click("DialogRating(Clone)/Dialog/NotNow");
 		Assert.Equal(1, PlayerPrefs.GetInt(DialogRating.RECORD_OFFER_RATE_AT_LEVEL_3));
 		// The next box, bought in the shop: the level 5 offer; never ends them.
 		OpenShopFromPanel();
 		Click("ShopRoot/Tabs/Gift");
 		Click("ShopRoot/GiftShop/Common/buy");
-		Tap(Details, "OnTouchBuy");
+		Click(Details + "/Buy");
 		Unbox();
-		Tap("DialogRating(Clone)/Dialog", "OnTouchNever");
+		Click("DialogRating(Clone)/Dialog/Never");
 		Assert.True(DialogRating.HaveUserFinishRatingGame());
 		Assert.Equal(0, DialogRating.CheckRattingAtLevel());
 	}
