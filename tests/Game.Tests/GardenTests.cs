@@ -283,6 +283,19 @@ public class GardenTests : TestScene
 
 	// ---- Job 19: items on cats and toys ----
 
+	// The panel's cloth tab shows the cloths kept; one dropped on a cat is worn.
+	[Fact]
+	public void Job19_ClothFromTheClothTabDroppedOnACatIsWorn()
+	{
+		BootPlayer(edit: p => { p.cloths["Head"]["RedBow"] = 1; p.clothsList.Add(new[] { "Head", "RedBow" }); });
+		MeowBehaviour cat = Sim.currentGarden.meowList[0];
+		Click("UICanvas/BotUI/ItemButton");
+		Click("UICanvas/PanelItem/Tabs/Cloth");
+		cat.transform.position = new Vector3(Camera.main.transform.position.x, -0.5f, cat.transform.position.z);
+		DragFromPanel(PanelItem<ClothItemBehaviour>("RedBow"), cat);
+		Assert.Equal("RedBow", cat.meowProperties.clothHead);
+	}
+
 	[Fact]
 	public void Job19_ItemsDroppedOnACatAndToysOnTheLawn()
 	{
@@ -293,7 +306,7 @@ public class GardenTests : TestScene
 		MeowBehaviour cat = Sim.currentGarden.meowList[0];
 		Click("UICanvas/BotUI/ItemButton");
 		EngineHost.Wait(1f);
-		PanelItemBehaviour.Instance.OpenTabToy();
+		Click("UICanvas/PanelItem/Tabs/Toy");
 
 		// Dropped on the cat at the screen's centre, the item finds the cat.
 		cat.transform.position = new Vector3(Camera.main.transform.position.x, -0.5f, cat.transform.position.z);
