@@ -100,9 +100,8 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 
 		// Rename: a tap on the name opens it for typing; the name typed is kept per garden.
-		EngineHost.Send("MainCamera/GardenNameTap", "OnMouseUp");
-		Sim.GardenName.text = "Cat Town";
-		Sim.GardenName.DeactivateInputField();
+		EngineHost.Tap(EngineHost.Find("MainCamera/GardenNameTap"));
+		EngineHost.Set(Sim.GardenName.gameObject, "Cat Town");
 		Assert.Equal("Cat Town", PlayerPrefs.GetString("[GardenName]GardenFall"));
 
 		Restart();
