@@ -12,7 +12,10 @@ namespace UnityEngine.Events
 	// Listeners added from code (runtime listeners). They are not serialized, so a copy made by
 	// Instantiate starts without them, as in Unity. Invoke calls a snapshot of the list, so listeners
 	// added while it runs take effect from the next Invoke.
-	// Persistent calls come first: a method by name on the target object, as SendMessage finds it.
+	// Persistent calls come first: a method by name on the target object, as SendMessage finds it, with the
+	// int argument the call sets (m_Mode=Int m_Arguments={m_IntArgument=n}) or none.
+	public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+
 	[Serializable]
 	public abstract class UnityEventBase
 	{
@@ -21,6 +24,14 @@ namespace UnityEngine.Events
 		{
 			[SerializeField] public GameObject m_Target;
 			[SerializeField] public string m_MethodName;
+			[SerializeField] public PersistentListenerMode m_Mode;
+			[SerializeField] public ArgumentCache m_Arguments;
+		}
+
+		[Serializable]
+		private class ArgumentCache
+		{
+			[SerializeField] public int m_IntArgument;
 		}
 
 		[SerializeField]
@@ -50,7 +61,7 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
 				if (call.m_Target != null)
-					call.m_Target.SendMessage(call.m_MethodName, null, SendMessageOptions.RequireReceiver);
+					call.m_Target.SendMessage(call.m_MethodName, call.m_Mode == PersistentListenerMode.Int ? (object)call.m_Arguments.m_IntArgument : null, SendMessageOptions.RequireReceiver);
 			return Calls.ToArray();
 		}
 	}

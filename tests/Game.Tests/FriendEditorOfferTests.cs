@@ -73,7 +73,7 @@ public class FriendEditorOfferTests : TestScene
 		Tap(EDITOR + "/Save");
 		Tap(EDITOR + "/Merge");
 		EngineHost.Wait(0.5f);
-		EngineHost.Send(ALERT, "OnTouchOkButton");
+		Tap(ALERT + "/Ok");
 		EngineHost.Wait(0.5f);
 		return editor;
 	}
@@ -84,7 +84,7 @@ public class FriendEditorOfferTests : TestScene
 		Player(0);
 		MapsEditor editor = MakeMap("9001");
 		Assert.Equal("Merge Completed", AlertText());
-		EngineHost.Send(ALERT, "OnTouchOkButton");
+		Tap(ALERT + "/Ok");
 		string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json"));
 		Assert.Contains("\"ID\":\"9001\",\"lvl\":0,\"tiles\":[[1,1,1,1,1],[1,1,1,1,1],[1,1,0,1,1],[1,1,1,1,1],[1,1,1,1,1]]", saved);
 
@@ -114,7 +114,7 @@ public class FriendEditorOfferTests : TestScene
 	{
 		Player(0);
 		MakeMap("9002");
-		EngineHost.Send(ALERT, "OnTouchOkButton");
+		Tap(ALERT + "/Ok");
 		EngineHost.Wait(0.5f);
 
 		// Opened again from the match it plays, the editor restores the last Save; Edit finds the merged map by its id.
@@ -133,10 +133,10 @@ public class FriendEditorOfferTests : TestScene
 		string before = File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json"));
 		Tap(EDITOR + "/Merge");
 		EngineHost.Wait(0.5f);
-		EngineHost.Send(ALERT, "OnTouchOkButton");
+		Tap(ALERT + "/Ok");
 		EngineHost.Wait(0.5f);
 		Assert.Contains("Bạn có muốn lưu đè", AlertText());
-		EngineHost.Send(ALERT, "OnTouchCloseButton");
+		Tap(ALERT + "/Close");
 		EngineHost.Wait(0.5f);
 		Assert.Equal(before, File.ReadAllText(Path.Combine(Application.persistentDataPath, "map.json")));
 
@@ -400,7 +400,7 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Drag(EngineHost.Find("Ground"), null, new Vector3(-6, 0, 0));
 		EngineHost.Wait(1f);
 		Assert.Equal(1, zone.currentScreenIndex);
-		EngineHost.Send("UI/Review", "OnTouchStar", "4");
+		EngineHost.Tap(EngineHost.Find("UI/Review/Rate/Star4"));
 		EngineHost.Set(EngineHost.Find("UI/Review/commentInput"), "lovely cats");
 		EngineHost.Tap(EngineHost.Find("UI/Home"));
 		JToken review = Database().SelectToken("reviews.*.*");
