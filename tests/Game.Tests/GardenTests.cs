@@ -121,7 +121,7 @@ public class GardenTests : TestScene
 		{
 			EngineHost.Drag(EngineHost.Find("MainCamera/Ground"), null, new Vector3(-6, 0, 0));
 			EngineHost.Wait(1f);
-			Tap("DialogUnblockGarden(Clone)/Dialog", "OnTouchCoinButton");
+			Click("DialogUnblockGarden(Clone)/Dialog/BuyCoin");
 			EngineHost.Wait(1f);
 			Assert.Equal(bought < 3, EngineHost.Find("DialogRating(Clone)") != null);
 			if (bought < 3) EngineHost.PressKey(KeyCode.Escape);
@@ -142,7 +142,7 @@ public class GardenTests : TestScene
 			p.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 3600;
 		});
 		Assert.Equal("State_Simulation_WonderLand", SceneManager.GetActiveScene().name);
-		Tap("SimulationInstance", "openPanelItem");
+		Click("UICanvas/BotUI/ItemButton");
 		Assert.True(PanelItemBehaviour.Instance.IsOpening());
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(1f);
@@ -155,7 +155,7 @@ public class GardenTests : TestScene
 		Boot();
 		EngineHost.Tap(EngineHost.Find("Languages/Language1"));
 		EngineHost.Wait(0.5f);
-		Tap("DialogDailyReward(Clone)/Dialog", "OnTouchClaimButton");
+		Click("DialogDailyReward(Clone)/Dialog/Frame/Claim");
 		EngineHost.Wait(2f);
 	}
 
@@ -343,7 +343,7 @@ public class GardenTests : TestScene
 		// The player takes the bus and quits the match: back in the garden the bowl is there again.
 		Tap("Gardens/BusStop/Bus0", "enable");
 		EngineHost.Wait(8f);
-		Tap("Menu/InGameMenu", "OnQuitButtonClick");
+		Click("Menu/InGameMenu/Quit");
 		Click("DialogYesNo(Clone)/Dialog/Yes");
 		EngineHost.Wait(8f);
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
