@@ -2,7 +2,7 @@
 // (--data <folder>), the server stand-ins' folder (--server <folder>) and the random seed (--seed <n>),
 // builds build-index 0 (the init scene), steps frames and passes typed lines to the engine as the
 // player's input:
-//   send <object path> <message> [argument]   a tap on a button wired to that message
+//   send <object path> <message> [argument]   a message that no control sends (the app coming back)
 //   tap <object path> [seconds]               the finger presses the object (that long) and lifts
 //   drag <object path> <object path | x,y> [seconds]
 //                                             the finger presses the object (held that long first),
