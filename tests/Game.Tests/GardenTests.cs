@@ -83,12 +83,7 @@ public class GardenTests : TestScene
 		Assert.Equal("100000", Sim.txtCoin.text);
 
 		// A swipe to the left on the ground brings the next garden; a locked one offers itself for sale.
-		GroundMove ground = EngineHost.Find("MainCamera/Ground").GetComponent<GroundMove>();
-		Finger(new Vector3(3, 0, 0), true);
-		ground.OnMouseDown();
-		Finger(new Vector3(-6, 0, 0), true);
-		ground.OnMouseDrag();
-		ground.OnMouseUp();
+		EngineHost.Drag(EngineHost.Find("MainCamera/Ground"), null, new Vector3(-6, 0, 0));
 		EngineHost.Wait(1f);
 		Assert.Equal("GardenFall", Sim.currentGarden.mInfo.mID);
 		Click("DialogUnblockGarden(Clone)/Dialog/BuyCoin");
@@ -261,12 +256,7 @@ public class GardenTests : TestScene
 	{
 		BootPlayer();
 		// At the bus stop (a swipe right, no garden) the bowl gives no food and a cat goes back to the panel.
-		GroundMove ground = EngineHost.Find("MainCamera/Ground").GetComponent<GroundMove>();
-		Finger(new Vector3(-3, 0, 0), true);
-		ground.OnMouseDown();
-		Finger(new Vector3(6, 0, 0), true);
-		ground.OnMouseDrag();
-		ground.OnMouseUp();
+		EngineHost.Drag(EngineHost.Find("MainCamera/Ground"), null, new Vector3(6, 0, 0));
 		EngineHost.Wait(1f);
 		Assert.Null(Sim.currentGarden);
 		Tap("MainCamera/FoodBowl", "OnMouseDown");
