@@ -108,12 +108,18 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 		private bool played;
 
+		// Every animation made, so a frame looks at these alone; destroyed ones drop out.
+		static readonly List<Animation> s_Made = new List<Animation>();
+
+		public Animation() { s_Made.Add(this); }
+
 		internal static void Step()
 		{
-			foreach (GameObject go in Core.Objects.ToArray())
+			s_Made.RemoveAll(a => a.m_Destroyed || (a.m_GameObject != null && a.m_GameObject.m_Destroyed));
+			foreach (Animation a in s_Made.ToArray())
 			{
-				Animation a = go.m_Destroyed ? null : go.GetComponent<Animation>();
-				if (a == null) continue;
+				GameObject go = a.m_GameObject;
+				if (go == null) continue;
 				if (!a.enabled || !go.activeInHierarchy) { a.played = false; continue; }
 				if (a.played || !a.playAutomatically || a.clip == null) continue;
 				a.played = true;
