@@ -29,12 +29,7 @@ public class FriendEditorOfferTests : TestScene
 		Assert.Equal("State_Editor", SceneManager.GetActiveScene().name);
 	}
 
-	// The player taps the control at that path, or types into it.
-	static void Tap(string path)
-	{
-		EngineHost.Tap(EngineHost.Find(path));
-	}
-
+	// The player types into the control at that path.
 	static void Set(string path, string text)
 	{
 		Assert.True(EngineHost.Set(EngineHost.Find(path), text));

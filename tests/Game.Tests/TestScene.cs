@@ -48,6 +48,12 @@ public abstract class TestScene : IDisposable
 		Boot();
 	}
 
+	/// The player taps the control at that path.
+	protected static void Tap(string path)
+	{
+		EngineHost.Tap(EngineHost.Find(path));
+	}
+
 	/// The backend database the game wrote: database.json in the server folder (empty when nothing was written).
 	protected static JObject Database()
 	{
