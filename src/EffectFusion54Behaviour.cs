@@ -32,6 +32,11 @@ public class EffectFusion54Behaviour : EffectFusion53Behaviour
         switchState(State.APPEAR);
     }
 
+    protected override void free()
+    {
+        EffectController.Instance.returnEffectFusion54ToPool(this);
+    }
+
     /// <summary>
     /// Overrides the candy overload, and castProcess in the parent calls this one.
     /// </summary>

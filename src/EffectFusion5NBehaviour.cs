@@ -10,8 +10,7 @@ public class EffectFusion5NBehaviour : EffectFusion55Behaviour
     protected override void free()
     {
         BoardInstance.removeEffectFromList(this);
-        // Goes back to the 55 pool, the same pool the base class uses.
-        EffectController.Instance.returnEffectFusion55ToPool(this);
+        EffectController.Instance.returnEffectFusion5NToPool(this);
     }
 
     public override void Awake()

@@ -288,7 +288,7 @@ namespace UnityEngine
 
 		// The screen as text: with no path, the active root objects; with a path, each active object under it
 		// (itself included) that shows a text, as "path: text", and each that shows only a picture, as
-		// "path: " and the name of its sprite, skeleton skin or material, with "at x,y" (its world point, as
+		// "path: " and the name of its sprite, skeleton skin or data, or material, with "at x,y" (its world point, as
 		// drag takes it) when it stands in the world rather than on a canvas.
 		public static List<string> Show(string objectPath)
 		{
@@ -330,6 +330,10 @@ namespace UnityEngine
 			// An Image its file gives no sprite holds the blank placeholder named after the field: a plain colour.
 			if (shown != null && shown.name != "m_Sprite") return shown.name;
 			if (skeleton != null && skeleton.enabled && skeleton.skeleton != null && skeleton.skeleton.skin != null) return skeleton.skeleton.skin.Name;
+			// With no skin set, a skeleton is drawn whole from its data: the data asset its file names (the blank
+			// one named after the field is no name).
+			if (skeleton != null && skeleton.enabled && skeleton.skeletonDataAsset != null && skeleton.skeletonDataAsset.name != "skeletonDataAsset")
+				return skeleton.skeletonDataAsset.name;
 			return renderer != null && renderer.enabled && renderer.sharedMaterial != null ? renderer.sharedMaterial.name : null;
 		}
 

@@ -285,6 +285,16 @@ public class ShopTests : TestScene
 		Assert.NotNull(UnboxReward.Instance);
 	}
 
+	// Every cat the cat shop may roll has the picture the shop and the free-cat dialog load for it.
+	[Fact]
+	public void EveryCatTheShopRollsHasItsPicture()
+	{
+		Boot();
+		GameModel model = GameModel.Instance;
+		foreach (string cat in model.normalCats.Concat(model.rareCats).Concat(model.legendaryCats))
+			Assert.True(Resources.Load<Image>(GameConsts.DEFAULT_MEOW_UI_PREFAB_PATH + cat) != null, cat);
+	}
+
 	// The toy shop's slot of a toy, found by its picture.
 	static Transform ToySlot(string toy)
 	{
