@@ -20,15 +20,6 @@ public class CoreJobsTests : TestScene
 		RestartAsReturningPlayer();
 	}
 
-	void RestartAsReturningPlayer()
-	{
-		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
-		PlayerData.Current.HaveSelectLanguage = true;
-		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
-		PlayerData.Save();
-		Restart();
-	}
-
 	// The garden's settings button.
 	DialogOptionBehaviour OpenOptions()
 	{

@@ -310,11 +310,7 @@ public class FriendEditorOfferTests : TestScene
 	public void HalloweenPackFromTheGardenGrantsItsBonusOnlyWhenTheStorePays()
 	{
 		Boot();
-		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
-		PlayerData.Current.HaveSelectLanguage = true;
-		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
-		PlayerData.Save();
-		Restart();
+		RestartAsReturningPlayer();
 		EngineHost.Tap(EngineHost.Find("UICanvas/TopUI/HalloweenPack"));
 		EngineHost.Wait(0.5f);
 		const string PACK = "DialogHalloweenPack(Clone)/Dialog";

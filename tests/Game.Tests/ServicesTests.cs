@@ -132,11 +132,8 @@ public class ServicesTests : TestScene
 	public void DiamondPackIsGrantedOnlyWhenPaidAndTheFreeOneWaitsForAnAd()
 	{
 		// A player back in the garden, with no dialog on it, opens the shop from the item panel.
-		BootReturningPlayer();
-		PlayerData.Current.HaveSelectLanguage = true;
-		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
-		PlayerData.Save();
-		Restart();
+		Boot();
+		RestartAsReturningPlayer();
 		EngineHost.Tap(EngineHost.Find("UICanvas/BotUI/ItemButton"));
 		EngineHost.Wait(0.5f);
 		EngineHost.Tap(EngineHost.Find("UICanvas/PanelItem/CatShop"));

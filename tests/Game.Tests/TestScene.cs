@@ -48,6 +48,16 @@ public abstract class TestScene : IDisposable
 		Boot();
 	}
 
+	/// A new run over the same save as a player past the first-run tutorial (language chosen), with no daily reward due.
+	protected void RestartAsReturningPlayer()
+	{
+		PlayerData.Current.HaveShowFirstTimesSimulationTutorial = true;
+		PlayerData.Current.HaveSelectLanguage = true;
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
+		PlayerData.Save();
+		Restart();
+	}
+
 	/// The player taps the control at that path.
 	protected static void Tap(string path)
 	{
