@@ -52,8 +52,8 @@ public class AnalyticManager : Singleton<AnalyticManager> {
 		base.Awake();
 		this.InitDDNA();
 		this.startTime = GameUtils.getCurrentTimeSecond();
-		// This event is recorded without the AllowTrack or editor check, so it is sent on every
-		// Awake.
+		if (!GameSetting.Instance.AllowTrack || Application.isEditor)
+			return;
 		GameEvent mGameEvent = new GameEvent("fc_packageName").AddParam("packageName", Application.identifier);
 		DDNA.Instance.RecordEvent(mGameEvent);
 	}
@@ -546,15 +546,19 @@ public class AnalyticManager : Singleton<AnalyticManager> {
     }
 	
 	/// <summary>
-	/// This method and SetDoubleRewardEvent have no AllowTrack or editor check, so they record in
-	/// every case.
+	/// This method and SetDoubleRewardEvent use the same AllowTrack and editor check as the other
+	/// recorders.
 	/// </summary>
 	public void SetOfferConversionEvents(string offerName){
+        if (!GameSetting.Instance.AllowTrack || Application.isEditor)
+            return;
         GameEvent mGameEvent = new GameEvent("fc_offerConversion").AddParam("offerName", offerName);
 		DDNA.Instance.RecordEvent(mGameEvent);
     }
 	
 	public void SetDoubleRewardEvent(string rewardType){
+        if (!GameSetting.Instance.AllowTrack || Application.isEditor)
+            return;
         GameEvent mGameEvent = new GameEvent("fc_doubleRewardByAds").AddParam("rewardType", rewardType);
 		DDNA.Instance.RecordEvent(mGameEvent);
     }

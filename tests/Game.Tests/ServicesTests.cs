@@ -59,6 +59,8 @@ public class ServicesTests : TestScene
 		int recorded = DDNA.Instance.RecordedEvents.Count;
 		EngineHost.Pause(true);
 		Assert.Equal(recorded, DDNA.Instance.RecordedEvents.Count);
+		Restart();
+		Assert.Equal(0, Count("fc_packageName"));
 	}
 
 	// The operator's campaigns: an announcement at launch and at resume, the A/B switches at launch and at level 2.
