@@ -174,9 +174,9 @@ public class AppManager : MonoSingleton<AppManager>
 			FadeTexture.gameObject.SetActive(true);
 			FadeTexture.sprite = createSprite(result);
 			
-			// The sprite made just above still points at this texture, and it is destroyed before
-			// the fade runs.
-			Destroy(result);
+			// The sprite made just above still points at this texture, so it is kept until
+			// FadeTextProcess frees it after the fade.
+			fadeTexture = result;
 			
 		 	SceneManager.LoadScene(mCurrentState);
 		 
