@@ -606,10 +606,11 @@ public class BoardBehaviours : MonoBehaviour {
 			if (candy.mPow == CandyBehaviour.POWER_SPHERE) {
 				
 				// A sphere hit by the destroy power-up clears two colours. If fewer than two
-				// colours are left, nothing happens and the state is not switched back to run.
+				// colours are left, nothing happens and the state is switched back to run.
 				List<int> idissequence = getNumberOfRandomTypeOnBoard(2);
 				
 				if (idissequence == null) {
+					GameInstanceBehaviour.Instance.switchToRunState();
 					return;
 				}
 				
