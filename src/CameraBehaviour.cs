@@ -114,10 +114,13 @@ public class CameraBehaviour : MonoBehaviour
 			}
 			yield return null;
 		}
-		// Runs whether the drag qualified or was cut short; the short-release path in OnMouseUp
+		// Runs only when the grow-in completed; the short-release path in OnMouseUp
 		// turns the HUD back on.
-		MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.SetActive(false);
-		MonoSingleton<SimulationInstanceBehaviour>.Instance.hideBotUI(false , true);
+		if(IsFinish)
+		{
+			MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.SetActive(false);
+			MonoSingleton<SimulationInstanceBehaviour>.Instance.hideBotUI(false , true);
+		}
 	}
 
 	void OnMouseDrag()

@@ -477,8 +477,9 @@ public class ShopTests : TestScene
 	public void PhotoNeedsAHeldPressThenOpensTheAlbumThatThrowsItAway()
 	{
 		Garden();
-		// Let go at once: no photo, the how-to hint instead; the visit button works again.
+		// Let go at once: no photo, the how-to hint instead; the visit button and the HUD are back.
 		Click("MainCamera/PhotoCamera");
+		Assert.True(MonoSingleton<SimulationInstanceBehaviour>.Instance.HUD.activeSelf);
 		Assert.Equal(0, PlayerData.Current.numOfTimesToTakePhoto);
 		Assert.True(CameraBehaviour.IsShowTutorial);
 		Assert.True(Get<Button>("UICanvas/TopUI/VisitButton").interactable);
