@@ -495,22 +495,21 @@ public class ClothShopItemBasedComparer : IComparer<ClothShopItem>
     public int Compare(ClothShopItem a, ClothShopItem b)
     {
 
-        // When both items are owned or both are featured, this returns -1 in both directions, so
-        // their relative order is not consistent.
-        if (a.IsOwned)
+        // When both items are owned or both are featured, the later checks decide their order.
+        if (a.IsOwned && !b.IsOwned)
         {
             return -1;
         }
-        if (b.IsOwned)
+        if (b.IsOwned && !a.IsOwned)
         {
             return 1;
         }
 
-        if (a.Featured)
+        if (a.Featured && !b.Featured)
         {
             return -1;
         }
-        if (b.Featured)
+        if (b.Featured && !a.Featured)
         {
             return 1;
         }
