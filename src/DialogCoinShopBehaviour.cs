@@ -253,9 +253,10 @@ public class DialogCoinShopBehaviour : Dialog
 
         if (!isReward)
         {
-            // Reads the current garden even when the source isn't UNLOCK_GARDEN, so a simulation
-            // instance with a garden must exist.
-            string gardenname = GameUtils.GetGardenName(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.mInfo.mID, true);
+            // Reads the current garden only for UNLOCK_GARDEN in the simulation scene with a garden.
+            string gardenname = "NONE";
+            if (source == "UNLOCK_GARDEN" && GameUtils.IsInSimulationScene() && MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden != null)
+                gardenname = GameUtils.GetGardenName(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.mInfo.mID, true);
 
             Singleton<AnalyticManager>.Instance.SetCoinPurchasedEvent(type, PlayerData.Current.Level, source, source == "UNLOCK_GARDEN" ? gardenname : "NONE", PlayerData.Current.coin);
         }
