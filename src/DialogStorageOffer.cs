@@ -156,6 +156,7 @@ public class DialogStorageOffer : StaticDialog<DialogStorageOffer>
             {
                 MonoSingleton<SimulationInstanceBehaviour>.Instance.showUI();
             }
+            Instance = null;
         });
     }
 
