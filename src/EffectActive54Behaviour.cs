@@ -51,9 +51,10 @@ public class EffectActive54Behaviour : EffectActive53Behaviour
                     Transform target = BoardBehaviours.Instance.GetDestinatonCollectTransform(mTargetCandy.getCandyID());
                     if (target != null)
                     {
-						// Unlike the parent, isfish is not cleared here after the collect is
+						// As in the parent, isfish is cleared here after the collect is
 						// generated.
 						BoardBehaviours.Instance.generateCandyCollect(mTargetCandy.mID, mTargetCandy.mCol, mTargetCandy.mRow, mTargetCandy.isfish, target);
+						mTargetCandy.isfish = false;
                     }
                 }
                 else
