@@ -14,11 +14,11 @@ public class EffectItemBehaviour : Item, IPointerDownHandler {
     protected override void endDragOnGround () {
         EffectItemBehaviour temp = (EffectItemBehaviour) mDraggingItem;
         Vector3 f = temp.transform.position;
-        // Aims the ray toward z = 10 from the item's own position so it hits the object under the
+        // Casts the ray at the item's own position so it hits the object under the
         // drop.
         f.z = 10;
 
-        RaycastHit2D hit = Physics2D.Raycast (temp.transform.position, f);
+        RaycastHit2D hit = Physics2D.Raycast (f, Vector2.zero);
         // A drop that misses a cat returns the item to the panel unused.
         if (hit.collider == null || hit.transform.tag != "cat") {
             endDragOnPanel ();
