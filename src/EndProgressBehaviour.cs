@@ -203,6 +203,9 @@ public class EndProgressBehaviour : SpineAnimationBehaviour{
 			yield return new WaitForSeconds(0.5f);
 			tempStarArrIndex++;
 		}
+		if (numofstar <= 0){
+			StartCoroutine(addScoreProcess());
+		}
 	}
 
 	private IEnumerator updateSingleStar(SpineAnimationBehaviour star, Vector3 des, int numofstar){
