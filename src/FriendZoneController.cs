@@ -179,7 +179,7 @@ public class FriendZoneController : Singleton<FriendZoneController>
                     indexGarden = i + GameConsts.NUM_OF_EARTH_GARDEN;
                     break;
                 case 2:
-                    indexGarden = i + GameConsts.NUM_OF_EARTH_GARDEN + GameConsts.NUM_OF_WONDERLAND_GARDEN;
+                    indexGarden = i + GameConsts.NUM_OF_EARTH_GARDEN + GameConsts.NUM_OF_SKY_GARDEN;
                     break;
             }
             
