@@ -70,7 +70,7 @@ public class GroundMove : MonoBehaviour
 			Vector3 fingerPosition = AppManager.Instance.GetMouseWorldPosition(Camera.main);
 			Vector3 newPosition = new Vector3(fingerPosition.x,  fingerPosition.y, 0);
 			// Only the first bus or skyMove hit is handled; the loop stops after either.
-			RaycastHit2D[] hit = Physics2D.RaycastAll(newPosition,fingerPosition);
+			RaycastHit2D[] hit = Physics2D.RaycastAll(newPosition,Vector2.zero);
 			for(int i=0; i <hit.Length;i++){
 				if(hit[i].transform.tag == "bus") {
 					BusBehaviour bus = hit[i].transform.GetComponent<BusBehaviour>();
