@@ -74,6 +74,7 @@ public class Locket22Behaviour : Locket11Behaviour
         for (int i = 0; i < this.locketParts.Count; i++)
         {
             UnityEngine.Object.Destroy(this.locketParts[i].gameObject);
+            this.BoardInstance.setObjectInList(null, this.locketParts[i].mCol, this.locketParts[i].mRow);
         }
         this.locketParts.Clear();
     }
