@@ -1191,19 +1191,20 @@ public class MisionControl : MonoBehaviour
     /// </summary>
     IEnumerator WaitingForSharePhoto(int Index)
     {
+        MissionItems mission = MissionValue.currentMisionActive[Index];
         while (GameConsts.shareSocial == ShareSocial.Other)
         {
             yield return new WaitForSeconds(.2f);
         }
 
-        if (GameConsts.shareSocial == ShareSocial.True)
+        if (GameConsts.shareSocial == ShareSocial.True && MissionValue.currentMisionActive.Contains(mission))
         {
-            // Index was captured when the wait began, so it points at the right mission only while
-            // currentMisionActive keeps the same order for the whole wait.
-            MissionValue.waitingForClaim.Add(MissionValue.currentMisionActive[Index]);
-            PlayerData.Current.waitingForClaimMission.Add(MissionValue.currentMisionActive[Index].id);
-            PlayerData.Current.CurrentMissionActive.Remove(MissionValue.currentMisionActive[Index].id);
-            MissionValue.currentMisionActive.Remove(MissionValue.currentMisionActive[Index]);
+            // The mission was taken from Index when the wait began, so later changes to the order
+            // of currentMisionActive do not affect which mission is moved.
+            MissionValue.waitingForClaim.Add(mission);
+            PlayerData.Current.waitingForClaimMission.Add(mission.id);
+            PlayerData.Current.CurrentMissionActive.Remove(mission.id);
+            MissionValue.currentMisionActive.Remove(mission);
             GameConsts.NumberOfMissionFinish++;
             PlayerData.Save();
             UpdateHud();
