@@ -734,7 +734,7 @@ public class MissionHud : Dialog
         GameConsts.WaitingForClaim = false;
         GameConsts.IsBoardMissionActive = false;
         waitingForActiveMissionBoard = false;
-        waitingForCancel = false;
+        waitingForCancel = true;
         OnTouchBackKey();
     }
 }
