@@ -70,6 +70,7 @@ public class Panel : MonoBehaviour, IDropHandler {
         }
         moveSpeed = 0;
         state = State.APPEAR;
+        rectTransform.DOKill();
         rectTransform.DOAnchorPos(appearPosition, duration).SetEase(Ease.InOutQuart);
     }
 
@@ -80,6 +81,7 @@ public class Panel : MonoBehaviour, IDropHandler {
     public void disappear() {
         moveSpeed = 0;
         state = State.DISAPPEAR;
+        rectTransform.DOKill();
         rectTransform
             .DOAnchorPos(disappearPosition, duration)
             .OnComplete(OnDisappearDone);

@@ -142,6 +142,13 @@ public class GardenTests : TestScene
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Wait(1f);
 		Assert.False(PanelItemBehaviour.Instance.IsOpening());
+		// Opened again while it slides away, it stays open.
+		Click("UICanvas/BotUI/ItemButton");
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Wait(0.1f);
+		Tap("UICanvas/BotUI/ItemButton");
+		EngineHost.Wait(1f);
+		Assert.True(PanelItemBehaviour.Instance.gameObject.activeSelf);
 	}
 
 	// A new player chooses the language and claims the first day's cat: the tutorial's bus step.
