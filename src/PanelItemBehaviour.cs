@@ -203,11 +203,11 @@ public class PanelItemBehaviour : Panel {
 	}
 
     /// <summary>
-    /// Only acts when the outfit is already listed, and then calls addClothToList with 1.
+    /// Only acts when the outfit is already listed, and then calls addClothToList with -1.
     /// </summary>
     public void removeOneClothOutOfPanel(string type, string id) {
         if (scrollRect.IsItemInList(id, type)) {
-            scrollRect.addClothToList(type, id, 1);
+            scrollRect.addClothToList(type, id, -1);
         }
     }
 
