@@ -183,8 +183,8 @@ public class ScrollRectBehaviour : ScrollRect {
     }
 
     public void setUpItemListWithFirstCatItem () {
-        // Clears the list without destroying the old views.
-        itemList.Clear ();
+        // Destroys the old views and clears the list.
+        clearAllItemInList ();
         foreach (MeowProperties item in mCats) {
             createCat (ref itemList, item);
             // Stops after the first cat, so at most one item is built; an empty mCats gives an
@@ -195,7 +195,7 @@ public class ScrollRectBehaviour : ScrollRect {
     }
 
     public void setUpItemListWithFirstClothItem () {
-        itemList.Clear ();
+        clearAllItemInList ();
         bool flag = false;
         foreach (KeyValuePair <string, Dictionary<string, int>> subData in mCloths) {
             foreach (KeyValuePair <string, int> subCloth in subData.Value) {
