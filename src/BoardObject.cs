@@ -74,8 +74,8 @@ public class BoardObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The animation state may not exist yet at Init; the callbacks are added the first time it
-	/// does.
+	/// The animation state may not exist yet at Init, and a reset replaces it; the callbacks are
+	/// added to each new state once.
 	/// </summary>
 	private void hookAnimationState()
 	{
@@ -126,6 +126,7 @@ public class BoardObject : MonoBehaviour
 		if (needReset)
 		{
 			skeletonAnimation.Reset();
+			eventCallbackInited = false;
 		}
 		hookAnimationState();
 		isEndOfAnimation = false;

@@ -142,10 +142,13 @@ public class SpineAnimationBehaviour : MonoBehaviour
         // Update(0) applies the current state without moving time forward.
         skeletonAnimation.Update(0);
         if (needReset)
+        {
             skeletonAnimation.Reset();
+            eventCallbackInited = false;
+        }
 
-        // The Spine state may not exist yet when Init runs. This hooks the callbacks the first
-        // time it is available, and the flag stops them being added twice.
+        // The Spine state may not exist yet when Init runs, and a reset replaces it. This hooks the
+        // callbacks on each new state, and the flag stops them being added twice.
         if (!eventCallbackInited && skeletonAnimation.state != null)
         {
             skeletonAnimation.state.Start += OnStartAnimation;

@@ -90,12 +90,6 @@ namespace Spine
 			}
 		}
 
-		public void ClearTracks()
-		{
-			for (int i = 0, n = tracks.Count; i < n; i++) ClearTrack(i);
-			tracks.Clear();
-		}
-
 		public void ClearTrack(int trackIndex)
 		{
 			if (trackIndex >= tracks.Count) return;

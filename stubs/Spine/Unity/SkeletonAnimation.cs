@@ -27,8 +27,8 @@ namespace Spine.Unity
 			}
 		}
 
-		// Rebuilds the skeleton; the AnimationState is kept (with its listeners) and its tracks cleared, then the
-		// animation last named is set again.
+		// Rebuilds the skeleton and makes a new AnimationState (the old one's listeners stay on it), then sets the
+		// animation last named again.
 		public override void Initialize(bool overwrite)
 		{
 			if (valid && !overwrite) return;
@@ -36,8 +36,7 @@ namespace Spine.Unity
 			AnimationStateData stateData = skeletonDataAsset != null
 				? skeletonDataAsset.GetAnimationStateData()
 				: new AnimationStateData(skeleton.Data);
-			if (state == null || state.Data.SkeletonData != skeleton.Data) state = new AnimationState(stateData);
-			else state.ClearTracks();
+			state = new AnimationState(stateData);
 			if (!string.IsNullOrEmpty(_animationName)) {
 				state.SetAnimation(0, _animationName, loop);
 				Update(0);
