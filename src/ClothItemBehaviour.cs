@@ -18,7 +18,7 @@ public class ClothItemBehaviour : EquipableItem, IPointerDownHandler
         ClothItemBehaviour c = (ClothItemBehaviour)mDraggingItem;
         Vector3 endPoint = new Vector3(c.transform.position.x, c.transform.position.y, 10);
 
-        RaycastHit2D hit = Physics2D.Raycast(c.transform.position, endPoint);
+        RaycastHit2D hit = Physics2D.Raycast(endPoint, Vector2.zero);
 
         if (hit.collider == null || hit.transform.tag != "cat" )
         {
