@@ -72,10 +72,10 @@ public class GardenTests : TestScene
 		EngineHost.Wait(1f);
 	}
 
-	// ---- Job 16: the garden scene ----
+	// ---- the garden scene ----
 
 	[Fact]
-	public void Job16_SwipeToALockedGardenUnlockItAndRenameIt()
+	public void SwipeToALockedGardenUnlockItAndRenameIt()
 	{
 		BootPlayer();
 		Assert.Equal("GardenSummer", Sim.currentGarden.mInfo.mID);
@@ -109,7 +109,7 @@ public class GardenTests : TestScene
 
 	// The rating is asked after the first garden bought and after the second, not after later ones.
 	[Fact]
-	public void Job16_RatingAfterTheFirstAndSecondGardenBoughtOnly()
+	public void RatingAfterTheFirstAndSecondGardenBoughtOnly()
 	{
 		BootPlayer();
 		for (int bought = 1; bought <= 3; bought++)
@@ -128,7 +128,7 @@ public class GardenTests : TestScene
 
 	// In the WonderLand world the back key closes the item panel, as in the other worlds.
 	[Fact]
-	public void Job16_BackKeyClosesTheItemPanelInWonderLand()
+	public void BackKeyClosesTheItemPanelInWonderLand()
 	{
 		BootPlayer(edit: p =>
 		{
@@ -194,7 +194,7 @@ public class GardenTests : TestScene
 	}
 
 	[Fact]
-	public void Job16_ExtendPopulationAndBuyTheSkyWorld()
+	public void ExtendPopulationAndBuyTheSkyWorld()
 	{
 		BootPlayer(edit: p => { p.gardens[4].isUnblock = true; p.gardens[0].mCapacity = 1; });
 		// The first garden is full: a cat dropped on it goes back and the extension is offered.
@@ -256,10 +256,10 @@ public class GardenTests : TestScene
 		Assert.Empty(Data.GardernUnlock);
 	}
 
-	// ---- Job 17: cats ----
+	// ---- cats ----
 
 	[Fact]
-	public void Job17_PlaceACatItLivesAndADirtyCatGetsItsBath()
+	public void PlaceACatItLivesAndADirtyCatGetsItsBath()
 	{
 		BootPlayer();
 		// At the bus stop (a swipe right, no garden) the bowl gives no food and a cat goes back to the panel.
@@ -312,10 +312,10 @@ public class GardenTests : TestScene
 		Assert.Null(cat.GetComponentInChildren<DirtyCat>());
 	}
 
-	// ---- Job 18: feeding ----
+	// ---- feeding ----
 
 	[Fact]
-	public void Job18_FoodPutDownIsEatenAndKept()
+	public void FoodPutDownIsEatenAndKept()
 	{
 		BootPlayer(edit: p => { p.fish = 45; foreach (MeowProperties c in p.gardens[0].catList.Values) c.stomach = 0; });
 		FoodBowlBehaviour bowl = Sim.foodBowl;
@@ -357,7 +357,7 @@ public class GardenTests : TestScene
 	}
 
 	[Fact]
-	public void Job18_FoodPutDownInTheSecondGardenIsThereAfterARestart()
+	public void FoodPutDownInTheSecondGardenIsThereAfterARestart()
 	{
 		BootPlayer(edit: p => { p.fish = 45; p.gardens[1].isUnblock = true; });
 		EngineHost.Drag(EngineHost.Find("MainCamera/Ground"), null, new Vector3(-6, 0, 0));
@@ -374,11 +374,11 @@ public class GardenTests : TestScene
 		Assert.Equal(1, food.prop.GardenIndex);
 	}
 
-	// ---- Job 19: items on cats and toys ----
+	// ---- items on cats and toys ----
 
 	// The panel's cloth tab shows the cloths kept; one dropped on a cat is worn.
 	[Fact]
-	public void Job19_ClothFromTheClothTabDroppedOnACatIsWorn()
+	public void ClothFromTheClothTabDroppedOnACatIsWorn()
 	{
 		BootPlayer(edit: p => { p.cloths["Head"]["RedBow"] = 1; p.clothsList.Add(new[] { "Head", "RedBow" }); });
 		MeowBehaviour cat = Sim.currentGarden.meowList[0];
@@ -390,7 +390,7 @@ public class GardenTests : TestScene
 	}
 
 	[Fact]
-	public void Job19_ItemsDroppedOnACatAndToysOnTheLawn()
+	public void ItemsDroppedOnACatAndToysOnTheLawn()
 	{
 		BootPlayer(edit: p =>
 		{
@@ -444,10 +444,10 @@ public class GardenTests : TestScene
 		Assert.Null(EngineHost.Find("MusicBox(Clone)(Clone)"));
 	}
 
-	// ---- Job 20: inventory ----
+	// ---- inventory ----
 
 	[Fact]
-	public void Job20_FullPanelDonateAnOldItemOrBuyMorePlaces()
+	public void FullPanelDonateAnOldItemOrBuyMorePlaces()
 	{
 		// A full panel and a legendary box whose roll, three toys, was kept when the game closed.
 		BootPlayer(diamond: 17, edit: p =>

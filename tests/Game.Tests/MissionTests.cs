@@ -41,7 +41,7 @@ public class MissionTests : TestScene
 	static void Post(EventID id, object value) { EventDispatcher.Instance.PostEvent(id, value); }
 
 	[Fact]
-	public void Job25_MissionsByLevel_TapsProgress_ClaimPays_MoreMissionsForDiamonds()
+	public void MissionsByLevel_TapsProgress_ClaimPays_MoreMissionsForDiamonds()
 	{
 		BootPlayer(p => p.buspro = new BusProperties[3]);
 		EngineHost.Tap(EngineHost.Find("MissionBoard/TopHUD/MissionButton"));

@@ -69,7 +69,7 @@ public class ShopTests : TestScene
 		Assert.True(ShopManager.Instance.IsShopOpening);
 	}
 
-	// ---------- 24: daily reward ----------
+	// ---------- daily reward ----------
 
 	[Fact]
 	public void DailyRewardClaimsTheDayAndCountsDownToTheNext()
@@ -136,7 +136,7 @@ public class ShopTests : TestScene
 		Assert.Equal(GameText.Instance.TEXT_DAY_DAILYREWARD.Replace("{0}", "7"), Get<Text>("DialogDailyReward(Clone)/Dialog/Frame/Slots/Day7/Day").text);
 	}
 
-	// ---------- 21: dressing room ----------
+	// ---------- dressing room ----------
 
 	[Fact]
 	public void DressingRoomTriesOnBuysUndressesAndRenamesACat()
@@ -227,7 +227,7 @@ public class ShopTests : TestScene
 		Assert.Equal("RedBow", room.currentMeow.meowProperties.clothHead);
 	}
 
-	// ---------- 22: shops ----------
+	// ---------- shops ----------
 
 	[Fact]
 	public void ShopsSellACatAToyASaleClothAndAGiftBox()
@@ -411,7 +411,7 @@ public class ShopTests : TestScene
 		Assert.NotNull(EngineHost.Find("DialogDiamondShop(Clone)"));
 	}
 
-	// ---------- 23: unbox ----------
+	// ---------- unbox ----------
 
 	[Fact]
 	public void UnboxGivesTheKeptRollWithoutAnAdThenRollsTheNextBoxAndKeepsItOverARestart()
@@ -471,7 +471,7 @@ public class ShopTests : TestScene
 		EngineHost.Step(1);
 	}
 
-	// ---------- 26: photo, album, e-cards ----------
+	// ---------- photo, album, e-cards ----------
 
 	[Fact]
 	public void PhotoNeedsAHeldPressThenOpensTheAlbumThatThrowsItAway()
@@ -594,7 +594,7 @@ public class ShopTests : TestScene
 		Assert.Equal("State_Simulation", SceneManager.GetActiveScene().name);
 	}
 
-	// ---------- 27: free stuff, rating, free cat, thank you ----------
+	// ---------- free stuff, rating, free cat, thank you ----------
 
 	[Fact]
 	public void FreeStuffRatingAndFreeCat()
