@@ -2918,7 +2918,7 @@ public class BoardBehaviours : MonoBehaviour {
 			
 			// In mode 3 the swapped colour is sent to a collection target when one exists. The
 			// fish flag is cleared so the same candy is not also counted as a fish.
-			if (GameModel.Instance.currentMode == 3) {
+			if (GameModel.Instance.currentMode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID) {
 				Transform desTransform = GetDestinatonCollectTransform(candy.getCandyID());
 				if (desTransform != null) {
 					generateCandyCollect(candy.mID, candy.mCol, candy.mRow, candy.isfish, desTransform);
@@ -5087,7 +5087,7 @@ public class BoardBehaviours : MonoBehaviour {
 	
 	// show reward
 	public virtual void setUpReward() {
-		if (GameModel.Instance.currentMode == 0) {
+		if (GameModel.Instance.currentMode == GameConsts.DEFAULT_MODE_FEED_TYPE_ID) {
 			MonoSingleton<GameInstanceBehaviour>.Instance.fishTransform.gameObject.SetActive(true);
 			MonoSingleton<GameInstanceBehaviour>.Instance.gift1Transform.gameObject.SetActive(false);
 			MonoSingleton<GameInstanceBehaviour>.Instance.gift2Transform.gameObject.SetActive(false);

@@ -46,7 +46,7 @@ public class EffectActive54Behaviour : EffectActive53Behaviour
             if (transform.localPosition == mDestination)
             {
                 Singleton<SoundController>.Instance.playSound(36);
-                if (GameModel.Instance.currentMode == 3)
+                if (GameModel.Instance.currentMode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID)
                 {
                     Transform target = BoardBehaviours.Instance.GetDestinatonCollectTransform(mTargetCandy.getCandyID());
                     if (target != null)

@@ -674,7 +674,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
             AchievementController.Instance.CheckAchievemtInGame();
 
             SoundController.Instance.pauseBackgroundMusic();
-            if (currentMode == 3 && boardInstance.isHaveReward())
+            if (currentMode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID && boardInstance.isHaveReward())
             {
                 switch (PlayerData.Current.GardenTypeId)
                 {

@@ -194,7 +194,7 @@ public class MapsEditor : MonoBehaviour
     /// </summary>
     public void ChangeArray()
     {
-        if (mode != 3 || !IsJellyMode)
+        if (mode != GameConsts.DEFAULT_MODE_BAKING_TYPE_ID || !IsJellyMode)
             return;
 
         if (CurrentArray == 0)
@@ -490,7 +490,7 @@ public class MapsEditor : MonoBehaviour
         {
             mode = arg0;
             IsJellyMode = false;
-            if (mode == 3)
+            if (mode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID)
             {
                 if (JellyValue == null)
                 {

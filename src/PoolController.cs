@@ -102,7 +102,7 @@ public class PoolController : MonoBehaviour
         GameObject candy_Prefabs;
         // Mode 3 uses the bakingCandy prefab and every other mode uses the plain candy prefab;
         // candies already in the pool keep whichever prefab they were made from.
-        if (GameModel.Instance.currentMode == 3)
+        if (GameModel.Instance.currentMode == GameConsts.DEFAULT_MODE_BAKING_TYPE_ID)
         {
             candy_Prefabs = (GameObject)GameObject.Instantiate(Resources.Load("prefabs/puzzle/bakingCandy"));
         }
