@@ -434,11 +434,11 @@ public class ClothShopPanelLoader : MonoBehaviour
         }
         else
         {
-            if (item.mUnlockLevel > 15)
+            if (item.mUnlockLevel > GameConsts.MAX_LEVEL)
             {
                 // This clamps the item's stored unlock level, not a copy, so later sorting and
                 // unlock checks see 15.
-                item.mUnlockLevel = 15;
+                item.mUnlockLevel = GameConsts.MAX_LEVEL;
             }
             // The diamond cost is the level's base cost plus 10 for each rarity step above the
             // first; for example, rarity value 3 adds 20.

@@ -244,7 +244,7 @@ public class EndProgressBehaviour : SpineAnimationBehaviour{
 	private void checkLevelUp(){
 		// The bar must be exactly full to level up, and level 15 is the cap. Points above the
 		// bar's total are kept in remainScore and added after the level-up.
-		if (currentScore == TotalScore && userLevel < 15){
+		if (currentScore == TotalScore && userLevel < GameConsts.MAX_LEVEL){
 			Singleton<SoundController>.Instance.playSound(40);
 			isLevelUp = true;
 			userLevel++;

@@ -926,7 +926,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
         bool islevelup = false;
         while (currentExp >= requiredExp)
         {
-            if(currentLevel >= 15) //max level is 15, user shouldn't get exp anymore
+            if(currentLevel >= GameConsts.MAX_LEVEL) //max level is 15, user shouldn't get exp anymore
             {
                 currentExp = requiredExp;
                 break;
