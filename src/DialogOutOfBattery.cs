@@ -76,7 +76,7 @@ public class DialogOutOfBattery : Dialog
     {
         PlayerData.Current.diamond -= diamondCost;
         // Buying sets the battery to 3 rather than adding to it.
-        PlayerData.Current.battery = 3;
+        PlayerData.Current.battery = CameraBehaviour.BATTERY_MAX;
 
         MonoSingleton<SimulationInstanceBehaviour>.Instance.updateDiamond(true);
 
