@@ -127,7 +127,7 @@ public class BakingModel
                 Normal.CollectID.Add(leftoverCandyTypes[index]);
                 // The amount is read as a 16-bit value, so anything above 32767 throws an
                 // OverflowException.
-                Normal.CollectNum.Add((Int16)Convert.ToInt16(amounts[i]));
+                Normal.CollectNum.Add(Convert.ToInt16(amounts[i]));
                 leftoverCandyTypes.RemoveAt(index);
             }
         }

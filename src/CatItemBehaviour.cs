@@ -39,7 +39,7 @@ public class CatItemBehaviour : Item, IPointerDownHandler
         disableBlockRayCast();
         // The drag copy is a clone of this entry; the entry itself stays in the panel list until a
         // drop on the ground removes it.
-        GameObject drag = Instantiate(this.gameObject) as GameObject;
+        GameObject drag = Instantiate(this.gameObject);
         drag.transform.SetParent(PanelItemBehaviour.Instance.Holder);
         drag.transform.localScale = Vector3.one;
         mDraggingItem = drag.GetComponent<CatItemBehaviour>();

@@ -74,7 +74,7 @@ public class EffectPool : MonoSingleton<EffectPool>
 
             for (int j = 0; j < poolSize; j++)
             {
-                GameObject instantiatedObject = Instantiate(effects[i]) as GameObject;
+                GameObject instantiatedObject = Instantiate(effects[i]);
                 instantiatedObject.transform.SetParent(parentObject.transform);
                 pooledObjects[i].Add(instantiatedObject);
 

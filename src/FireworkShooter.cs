@@ -71,7 +71,7 @@ public class FireworkShooter : MonoBehaviour
     {
         // Night fade is sized from the previous TimeDistanceShoot; with 1 and 20 shots it lasts (1
         // + 0.2) * 20 + 2 = 26 seconds.
-        MonoSingleton<SimulationInstanceBehaviour>.Instance.EnableFadeNight((TimeDistanceShoot + 0.2f) * (float)timeShoot + 2f);
+        MonoSingleton<SimulationInstanceBehaviour>.Instance.EnableFadeNight((TimeDistanceShoot + 0.2f) * timeShoot + 2f);
             yield return new WaitForSeconds(0.2f);
             while (timeShoot > 0)
             {

@@ -76,7 +76,7 @@ public class FoodDragBehaviour : MonoBehaviour {
 	}
 
 	public void OnDragOnGround(){
-		GameObject foodObj = GameObject.Instantiate(foodPrefab) as GameObject;
+		GameObject foodObj = GameObject.Instantiate(foodPrefab);
 		foodObj.transform.SetParent(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.transform);
 		Vector3 pos = transform.position;
 		// z of 5 sets the spawned food's depth.

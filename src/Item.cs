@@ -94,7 +94,7 @@ public class Item : MonoBehaviour
     {
         disableBlockRayCast();
 
-        GameObject drag = Instantiate(this.gameObject) as GameObject;
+        GameObject drag = Instantiate(this.gameObject);
         drag.transform.SetParent(PanelItemBehaviour.Instance.Holder);
         drag.transform.localScale = Vector3.one;
         // The last child is taken to be the notice circle, so this depends on child order in the

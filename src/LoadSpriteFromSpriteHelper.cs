@@ -88,8 +88,8 @@ public class LoadSpriteFromSpriteHelper : Singleton<LoadSpriteFromSpriteHelper>
         // Calculate scale  that has width smaller than 200 and height small than maxH
         float ratio;
         float ratio_h;
-        float maxWidth = (float)maxW;
-        float maxHeight = (float)maxH;
+        float maxWidth = maxW;
+        float maxHeight = maxH;
 
         // An atlas region packed rotated comes out sideways, so the image is turned back -90
         // degrees and its height is measured against the width limit.
@@ -130,8 +130,8 @@ public class LoadSpriteFromSpriteHelper : Singleton<LoadSpriteFromSpriteHelper>
         // Calculate scale  that has width smaller than 200 and height small than maxH
         float ratio;
         float ratio_h;
-        float maxWidth = (float)maxW;
-        float maxHeight = (float)maxH;
+        float maxWidth = maxW;
+        float maxHeight = maxH;
 
         if (spriteHelper.rotate)
         {
@@ -190,7 +190,7 @@ public class LoadSpriteFromSpriteHelper : Singleton<LoadSpriteFromSpriteHelper>
         image2.SetNativeSize();
         // Calculate scale  that has width smaller than 200 and height small than maxH
         float ratio;
-        float maxWidth = (float)maxW;
+        float maxWidth = maxW;
         if (spriteHelper.rotate)
         {
             // If rotated, swap the maxWidth an maxHeight
@@ -232,7 +232,7 @@ public class LoadSpriteFromSpriteHelper : Singleton<LoadSpriteFromSpriteHelper>
         image2.SetNativeSize();
         // Calculate scale  that has width smaller than 200 and height small than maxH
         float ratio;
-        float maxWidth = (float)maxW;
+        float maxWidth = maxW;
         if (spriteHelper.rotate)
         {
             // If rotated, swap the maxWidth an maxHeight

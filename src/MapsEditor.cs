@@ -1160,7 +1160,7 @@ public class MapsEditor : MonoBehaviour
             {
                 string value = PlayerPrefs.GetString("[ModeGameSave]");
                 var mode = PlayerPrefs.GetInt("[ModeGame]");
-                var pack1 = Json.Deserialize(value as string) as Dictionary<string, object>;
+                var pack1 = Json.Deserialize(value) as Dictionary<string, object>;
                 editedPack = pack1;
 
                 UIGameMode.value = mode;

@@ -62,7 +62,7 @@ public class ShopDetails : MonoBehaviour
         UIIcon.gameObject.SetActive(false);
         if (icon != null)
         {
-            iconObject = Instantiate(icon, UIIconHolder) as GameObject;
+            iconObject = Instantiate(icon, UIIconHolder);
             iconObject.transform.localPosition = Vector3.zero;
             iconObject.transform.localScale = Vector3.one;
         }

@@ -244,7 +244,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 			{
 				continue;
 			}
-			GameObject bowl = Instantiate(foodBowl.dragItem.foodPrefab) as GameObject;
+			GameObject bowl = Instantiate(foodBowl.dragItem.foodPrefab);
 			bowl.transform.SetParent(garden.transform);
 			bowl.GetComponent<FishBowlBehavior>().Load(saved[i]);
 		}

@@ -13,7 +13,7 @@ public class SoundParticle : MonoBehaviour {
 	private int _numberOfParticles = 10;
 
 	void Update() {
-		int  soNewParticlesThisFrame = (int) particle.particleCount;
+		int  soNewParticlesThisFrame = particle.particleCount;
 		if (soNewParticlesThisFrame > _numberOfParticles) {
 			if (GameSetting.Instance.SoundEnable) {
 				sound.PlayOneShot (soundPlay[Random.Range (0, soundPlay.Length)]);

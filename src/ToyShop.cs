@@ -37,7 +37,7 @@ public class ToyShop : MonoBehaviour
             if (p.FeaturedType == FeaturedType.Toy)
             {
                 var _item = new ItemProperties(p.Name, p.Id, p.Cost, p.UnlockLevel, FeaturedType.Toy);
-                GameObject g = Instantiate(itemPrefab.gameObject) as GameObject;
+                GameObject g = Instantiate(itemPrefab.gameObject);
                 // Parenting to the grid lets GridLayoutGroup place the slot. Scale is reset
                 // afterwards so the new slot shows at its own size inside the panel.
                 g.transform.SetParent(panelGrid.transform);

@@ -37,7 +37,7 @@ public class eCardsManager : Singleton<eCardsManager>
         // entries as eCardsImage.
         for (int i = 0; i < eCardsImage.Length; i++)
         {
-            GameObject eCardsObject = Instantiate(Card.gameObject) as GameObject;
+            GameObject eCardsObject = Instantiate(Card.gameObject);
             eCardsObject.transform.SetParent(UIGridLayout.transform);
             eCardsObject.transform.localScale = Vector3.one;
             eCardsObject.transform.localPosition = Vector3.zero;

@@ -61,7 +61,7 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
 				if (call.m_Target != null)
-					call.m_Target.SendMessage(call.m_MethodName, call.m_Mode == PersistentListenerMode.Int ? (object)call.m_Arguments.m_IntArgument : null, SendMessageOptions.RequireReceiver);
+					call.m_Target.SendMessage(call.m_MethodName, call.m_Mode == PersistentListenerMode.Int ? call.m_Arguments.m_IntArgument : null, SendMessageOptions.RequireReceiver);
 			return Calls.ToArray();
 		}
 	}

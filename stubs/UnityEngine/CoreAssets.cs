@@ -325,7 +325,7 @@ namespace UnityEngine
 			if (element != null)
 			{
 				List<string> items = Split(value.Trim('[', ']'));
-				IList list = t.IsArray ? (IList)Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(t);
+				IList list = t.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(t);
 				for (int i = 0; i < items.Count; i++)
 				{
 					object v = Convert(st, items[i], element);

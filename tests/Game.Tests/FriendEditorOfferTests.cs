@@ -155,7 +155,7 @@ public class FriendEditorOfferTests : TestScene
 		EngineHost.Wait(4f);
 		Assert.Equal("State_Game", SceneManager.GetActiveScene().name);
 		BakingModel baking = GameModel.Instance.bakingModel;
-		Assert.Equal(new object[] { 3, 1, "Legendary" }, new object[] { (int)baking.Cream.SpawnNum, (int)baking.Cookie.CollectNum, baking.Reward });
+		Assert.Equal(new object[] { 3, 1, "Legendary" }, new object[] { baking.Cream.SpawnNum, baking.Cookie.CollectNum, baking.Reward });
 
 		OpenEditor();
 		Set(EDITOR + "/UIID", "L3");
