@@ -139,7 +139,6 @@ public class AlbumBehaviour : Dialog
 		mCurrentTexture = null;
 		mCurrentTexture = texture;
 		
-		RectTransform rect = Picture.GetComponent<RectTransform>();
 		// The picture starts fully transparent so the appear fade can bring it in.
 		mTextureColor.a = 0;
 		Destroy(Picture.sprite);
@@ -154,10 +153,6 @@ public class AlbumBehaviour : Dialog
 	public void SetPicture(Image pic = null)
 	{
 		Picture = pictureImage;
-		int Width = UnityEngine.Screen.width;
-		int Height = UnityEngine.Screen.height;
-		Vector2 ViewportPosition = Camera.main.WorldToViewportPoint(PictureHold.position);
-		Vector2 worldObject_ScreenPosition = new Vector2((ViewportPosition.x * Width) - (Width * 0.5f),(ViewportPosition.y * Height) - (Height * 0.5f));
 	}
 
 	IEnumerator WaitForAppearAnimation(float timeappear = 0.6f,Action action = null)

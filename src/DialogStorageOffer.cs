@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -198,8 +197,6 @@ public class DialogStorageOffer : StaticDialog<DialogStorageOffer>
 
         PlayerData.Save();
 
-        // The scene name is not used; the scene check goes through GameUtils.
-        string sceneName = SceneManager.GetActiveScene().name;
         if (GameUtils.IsInSimulationScene())
         {
             PanelItemBehaviour.Instance.updateCurrentNumOfItemText();

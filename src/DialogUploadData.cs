@@ -94,7 +94,6 @@ public class DialogUploadData : Dialog
     }
     void UploadData()
     {
-        string Id = MonoSingleton<AppManager>.Instance.GetDeviceID();
         SwitchState (UploadState.UPLOADING);
     }
     private void DownloadNewGame()

@@ -1258,13 +1258,11 @@ public class DressingRoomBehaviour : Singleton<DressingRoomBehaviour>
 
         float delay = 0;
         StringBuilder stringBuilder = new StringBuilder();
-        int index = -1;
         for (int i = 0; i < slots.Length; i++)
         {
             if (slots[i].HasChecked())
             {
                 stringBuilder.Append("Shop").Append(slots[i].itemType).Append(".").Append(slots[i].itemId);
-                index = GameModel.Instance.analyticClothesID.IndexOf(stringBuilder.ToString())+1;
                 AnalyticManager.Instance.SendBuyClothes(stringBuilder.ToString());
                 AnalyticManager.Instance.SetClothesShopPurchasedEvent(stringBuilder.ToString(), PlayerData.Current.Level, coinCost, diamondCost, PlayerData.Current.coin, PlayerData.Current.diamond);
                 // Light animations are staggered by 0.4 s per bought slot, e.g. three bought slots
