@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2-7 (save and restore, settings, language, nickname, dialog framework, sound) from the game's start,
+// Save and restore, settings, language, nickname, the dialog framework and sound, from the game's start,
 // and the rules they rest on.
 public class CoreJobsTests : TestScene
 {

@@ -1,4 +1,4 @@
-// Jobs 15 (level editor), 28 (offers), 29 (friend visit), 30 (transfer and upload), run through the game's own
+// The level editor, offers, the friend visit, transfer and upload, run through the game's own
 // scenes and buttons after the boot, and the rules they rest on.
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 16-20: the garden scene, its cats, feeding, items and toys, the item panel.
+// The garden scene, its cats, feeding, items and toys, the item panel.
 public class GardenTests : TestScene
 {
 	static SimulationInstanceBehaviour Sim { get { return SimulationInstanceBehaviour.Instance; } }

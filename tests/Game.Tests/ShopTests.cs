@@ -1,4 +1,4 @@
-// Shops, dressing room, unbox, daily reward, photo album and the garden's other dialogs (jobs 21-24, 26, 27),
+// Shops, dressing room, unbox, daily reward, photo album and the garden's other dialogs,
 // played as the player does from the garden, and the rules they rest on.
 using System.Collections.Generic;
 using System.IO;
