@@ -258,7 +258,7 @@ public class DialogCoinShopBehaviour : Dialog
             if (source == "UNLOCK_GARDEN" && GameUtils.IsInSimulationScene() && MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden != null)
                 gardenname = GameUtils.GetGardenName(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.mInfo.mID, true);
 
-            Singleton<AnalyticManager>.Instance.SetCoinPurchasedEvent(type, PlayerData.Current.Level, source, source == "UNLOCK_GARDEN" ? gardenname : "NONE", PlayerData.Current.coin);
+            Singleton<AnalyticManager>.Instance.SetCoinPurchasedEvent(type, PlayerData.Current.Level, source, gardenname, PlayerData.Current.coin);
         }
     }
 
