@@ -422,6 +422,8 @@ public class DialogDailyReward : Dialog
 	public override void OnTouchCloseButton ()
 	{
 		if (canClaim) {
+			// A claim's pending end step is cancelled, so the reward is granted once, now.
+			CancelInvoke ("EndDailyReward");
 			EndDailyReward ();
 		} else {
 			CloseWithoutReceiveAnything ();

@@ -102,6 +102,15 @@ public class ShopTests : TestScene
 		Restart();
 		Assert.Equal(coin + 100, PlayerData.Current.coin);
 		Assert.Equal(2, PlayerData.Current.DailyRewardDay);
+
+		// Closed at once after the claim: the day is given once, not again when the claim's delay ends.
+		PlayerData.Current.DailyRewardTime = GameUtils.getCurrentTimeSecondLocalTime() - 1;
+		PlayerData.Save();
+		Restart();
+		Tap("DialogDailyReward(Clone)/Dialog/Frame/Claim");
+		Tap("DialogDailyReward(Clone)/Dialog/Frame/Close");
+		EngineHost.Wait(2f);
+		Assert.Equal(3, PlayerData.Current.DailyRewardDay);
 	}
 
 	// The HUD counts down to the next reward; a tap on it opens the calendar that waits for it and closes giving nothing.
