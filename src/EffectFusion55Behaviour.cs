@@ -98,6 +98,8 @@ public class EffectFusion55Behaviour : EffectBehaviour {
 
 	protected void switchState(State newstate)
 	{
+		// Assigned before the switch, so a state set from inside apply is kept.
+		state = newstate;
 		switch(newstate)
 		{
 		// NORMAL loops the main animation and starts apply at once; APPEAR and DISAPPEAR play once
@@ -116,9 +118,6 @@ public class EffectFusion55Behaviour : EffectBehaviour {
 			setAnim(mFusionAnim+"_disappear", false);
 			break;
 		}
-		
-		// Assigned after the switch, so states set from inside apply can be overwritten here.
-		state = newstate;
 	}
 
     protected virtual IEnumerator explode()
