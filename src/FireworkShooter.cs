@@ -62,8 +62,8 @@ public class FireworkShooter : MonoBehaviour
     }
     public void Init(int numberShooter)
     {
-        gameObject.SetActive(true);
         TimeToShoot = numberShooter;
+        gameObject.SetActive(true);
       
     }
 
