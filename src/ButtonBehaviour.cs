@@ -22,18 +22,6 @@ public class ButtonBehaviour : SpineAnimationBehaviour
 	}
 
 	void Update(){
-		// This fires on any click anywhere on screen and ignores IsTouchable, so a click on the
-		// collider can raise both this and OnMouseDown in the same frame.
-		if (Input.GetMouseButtonDown(0)){
-			switchState(State.PRESS);
-			OnTouchEvent.Invoke();
-		}
-
-		if (Input.GetMouseButtonUp(0)){
-			switchState(State.RELEASE);
-			OnReleaseEvent.Invoke();
-		}
-
 		// Only RELEASE returns to IDLE automatically; PRESS holds until the mouse is released.
 		if (state == State.RELEASE && IsEndOfAnimation()){
 			switchState(State.IDLE);
