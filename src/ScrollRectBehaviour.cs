@@ -492,7 +492,7 @@ public class ScrollRectBehaviour : ScrollRect {
         reactiveAll ();
         // Resets the scroll to the start each time the filter changes.
         content.anchoredPosition = Vector2.zero;
-        float width = 0;
+        float width = mOffset;
         for (int i = 0; i < itemList.Count; i++) {
             string tag = itemList[i].gameObject.tag;
             // Items are filtered by GameObject tag, so types must hold tag names such as
@@ -500,9 +500,13 @@ public class ScrollRectBehaviour : ScrollRect {
             if (types.IndexOf (tag) < 0) {
                 itemList[i].gameObject.SetActive (false);
             } else {
-                width += itemList[i].mWidth;
+                width += itemList[i].mWidth + mOffset;
             }
         }
+        // The content fits the shown items and their gaps, and they are laid out again without
+        // the hidden ones.
+        updateContentWidth (width);
+        updateListItem (itemList);
     }
     public int getQuantityOfItemByType (string type) {
         int temp = 0;
@@ -551,11 +555,13 @@ public class ScrollRectBehaviour : ScrollRect {
             // Each item is centred half its width past the cursor, then the cursor moves by the
             // other half plus the gap. Example: gap 40 and widths 100 give centres 90 and 230 from
             // the left edge.
+            // A hidden item takes no place in the row.
+            if (!item.gameObject.activeSelf)
+                continue;
             tempVec.x += item.mWidth / 2;
             item.mPosition = tempVec;
             tempVec.x += item.mWidth / 2 + mOffset;
-            if (item.gameObject.activeSelf)
-                width += item.mWidth;
+            width += item.mWidth;
         }
     }
 

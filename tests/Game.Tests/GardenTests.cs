@@ -384,6 +384,9 @@ public class GardenTests : TestScene
 		MeowBehaviour cat = Sim.currentGarden.meowList[0];
 		Click("UICanvas/BotUI/ItemButton");
 		Click("UICanvas/PanelItem/Tabs/Cloth");
+		// The tab's cloths stand side by side in a list that fits them, with no place kept for the hidden cats.
+		float[] shown = Panel.itemList.Where(i => i.gameObject.activeSelf).Select(i => i.mPosition.x).ToArray();
+		Assert.Equal(-shown[0], shown[shown.Length - 1]);
 		cat.transform.position = new Vector3(Camera.main.transform.position.x, -0.5f, cat.transform.position.z);
 		DragFromPanel(PanelItem<ClothItemBehaviour>("RedBow"), cat);
 		Assert.Equal("RedBow", cat.meowProperties.clothHead);
